@@ -1,0 +1,112 @@
+using System;
+using MathNet.Numerics;
+using WeldaTix.Tools;
+using MathNet.Numerics.RootFinding;
+
+namespace WeldaTix.Model.Images
+{
+    /// <summary>
+    /// Converts a scene temperature in degrees Celsius to the flux radiated between LangdaMin and
+    /// LangdaMax, and back.
+    /// </summary>
+    class FluxCalculate
+    {
+        public static double LangdaMin = 8e-6;
+        public static double LangdaMax = 12.25e-6;
+        private static double tempMin = -40; // température min du module thermique
+        private static double tempMax = 287; // température max du module thermique
+        /// <summary>
+        /// Both start at 0 and take their value only when TempMin or TempMax is set; until then,
+        /// FluxToTemperature compares against 0.
+        /// </summary>
+        private static double fluxMax;
+        private static double fluxMin;
+
+        public static double TempMin
+        {
+            get
+            {
+                return tempMin;
+            }
+            set
+            {
+                tempMin = value;
+                // The setter recomputes the matching flux, so the bound and its flux stay in step.
+                fluxMin = TemperatureToFlux(tempMin);
+            }
+        }
+
+        public static double TempMax
+        {
+            get
+            {
+                return tempMax;
+            }
+            set
+            {
+                tempMax = value;
+                fluxMax = TemperatureToFlux(tempMax);
+            }
+        }
+
+        public static double FluxMin
+        {
+            get { return fluxMin; }
+        }
+
+        public static double FluxMax
+        {
+            get { return fluxMax; }
+        }
+
+
+        public static double TemperatureToFlux(double Temperature)
+        {
+            double Kb = 1.38e-23; // cste de Boltzmann
+            double c = 2.99792458e8; // vitesse de la lumiere
+            double h = 6.62606957e-34; // cste de Planck
+            double TKscene = Temperature + 273.15; // cste  TKscene =  T°C + 273.15
+            double Flux;
+            // Planck's spectral radiance times pi, which gives the exitance per metre of
+            // wavelength from a black body.
+            Func<double, double> Planck = Langda => Math.PI * h * Math.Pow(c, 2) / Math.Pow(Langda, 5) * (1 / (Math.Exp((h * c) / (Langda * Kb * TKscene)) - 1)); // Calcul selon la loi de Planck
+            // Integrating between 8 and 12.25 micrometres gives the flux in that band only, not
+            // the total flux.
+            Flux = MathNet.Numerics.Integration.DoubleExponentialTransformation.Integrate(Planck, LangdaMin, LangdaMax, 1e-4 ); // Calcul du flux avec une méthode d'intégration
+            return Flux;
+        }
+
+        public static double FluxToTemperature(double Flux)
+        {
+            double Temperature;
+            int n = 100;
+            Func<double, double> Temp = T => TemperatureToFlux(T) - Flux;
+            // Flux values outside the range are clamped to the nearest temperature bound without
+            // solving.
+            if (Flux > fluxMax)
+            {
+                Temperature = TempMax;
+            }
+            else if (Flux < fluxMin)
+            {
+                Temperature = TempMin;
+            }
+            else
+            {
+                try
+                {
+                    // The flux rises with temperature, so a single root lies between TempMin and
+                    // TempMax whenever Flux is between their fluxes.
+                    Temperature = Brent.FindRoot(Temp, TempMin, TempMax, 1e-8, n);
+                }
+                catch
+                {
+                    // If the solver fails, the result is -40, the default lower bound, whatever
+                    // TempMin is set to.
+                    Temperature = -40;
+                }
+            }
+            return Temperature;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+
+using WeldaTix.Model.Cameras;
+using WeldaTix.Utilities.Bluetooth;
+using WeldaTix.Model.Explorer;
+using WeldaTix.ViewModel.ReleveViewModel;
+using WeldaTix.ViewModel.GrandeursPhysiquesViewModel;
+using WeldaTix.ViewModel;
+using WeldaTix.Model;
+
+
+
+namespace WeldaTix.View.ReleveView
+{
+    public partial class MainReleveView
+    {
+        #region Constructors
+        /// <summary>
+        /// InitializeComponent builds the layout from the XAML. The named elements (Container,
+        /// ExporerReleveView, TabBluetooth and the rest) stay null until it has run.
+        /// </summary>
+        public MainReleveView()
+        {
+            InitializeComponent();
+        }
+        #endregion
+
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows;
+using System.Windows.Controls;
+
+using WeldaTix.Model.Isotherme;
+using WeldaTix.ViewModel.ReleveViewModel.OutilsViewModel;
+using WeldaTix.Utilities;
+using OxyPlot.Axes;
+using WeldaTix.Model.Images;
+
+namespace WeldaTix.View.ReleveView.OutilsView
+{
+    /// <summary>
+    /// Logique d'interaction pour FenetreIsothermeView.xaml
+    /// </summary>
+    public partial class FenetreIsothermeView : Window
+    {
+
+        /// <summary>
+        /// InitializeComponent creates the ColorPicker element declared in the XAML. Nothing may
+        /// touch it before this call.
+        /// </summary>
+        public FenetreIsothermeView()
+        {
+            InitializeComponent();
+        }
+    }
+}

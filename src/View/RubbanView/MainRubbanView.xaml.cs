@@ -1,0 +1,28 @@
+using System.Windows;
+using System.Windows.Controls;
+using WeldaTix.ViewModel;
+using WeldaTix.ViewModel.ReleveViewModel;
+using System.Windows.Threading;
+using WeldaTix.Model.Explorer;
+using WeldaTix.Model;
+using Microsoft.Win32;
+using WeldaTix.Model.MaterielReleve;
+namespace WeldaTix.View.RubbanView
+{
+    /// <summary>
+    /// Logique d'interaction pour MainRubbanView.xaml
+    /// </summary>
+    public partial class MainRubbanView : UserControl
+    {
+        #region Constructeur
+        /// <summary>
+        /// InitializeComponent builds the ribbon, its tabs and its menu items. Any handler wiring
+        /// has to come after this call.
+        /// </summary>
+        public MainRubbanView()
+        {
+            InitializeComponent();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Globalization;
+using System.Windows.Controls;
+
+namespace WeldaTix.ViewModel.Converter
+{
+    /// <summary>
+    /// Méhode de validation de la distance effective
+    /// </summary>
+    class DistanceValidationRule : ValidationRule
+    {
+
+        private static string erreur = "La Distance Effective est un nombre compris entre 1cm (0.01) et 1km (1000).";
+        public override ValidationResult Validate(object value, CultureInfo cultureInfo)
+        {
+            try
+            {
+                // Only lowercase m and spaces are split off: "5 m" gives 5, "5 ft" is checked as
+                // 5, and "5ft" fails to parse.
+                String[] param = value.ToString().Split(new char[] { 'm', ' ' });
+
+                var puissance = Double.Parse(param[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                // Accepted range is 0.01 to 1000 inclusive, the same bounds DistanceConverter
+                // clamps to.
+                if (puissance < 0.01)
+                {
+                    return new ValidationResult(false, erreur);
+                }
+                if (puissance > 1000)
+                {
+                    return new ValidationResult(false, erreur);
+                }
+                return new ValidationResult(true, null);
+            }
+            catch
+            {
+                return new ValidationResult(false, erreur);
+            }
+        }
+    }
+}

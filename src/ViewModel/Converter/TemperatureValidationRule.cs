@@ -1,0 +1,31 @@
+using System;
+using System.Globalization;
+using System.Windows.Controls;
+
+namespace WeldaTix.ViewModel.Converter
+{
+    /// <summary>
+    /// Méthode de vlidation du format de la température
+    /// </summary>
+    class TemperatureValidationRule : ValidationRule
+    {
+        private static string erreur = "La Température Ambiante n'est pas valide, attention à l'unité choisie.";
+        public override ValidationResult Validate(object value, CultureInfo cultureInfo)
+        {
+            try
+            {
+                // Only uppercase unit letters, ° and spaces are split off, so "20 °C" passes while
+                // " 20" or "20c" fail.
+                String[] param = value.ToString().Split('C', 'G', 'K', 'F', '°',' ');
+                // Constructed only for its check against -273.15, whatever the unit letter.
+                var temp = new Temperature(decimal.Parse(param[0].Replace(',', '.'), CultureInfo.InvariantCulture));
+
+                return new ValidationResult(true, null);
+            }
+            catch
+            {
+                return new ValidationResult(false, erreur);
+            }
+        }
+    }
+}

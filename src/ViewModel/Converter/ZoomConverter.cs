@@ -1,0 +1,66 @@
+using System;
+using System.Windows.Data;
+using System.Windows.Controls;
+
+namespace WeldaTix.ViewModel.Converter
+{
+    /// <summary>
+    /// Convertisseur pour afficher le facteur de zoom actuel
+    /// </summary>
+    class ZoomConverter : IValueConverter
+    {
+        /// <summary>
+        /// Convertisseur utilisé lorsque l'on modifie pas le facteur de zoom de manière directe
+        /// </summary>
+        /// <param name="value">Valeur de binding de la propriété</param>
+        /// <param name="targetType">Non utilisé</param>
+        /// <param name="parameter">Non utilisé</param>
+        /// <param name="culture">Nom utilisé</param>
+        /// <returns>Chaine de caractère de l'affichage</returns>
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            string str;
+            Label l = new Label();
+            // A null or unresolved (UnsetValue) binding gives an empty string instead of failing
+            // on the cast to double.
+            if (value == null || value == System.Windows.DependencyProperty.UnsetValue) {
+                l.Content = "";
+                return "";
+            }
+            // The value must be a boxed double. ToString uses the current culture, so 150 gives
+            // "150%" and 12.5 may show as "12,5%" under French.
+            str = ((double)value).ToString();
+            str += "%";
+
+            l.Content = str;
+            return str;
+
+        }
+
+
+        /// <summary>
+        /// Convertisseur utilisé lorsque l'on modifie manuellement le facteur de zoom
+        /// </summary>
+        /// <param name="value">Valeur de binding de la propriété</param>
+        /// <param name="targetType">Non utilisé</param>
+        /// <param name="parameter">Non utilisé</param>
+        /// <param name="culture">Nom utilisé</param>
+        /// <returns>Facteur de zoom si le converter a fonctionner, -1 en cas d'erreur </returns>
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            if (value != null)
+            {
+                String stringValue = value as String;
+                if (stringValue != null)
+                {
+                    // The text must contain "%", and only the part before the first one is parsed:
+                    // "150%" gives 150. Parsing follows the current culture.
+                    return Double.Parse(stringValue.Substring(0, stringValue.IndexOf("%")));
+                }
+                // A non-string value returns -1, the error marker named in the summary.
+                return -1d;
+            }
+            return -1d;
+        }
+    }
+}
