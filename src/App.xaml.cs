@@ -9,7 +9,6 @@ using System.Globalization;
 using System.Resources;
 using System.Threading;
 using System.Windows;
-using WeldaTix.ViewModel.ParamFiles;
 
 
 namespace WeldaTix

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls; 
 using System.Windows.Media.Imaging;
 
-namespace Fusion
+namespace WeldaTix.Fusion
 {
     /// <summary>
     /// Sobel edge detection working on the per-pixel channel average.

@@ -3,7 +3,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media;
 using System.Windows.Controls;
 
-namespace Fusion
+namespace WeldaTix.Fusion
 {
     /// <summary>
     /// Static helpers for reading and writing raw WPF pixel buffers; all offsets assume rows of

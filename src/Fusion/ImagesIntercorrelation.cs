@@ -8,7 +8,7 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Threading;
 
-namespace Fusion
+namespace WeldaTix.Fusion
 {
     class ImagesIntercorrelation
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Fusion
+namespace WeldaTix.Fusion
 {
     /// <summary>
     /// X and Y give a position in a matrix, and Value holds the byte read there.

@@ -1,5 +1,4 @@
 using WeldaTix.Model.Images;
-using WeldaTix.Model.Cameras;
 
 namespace WeldaTix.Model
 {

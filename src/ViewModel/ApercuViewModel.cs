@@ -22,7 +22,6 @@ using DocX = Novacode.DocX;
 using Microsoft.Office.Interop.Word;
 using Word = Microsoft.Office.Interop.Word;
 
-using OxyPlot.Wpf;
 
 
 namespace WeldaTix.ViewModel

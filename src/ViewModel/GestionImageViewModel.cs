@@ -232,7 +232,7 @@ namespace WeldaTix.ViewModel
                     ImageIR imageIR = new ImageIR(uri, this.mainViewModel.Palette);
                     imageIRVM = new ImageIRViewModel(imageIR, mainViewModel);
                     OpenMdiChild(imageIRVM);
-                    mainViewModel.RapViewModel.RessourceTabViewModel.GenererExplorerImageIR(imageIRVM);
+                    mainViewModel.RapViewModel.RessourceTabViewModel.GenererExplorerImageIR(imageIRVM, false);
                 }
                 catch
                 {
@@ -485,7 +485,7 @@ namespace WeldaTix.ViewModel
                         for (int a = 0; a < reste + 1; ++a)
                         {
                             int value = (int)(imageIRVM.ZoomCoefMin + a*pas);
-                            ZoomString zoomstring;
+                            ZoomString zoomstring = new ZoomString();
                             zoomstring.zoomString = (value).ToString() + "%";
                             imageIRVM.ListZoom.Add(zoomstring);
                         }
@@ -661,11 +661,11 @@ namespace WeldaTix.ViewModel
                 {
                     // Chart windows are captured at once from their own view; the other kinds are
                     // first rebuilt in ZoneSnapshot off screen.
-                    WeldaTix.Model.Images.Screenshot.SnapShotPNG(((GraphiqueFenetreReleveView)formeVM.MdiChild.Content).ZoneSnapShot, uri);
+                    WeldaTix.Model.Images.Screenshot.SnapShotPNG(((GraphiqueFenetreReleveView)formeVM.MdiChild.Content).ZoneSnapShot, uri, 1, 1);
                 }
                 else
                 {
-                    WeldaTix.Model.Images.Screenshot.SnapShotClipBoard(((GraphiqueFenetreReleveView)formeVM.MdiChild.Content).ZoneSnapShot);
+                    WeldaTix.Model.Images.Screenshot.SnapShotClipBoard(((GraphiqueFenetreReleveView)formeVM.MdiChild.Content).ZoneSnapShot, 1, 1);
                 }
             }
 
@@ -675,11 +675,11 @@ namespace WeldaTix.ViewModel
                 {
                     if (uri != null)
                     {
-                        WeldaTix.Model.Images.Screenshot.SnapShotPNG(this.MainViewModel.MainWindow.ZoneSnapshot, uri);
+                        WeldaTix.Model.Images.Screenshot.SnapShotPNG(this.MainViewModel.MainWindow.ZoneSnapshot, uri, 1, 1);
                     }
                     else
                     {
-                        WeldaTix.Model.Images.Screenshot.SnapShotClipBoard(this.MainViewModel.MainWindow.ZoneSnapshot);
+                        WeldaTix.Model.Images.Screenshot.SnapShotClipBoard(this.MainViewModel.MainWindow.ZoneSnapshot, 1, 1);
                     }
                     this.MainViewModel.MainWindow.ZoneSnapshot.Content = null;
                 };

@@ -1,9 +1,6 @@
 using WPF.MDI;
-using WPF.MDI.Sample.ViewModel;
 using WeldaTix.ViewModel.Converter;
-using WeldaTix.ViewModel.Releve.GraphiqueViewModel;
 using WeldaTix.ViewModel.Releve.ImagesViewModel;
-using WeldaTix.ViewModel.Camera;
 using WeldaTix.ViewModel.Releve.FormesViewModel;
 
 namespace WeldaTix.ViewModel

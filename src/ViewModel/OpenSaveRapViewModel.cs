@@ -13,6 +13,7 @@ using WeldaTix.ViewModel.Rapport;
 using WeldaTix.Model.Rapport;
 using WeldaTix.Model.Images;
 using WeldaTix.ViewModel.Releve.FormesViewModel;
+using WeldaTix.Model.Formes;
 using Ionic.Zip;
 using System.Windows.Threading;
 
@@ -528,7 +529,7 @@ namespace WeldaTix.ViewModel
             // DataContext is an ImageIRViewModel, or the cast fails.
             foreach (object ig in mainViewModel.MainWindow.Rapport.RapportRessources.spImagesOuvertes.Items)
             {
-                ImageIRViewModel vm = ((RapportView.ExplorerImageIR)ig).DataContext as ImageIRViewModel;
+                ImageIRViewModel vm = ((View.RapportView.ExplorerImageIR)ig).DataContext as ImageIRViewModel;
                 liste.Add(vm.ImageIR);
             }
 

@@ -2,9 +2,8 @@ namespace WeldaTix.ViewModel
 {
     using Novacode;
     using WeldaTix.Model.Formes;
-    using WeldaTix.MultiVues.ViewModel.Graphiques;
+    using WeldaTix.Model.Rapport;
     using WeldaTix.ViewModel.Converter;
-    using WeldaTix.ViewModel.CustomColorPaletteViewModel;
     using WeldaTix.ViewModel.Releve;
     using WeldaTix.ViewModel.Rapport;
     using System;
@@ -204,7 +203,7 @@ namespace WeldaTix.ViewModel
             motsCles.Add("<<<InspectionPriority>>>");
             // Priority is shown through its enum description looked up in the report resources, so
             // the text follows the report language.
-            valeursCles.Add(inspection.MainViewModel.RmRapport.GetString(inspection.Priorite.EnumDescription()));
+            valeursCles.Add(inspection.MainViewModel.RmRapport.GetString(inspection.Priorite.GetDescription()));
 
             motsCles.Add("<<<InspectionName>>>");
             valeursCles.Add(inspection.NomCampagne);
@@ -671,12 +670,12 @@ namespace WeldaTix.ViewModel
                         tableau.Rows[ligne].Cells[2].Paragraphs[0].SetLineSpacing(LineSpacingType.After, 0);
                         tableau.Rows[ligne].Cells[2].SetBorder(TableCellBorderType.Bottom, border);
                         ligne++;
-                        List<BluetoothViewModel.BtDeviceViewMeausure> tempListMeasure = inspection.ImageIRViewModel.TabBluetooth.GetListMeasureDevice(i);
+                        List<Releve.BluetoothViewModel.BtDeviceViewMeausure> tempListMeasure = inspection.ImageIRViewModel.TabBluetooth.GetListMeasureDevice(i);
 
                         MeasureConverter measconv = new MeasureConverter();
                         MesureUseStringConverter measUseConv = new MesureUseStringConverter();
 
-                        foreach (BluetoothViewModel.BtDeviceViewMeausure viewMeasure in tempListMeasure)
+                        foreach (Releve.BluetoothViewModel.BtDeviceViewMeausure viewMeasure in tempListMeasure)
                         {
                             // Measure names are inserted without formatting, so they take the
                             // template's default style rather than the bold title style.

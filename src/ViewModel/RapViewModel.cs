@@ -9,14 +9,12 @@ using System.Windows.Controls;
 using System.Collections.Specialized;
 using System.Windows.Input;
 using System.ComponentModel;
-using WeldaTix.View.ChildWindows;
 using WeldaTix.Model.Images;
-using WeldaTix.ViewModel.RessourcesList;
 using System.Xml.Serialization;
 using System.Collections.ObjectModel;
 using WeldaTix.ViewModel.Rapport;
 using WeldaTix.ViewModel.Rapport.Apercu;
-using RapportControlsLibrary.Model;
+using WeldaTix.Model;
 
 namespace WeldaTix.ViewModel
 {

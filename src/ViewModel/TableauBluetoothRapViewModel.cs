@@ -5,18 +5,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Effects;
 using WeldaTix.ViewModel.Releve.ImagesViewModel;
-using WeldaTix.Model.Camera;
 using WPF.MDI;
-using WeldaTix.ViewModel.Camera.MdiSynchro;
 using WeldaTix.Model.Images;
-using WeldaTix.ViewModel.Releve.PaletteViewModel;
 using System.Windows.Data;
-using WeldaTix.ViewModel.Releve.GraphiqueViewModel;
-using WeldaTix.Outils;
 using System.Windows.Media;
 using WeldaTix.ViewModel.Releve.FormesViewModel;
 using WeldaTix.Model.Images.Chunk;
-using WeldaTix.Outils.Palettes;
 using WeldaTix.ViewModel.Releve.BluetoothViewModel;
 using WeldaTix.ViewModel.Converter;
 

@@ -1,4 +1,3 @@
-using WeldaTix.Properties;
 using WeldaTix.View;
 using WeldaTix.ViewModel.Converter;
 using WeldaTix.ViewModel.Releve.ImagesViewModel;

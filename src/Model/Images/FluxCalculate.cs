@@ -1,6 +1,5 @@
 using System;
 using MathNet.Numerics;
-using WeldaTix.Tools;
 using MathNet.Numerics.RootFinding;
 
 namespace WeldaTix.Model.Images

@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel;
-using WeldaTix.Model.Images.Forme;
 using WeldaTix.ViewModel.Releve.FormesViewModel;
 using System.Windows;
 using System.Xml.Serialization;
-using WeldaTix.Outil;
 
 namespace WeldaTix.Model.Rapport
 {

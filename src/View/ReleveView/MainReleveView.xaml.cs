@@ -2,11 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-using WeldaTix.Model.Cameras;
-using WeldaTix.Utilities.Bluetooth;
-using WeldaTix.Model.Explorer;
-using WeldaTix.ViewModel.ReleveViewModel;
-using WeldaTix.ViewModel.GrandeursPhysiquesViewModel;
 using WeldaTix.ViewModel;
 using WeldaTix.Model;
 

@@ -1,12 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using WeldaTix.ViewModel;
-using WeldaTix.ViewModel.ReleveViewModel;
 using System.Windows.Threading;
-using WeldaTix.Model.Explorer;
 using WeldaTix.Model;
 using Microsoft.Win32;
-using WeldaTix.Model.MaterielReleve;
 namespace WeldaTix.View.RubbanView
 {
     /// <summary>

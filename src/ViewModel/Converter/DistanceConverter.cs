@@ -20,7 +20,7 @@ namespace WeldaTix.ViewModel.Converter
             // The bound value is in metres. In feet mode it is shown converted, with two decimals
             // and a dot: 5 gives "16.40 ft".
             var valueM = Double.Parse(value.ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
-            if (((App)Application.Current).LengthUnit != LengthUnit.m)
+            if (((App)Application.Current).LengthUnit != LengthUnitEnum.M)
             {
                 valueM = valueM / 0.3048;
                 return valueM.ToString("F" + ChiffresApresVirgule, CultureInfo.InvariantCulture) + " ft";

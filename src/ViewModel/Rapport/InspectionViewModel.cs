@@ -8,11 +8,6 @@ using System;
 using WeldaTix.Model.Images;
 using System.Collections.Generic;
 using System.Windows.Controls;
-using WeldaTix.View.Releves;
-using WeldaTix.ViewModel.Conversion;
-using WeldaTix.Model.Sauvegardes;
-using WeldaTix.Model.Base;
-using WeldaTix.Localization;
 using System.Collections.Specialized;
 
 

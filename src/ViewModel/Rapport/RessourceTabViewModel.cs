@@ -1,5 +1,3 @@
-using Microsoft.Windows.Controls.Ribbon;
-using WeldaTix.Properties;
 using WeldaTix.ViewModel.Converter;
 using WeldaTix.ViewModel.Releve.ImagesViewModel;
 using System;

@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using WeldaTix.Model.Isotherme;
-using WeldaTix.ViewModel.ReleveViewModel.OutilsViewModel;
-using WeldaTix.Utilities;
 using OxyPlot.Axes;
 using WeldaTix.Model.Images;
 

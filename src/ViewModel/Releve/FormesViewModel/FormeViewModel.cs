@@ -1,6 +1,5 @@
 using WeldaTix.Model.Formes;
 using WeldaTix.ViewModel.Releve.ImagesViewModel;
-using WeldaTix.ViewModel.IRImage;
 using System.Collections.ObjectModel;
 using WeldaTix.Model;
 using System;
@@ -13,7 +12,6 @@ using System.Windows.Data;
 using System.Windows.Media;
 using MathNet.Numerics.LinearAlgebra.Single;
 using System.IO;
-using OxyPlot.Wpf;
 using Microsoft.Win32;
 using WeldaTix.ViewModel.Converter;
 using WeldaTix.Model.Images;
@@ -272,9 +270,21 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         }
 
         /// <summary>
-        /// This builds a new PlotModel on every get, but the axes, series and annotations are the
-        /// same collections as in ModelGraphiqueForme. Only the background, margins and font size
-        /// differ. ModelGraphiqueForme must be non-null when this getter is read.
+        /// Copie superficielle d'un élément de graphique, détachée de son PlotModel pour pouvoir
+        /// être ajoutée à un autre.
+        /// </summary>
+        private static T CopierElement<T>(T element) where T : Element
+        {
+            T copie = (T)typeof(object).GetMethod("MemberwiseClone", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(element, null);
+            typeof(Element).GetProperty("Parent").SetValue(copie, null);
+            return copie;
+        }
+
+        /// <summary>
+        /// This builds a new PlotModel on every get, with copies of the axes, series and
+        /// annotations of ModelGraphiqueForme (OxyPlot 2 lets an element belong to one model
+        /// only). Only the background, margins and font size differ. ModelGraphiqueForme must be
+        /// non-null when this getter is read.
         /// </summary>
         public PlotModel ModelGraphiqueForme2
         {
@@ -284,11 +294,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 {
                     Background = OxyColor.FromArgb(0, 0, 0, 0),
                     Title = ModelGraphiqueForme.Title,
-                    Axes = ModelGraphiqueForme.Axes,
-                    Annotations = ModelGraphiqueForme.Annotations,
-                    Series = ModelGraphiqueForme.Series,
                     PlotType = ModelGraphiqueForme.PlotType,
-                    AutoAdjustPlotMargins = ModelGraphiqueForme.AutoAdjustPlotMargins,
                     AxisTierDistance = ModelGraphiqueForme.AxisTierDistance,
                     IsLegendVisible = ModelGraphiqueForme.IsLegendVisible,
                     Subtitle = ModelGraphiqueForme.Subtitle,
@@ -296,6 +302,9 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                     LegendMargin = 0,
                     PlotMargins = new OxyThickness(0, 0, 0, 0)
                 };
+                foreach (Axis axe in ModelGraphiqueForme.Axes) tempModel.Axes.Add(CopierElement(axe));
+                foreach (OxyPlot.Annotations.Annotation annotation in ModelGraphiqueForme.Annotations) tempModel.Annotations.Add(CopierElement(annotation));
+                foreach (Series serie in ModelGraphiqueForme.Series) tempModel.Series.Add(CopierElement(serie));
 
                 return tempModel;
             }

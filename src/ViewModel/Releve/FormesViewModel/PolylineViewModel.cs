@@ -17,7 +17,6 @@ using OxyPlot.Series;
 using OxyPlot.Axes;
 using WeldaTix.Model;
 using System.Windows.Media;
-using WeldaTix.ViewModel.Releve.MenusOutilsViewModel;
 using System.ComponentModel;
 using WeldaTix.ViewModel.HistoriqueActions;
 using OxyPlot.Annotations;
@@ -222,7 +221,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         /// <param name="widthMdiChild"></param>
         /// <param name="minheightMdiChild"></param>
         /// <param name="minwidthMdiChild"></param>
-        public static void ConfigureMdiChildPolyline(ref UIElement contenuMdiChild, out double heightMdiChild, out double widthMdiChild, out double minheightMdiChild, out double minwidthMdiChild)
+        public static void ConfigureMdiChildPolyline(ref System.Windows.UIElement contenuMdiChild, out double heightMdiChild, out double widthMdiChild, out double minheightMdiChild, out double minwidthMdiChild)
         {
             // Default and minimum window sizes for the chart.
             heightMdiChild = 250;
@@ -343,7 +342,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             GenererPlotDistributionTemperature_Donnees();
             MAJGraphiqueTemperature_Annotations();
 
-            ModelGraphiqueForme.RefreshPlot(true);
+            ModelGraphiqueForme.InvalidatePlot(true);
 
             // maj vue 
             OnPropertyChanged("ModelGraphiqueForme2");
@@ -385,7 +384,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                         }
                     );
 
-            ModelGraphiqueForme.RefreshPlot(true);
+            ModelGraphiqueForme.InvalidatePlot(true);
 
             // maj vue 
             OnPropertyChanged("ModelGraphiqueForme2");

@@ -1,10 +1,8 @@
 using WeldaTix.Model.Formes;
-using WeldaTix.Model.Palette;
 using WeldaTix.ViewModel.HistoriqueActions;
 using WeldaTix.ViewModel.Releve.ImagesViewModel;
 using System.Windows;
 using System.Windows.Controls;
-using RibbonControlsLibrary;
 using System.Windows.Threading;
 
 

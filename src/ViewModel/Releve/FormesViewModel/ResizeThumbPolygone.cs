@@ -9,7 +9,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
     /// <summary>
     /// Handle for one polygon vertex; Tag holds the vertex index and must parse as an integer.
     /// </summary>
-    class ResizeThumbPolygone : ResizeThumb
+    class ResizeThumbPolygone : ThumbPointView
     {
         private int tag;
         private ObservableCollection<Point> pointsPolygone;

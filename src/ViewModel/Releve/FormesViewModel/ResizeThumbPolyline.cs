@@ -11,7 +11,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
     /// Handle for one polyline point; Tag holds its index, and verniers follow the first two
     /// points.
     /// </summary>
-    class ResizeThumbPolyline : ResizeThumb
+    class ResizeThumbPolyline : ThumbPointView
     {
         private int tag;
         private ObservableCollection<Point> pointsPolyligne;

@@ -7,7 +7,6 @@ using WeldaTix.View.ReleveView;
 using WeldaTix.ViewModel.Converter;
 using WeldaTix.ViewModel.HistoriqueActions;
 using WeldaTix.ViewModel.Releve.ImagesViewModel;
-using WeldaTix.ViewModel.Releve.PaletteViewModel;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -153,7 +152,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         /// <summary>
         /// Configure la fenêtre-plot de distribution en température.
         /// </summary>
-        public static void ConfigureMdiChildSurface(ref UIElement contenuMdiChild, out Double heightMdiChild, out Double widthMdiChild, out Double minheightMdiChild, out Double minwidthMdiChild)
+        public static void ConfigureMdiChildSurface(ref System.Windows.UIElement contenuMdiChild, out Double heightMdiChild, out Double widthMdiChild, out Double minheightMdiChild, out Double minwidthMdiChild)
         {
             heightMdiChild = 250;
             widthMdiChild = 400;
@@ -258,7 +257,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         {
             GenererPlotHistogrammeTemperature_Donnees();
             MAJExtremumPlotDistributionTemperature();
-            ModelGraphiqueForme.RefreshPlot(true);
+            ModelGraphiqueForme.InvalidatePlot(true);
             OnPropertyChanged("ModelGraphiqueForme2");
         }
 
@@ -287,7 +286,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                     i++;
                 }
                 ModelGraphiqueForme.Series.Add(courbe);
-                ModelGraphiqueForme.RefreshPlot(true);
+                ModelGraphiqueForme.InvalidatePlot(true);
                 OnPropertyChanged("ModelGraphiqueForme2");
             }
         }

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using WeldaTix.Fusion;
 using WeldaTix.Model.Images;
-using WeldaTix.View.Dialogs;
 using WeldaTix.View.ReleveView;
 using Screenshot = WeldaTix.Model.Images.Screenshot;
 

@@ -18,22 +18,17 @@ using OxyPlot;
 using OxyPlot.Series;
 using WeldaTix.ViewModel.Releve.FormesViewModel;
 using WeldaTix.View.ReleveView.OutilsView;
-using WeldaTix.View.ReleveView.ListeElementsFormesView;
 using WeldaTix.Model.Formes;
 using WeldaTix.Model.Images.Chunk;
 using WeldaTix.ViewModel.Releve.BluetoothViewModel;
 using WeldaTix.ViewModel.HistoriqueActions;
-using WeldaTix.ViewModel.ItemCBViewModel;
-using WeldaTix.ViewModel.Dossier;
 using WeldaTix.ViewModel.Rapport;
 using System.ComponentModel;
 using System.Windows.Media.Effects;
-using WeldaTix.View.MainView.MainContent.ReleveTemp;
 using System.Globalization;
 using System.Windows.Forms;
 using WeldaTix.ViewModel.Converter;
 using System.IO;
-using WeldaTix.View.MainView.MainContent.UIControl;
 
 namespace WeldaTix.ViewModel.Releve.ImagesViewModel
 {
@@ -964,14 +959,14 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
             ligneMax.TextColor = OxyColors.Red;
 
             //ajout des event handler
-            ligneMin.MouseDown += new EventHandler<OxyMouseEventArgs>((object s, OxyMouseEventArgs e) =>
+            ligneMin.MouseDown += new EventHandler<OxyMouseDownEventArgs>((object s, OxyMouseDownEventArgs e) =>
             {
                 if (e.ChangedButton == OxyMouseButton.Left)
                 {
                     // Thickens the line while it is dragged; MouseUp divides by the same factor,
                     // so the two handlers must stay paired or the thickness drifts.
                     ligneMin.StrokeThickness = ligneMin.StrokeThickness * zoomOnFocus;
-                    this.PlotDistributionTemperature.RefreshPlot(false);
+                    this.PlotDistributionTemperature.InvalidatePlot(false);
                     e.Handled = true;
                 }
             });
@@ -993,22 +988,22 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
                 // Inverse of the position formula above: bar index back to temperature. Setting
                 // AjustementMin here recomputes the bitmap on every mouse move.
                 this.AjustementMin = (float)pos * differenceDeTempParBar + TempMin;
-                this.PlotDistributionTemperature.RefreshPlot(false);
+                this.PlotDistributionTemperature.InvalidatePlot(false);
                 e.Handled = true;
             });
             ligneMin.MouseUp += new EventHandler<OxyMouseEventArgs>((object s, OxyMouseEventArgs e) =>
             {
                 ligneMin.StrokeThickness = ligneMin.StrokeThickness / zoomOnFocus;
-                this.PlotDistributionTemperature.RefreshPlot(false);
+                this.PlotDistributionTemperature.InvalidatePlot(false);
                 e.Handled = true;
             });
 
-            ligneMax.MouseDown += new EventHandler<OxyMouseEventArgs>((object s, OxyMouseEventArgs e) =>
+            ligneMax.MouseDown += new EventHandler<OxyMouseDownEventArgs>((object s, OxyMouseDownEventArgs e) =>
             {
                 if (e.ChangedButton == OxyMouseButton.Left)
                 {
                     ligneMax.StrokeThickness = ligneMax.StrokeThickness * zoomOnFocus;
-                    this.PlotDistributionTemperature.RefreshPlot(false);
+                    this.PlotDistributionTemperature.InvalidatePlot(false);
                     e.Handled = true;
                 }
             });
@@ -1030,13 +1025,13 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
                 // The +1 matches the -1 used when the line was placed, so the maximum line at bar
                 // 49 of 50 maps back to TempMax.
                 this.AjustementMax = (float)(pos+1) * differenceDeTempParBar + TempMin;
-                this.PlotDistributionTemperature.RefreshPlot(false);
+                this.PlotDistributionTemperature.InvalidatePlot(false);
                 e.Handled = true;
             });
             ligneMax.MouseUp += new EventHandler<OxyMouseEventArgs>((object s, OxyMouseEventArgs e) =>
             {
                 ligneMax.StrokeThickness = ligneMax.StrokeThickness / zoomOnFocus;
-                this.PlotDistributionTemperature.RefreshPlot(false);
+                this.PlotDistributionTemperature.InvalidatePlot(false);
                 e.Handled = true;
             });
 
@@ -1069,7 +1064,7 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
             }
             
             this.PlotDistributionTemperature.Series.Add(newColumnSeries);
-            this.PlotDistributionTemperature.RefreshPlot(true);
+            this.PlotDistributionTemperature.InvalidatePlot(true);
         }
         private void DoBornesPaletteAutomatiques()
         {
@@ -1089,7 +1084,7 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
             ligneMin.X = 0;
             PlotDistributionTemperature.Annotations.Add(ligneMin);
             PlotDistributionTemperature.Annotations.Add(ligneMax);
-            PlotDistributionTemperature.RefreshPlot(true);
+            PlotDistributionTemperature.InvalidatePlot(true);
         }
         private void MAJExtremumPlotDistributionTemperature()
         {

@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using WeldaTix.Model.Images;
-using WeldaTix.Helper;
 
 namespace WeldaTix.ViewModel.Releve.ImagesViewModel
 {

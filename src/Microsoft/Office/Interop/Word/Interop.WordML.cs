@@ -208,4 +208,27 @@ namespace Microsoft.Office.Interop.Word {
             System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Struct)] ref object FixedFormatExtClassPtr);
         #endregion
     }
+
+    /// <summary>
+    /// The Word application as created by the program: CoClass lets "new Application()" start Word
+    /// through its CLSID (000209FF), the same one ApercuViewModel uses.
+    /// </summary>
+    [System.Runtime.InteropServices.ComImport,
+    System.Runtime.InteropServices.Guid("00020970-0000-0000-C000-000000000046"),
+    System.Runtime.InteropServices.CoClass(typeof(ApplicationClass))]
+    public interface Application : _Application {
+    }
+
+    [System.Runtime.InteropServices.ComImport,
+    System.Runtime.InteropServices.Guid("000209FF-0000-0000-C000-000000000046")]
+    public class ApplicationClass {
+    }
+
+    /// <summary>
+    /// A Word document, as returned by Documents.Open.
+    /// </summary>
+    [System.Runtime.InteropServices.ComImport,
+    System.Runtime.InteropServices.Guid("0002096B-0000-0000-C000-000000000046")]
+    public interface Document : _Document {
+    }
 }
