@@ -19,7 +19,7 @@ namespace WeldaTix.Model.Images
     /// Class ImageIR, gestion de l'affichage d'une image sanseuil format BMP-Ithertherm
     /// </summary>
     [Serializable]
-    class ImageIR : ImageModel, IMaterielModel
+    partial class ImageIR : ImageModel, IMaterielModel
     {
         #region Variables d'instance
         private ImageFusionnee imageFusionnee = null;
@@ -603,36 +603,6 @@ namespace WeldaTix.Model.Images
             if (c == valeurCrcParse)
                 return true;
             return false;
-        }
-
-        /// <summary>
-        /// Converti un tableau de byte en valeur, encoder indique le type de gestion pour le tableau
-        /// </summary>
-        /// <param name="tab">tableau source</param>
-        /// <param name="offset">zone de lecture en partant de la deuxieme position</param>
-        /// <param name="taille">taille d'octet a lire</param>
-        /// <param name="encodage">truc pour littleEndian</param>
-        /// <returns>byte convertit en nombre</returns>  
-        public static double ValeurChamp(byte[] tab, int offset, int taille, bool encodage)
-        {
-            double resultat = 0;
-            if (encodage)
-            {
-                for (int i = 0; i < taille; i++)
-                {
-                    resultat += tab[offset + i] * Math.Pow(256, i);
-                }
-            }
-            else
-            {
-                int pow = taille - 1;
-                for (int i = 0; i < taille; i++)
-                {
-                    resultat += tab[offset + i] * Math.Pow(256, pow);
-                    pow--;
-                }
-            }
-            return resultat;
         }
 
         /// <summary>

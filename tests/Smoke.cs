@@ -1,0 +1,1 @@
+namespace WeldaTix.Tests { public class Smoke { [Xunit.Fact] public void Ok() {} } }
