@@ -1,1 +1,0 @@
-namespace WeldaTix.Tests { public class Smoke { [Xunit.Fact] public void Ok() {} } }
