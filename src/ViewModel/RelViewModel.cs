@@ -282,6 +282,8 @@ namespace WeldaTix.ViewModel
             // view model lives as long as the main window's survey view.
             mainViewModel.MainWindow.Releve.GridSplitterButtonMaskExplorer.MouseDown += MasquerExplorer; // Gère le clic sur le bouton pour masquer l'explorer
             mainViewModel.MainWindow.Releve.GridSplitterButtonShowExplorer.MouseDown += AfficherExplorer; 
+            // Changement de cible des grandeurs physiques : la commande reçoit la ComboBox
+            mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.selectionCible.SelectionChanged += (sender, e) => GrandeursPhysiquesSelectionChanged.Execute(sender);
 
         }
 
