@@ -129,18 +129,20 @@ namespace WeldaTix.Model.Formes
             tempMoy = 0;
 
             float newTemp;
+            int nbPoints = 0; // sans les séparateurs (-1,-1) des polylignes
             foreach (PointInt pointInt in ListePoint)
             {
                 if (pointInt.X != -1 || pointInt.Y != -1)
                 {
                     newTemp = TemperaturesActuelles[pointInt.Y, pointInt.X];
+                    nbPoints++;
                     tempMoy += newTemp;
                     tempMax = Math.Max(tempMax, newTemp);
                     tempMin = Math.Min(tempMin, newTemp);
                 }
 
             }
-            tempMoy /= ListePoint.Count;
+            tempMoy /= nbPoints;
         }
 
         public abstract void CalculPoints();

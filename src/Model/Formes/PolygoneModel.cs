@@ -179,7 +179,7 @@ namespace WeldaTix.Model.Formes
 
 
                 //Boucle qui permet de colorier seulement l'intervalle impair donc l'intérieur du polygone parmis tous les intervalles possibles
-                for (int i = 0; i < Math.Max(0, yMax - yMin); i++)
+                for (int i = 0; i < Math.Max(0, yMax - yMin + 1); i++)
                 {
                     if (intersections[i].Count == 1)
                         tempMoy += this.AjouterPoint(new PointInt(intersections[i][0], i + yMin));

@@ -302,10 +302,10 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
 
                 for (int i = 0; i < ListePoint.Count; i++)
                 {
-                    // Only points strictly inside the temperature array are plotted; X and Y equal
-                    // to 0 are excluded too, which skips the (-1, -1) markers. The X value stays
+                    // Only points inside the temperature array are plotted, which skips the
+                    // (-1, -1) markers. The X value stays
                     // the index i, so skipped points leave gaps on the axis.
-                    if (ListePoint[i].X > 0 && ListePoint[i].Y > 0 && ListePoint[i].X < this.TemperaturesActuelles.GetLength(1) && ListePoint[i].Y < this.TemperaturesActuelles.GetLength(0))
+                    if (ListePoint[i].X >= 0 && ListePoint[i].Y >= 0 && ListePoint[i].X < this.TemperaturesActuelles.GetLength(1) && ListePoint[i].Y < this.TemperaturesActuelles.GetLength(0))
                     {
                         // The array is indexed [row, column], so Y comes first.
                         converterTemp = new Temperature((decimal)TemperaturesActuelles[(int)ListePoint[i].Y, (int)ListePoint[i].X]);
