@@ -173,8 +173,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
 
                 // A total change of zero in both directions means the shape never moved. The
                 // record inserted at drag start is removed, so undo does not hold a step that
-                // changes nothing.
-                if (e.VerticalChange == 0 && e.HorizontalChange == 0)
+                // changes nothing. After a delete-mode click the last record is the Delete one: it is kept.
+                if (e.VerticalChange == 0 && e.HorizontalChange == 0 && !suppression)
                 {// deplacement pas vraiment fait on retire l historique de l action (grandeurpyhsique inchangée)
                     formeVM.ImageIR.Historique.RemoveLastInsertObject();
                 }

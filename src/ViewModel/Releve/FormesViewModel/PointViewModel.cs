@@ -114,6 +114,13 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             // On met à jour le nouveau Point
             ((PointModel)formeModel).Point = point;
             CreerVisuel();
+            //on indique que l'ont a créer une forme dans l'historique des actions 
+            ChangeRepresentationPoint change = new ChangeRepresentationPoint();
+            change.Action = ActionType.Insert;
+            change.Forme = this;
+            // Recorded last, once the shape is fully built, so an undo of this insert removes a
+            // complete shape.
+            ImageIR.Historique.InsertObjectforUndoRedo(change);
         }
 
         //Méthodes de création des formes sur le canvas (partagées avec les autres formes)
@@ -231,14 +238,6 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             // Physical values are computed only after the view is on the canvas and the shape is
             // selected.
             DoGrandeursPhysiques(false);
-
-            //on indique que l'ont a créer une forme dans l'historique des actions 
-            ChangeRepresentationPoint change = new ChangeRepresentationPoint();
-            change.Action = ActionType.Insert;
-            change.Forme = this;
-            // Recorded last, once the shape is fully built, so an undo of this insert removes a
-            // complete shape.
-            ImageIR.Historique.InsertObjectforUndoRedo(change);
         }
     }
 }

@@ -248,7 +248,6 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             // When rebuilding from a model, points already exist, so construction is false and a
             // copy is passed to avoid changing the list being enumerated.
             AjoutResizeMoveThumb(false, new System.Windows.Media.PointCollection(PolygonePoints));
-            SauvegarderEtat();
             // A chart window that was open when saved is reopened with the shape.
             if (formeModel.GrapheAssocieOuvert)
             {
