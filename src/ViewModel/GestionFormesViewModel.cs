@@ -69,9 +69,9 @@ namespace WeldaTix.ViewModel
             {
                 if (supprimerForme == null)
                 {
-                    // Only the enabled state is wired; running the command does nothing.
+                    // Deletes the selected shapes, as the Delete key does.
                     supprimerForme = new RelayCommand(
-                       () => { },
+                       () => (mainViewModel.RelViewModel.MdiChildActive as ImageIRViewModel)?.FormeCanvasViewModel.SupprimerFormesSelectionnees(),
                        () => CanGererSupprimer()
                     );
                 }
@@ -85,9 +85,9 @@ namespace WeldaTix.ViewModel
             {
                 if (vernier == null)
                 {
-                    // Enabled when a polyline has exactly two points, but running it does nothing.
+                    // Enabled when a polyline has exactly two points; chooses the vernier tool.
                     vernier = new RelayCommand(
-                        () => { },
+                        () => (mainViewModel.RelViewModel.MdiChildActive as ImageIRViewModel).FormeCanvasViewModel.TypeForme = FormesTypes.VernierType,
                         () => CanDoVernier()
                     );
                 }

@@ -55,7 +55,7 @@ namespace WeldaTix.ViewModel
                 if (activeMin == null)
                 {
                     activeMin = new RelayCommand(
-                        () => DoActiveMinMax(),
+                        () => DoActiveMinMax(true),
                         () => CanActiveTemperature()
                     );
                 }
@@ -64,7 +64,7 @@ namespace WeldaTix.ViewModel
         }
 
         /// <summary>
-        /// Min and Max run the same action, which creates both markers together.
+        /// Min and Max share DoActiveMinMax; each one shows or hides its own marker.
         /// </summary>
         public ICommand ActiveMax
         {
@@ -73,7 +73,7 @@ namespace WeldaTix.ViewModel
                 if (activeMax == null)
                 {
                     activeMax = new RelayCommand(
-                         () => DoActiveMinMax(),
+                         () => DoActiveMinMax(false),
                          () => CanActiveTemperature()
                      );
                 }
@@ -111,20 +111,14 @@ namespace WeldaTix.ViewModel
             }
         }
 
-        private void DoActiveMinMax()
+        private void DoActiveMinMax(bool min)
         {
-            // The direct cast relies on CanActiveTemperature having passed; an active child that
-            // is an ImageModelViewModel with IsImageIR but not an ImageIRViewModel would throw
-            // here.
-            FormeCanvasViewModel formeCanvas = ((ImageIRViewModel)mainViewModel.RelViewModel.MdiChildActive).FormeCanvasViewModel;
-            if (formeCanvas != null)
+            ImageIRViewModel imgIR = mainViewModel.RelViewModel.MdiChildActive as ImageIRViewModel;
+            if (imgIR != null)
             {
-                //on fait le calcul de minmax seulement s'il n'est pas déjà fait (bug de la barre d'outils qui est rafraîchit plusieurs fois lors de la création de l'image
-                // => donc rappelle la commande Do Active Min Max plusieurs fois de suite
-                if (formeCanvas.Max == null || formeCanvas.Min == null)
-                {
-                    ((ImageIRViewModel)mainViewModel.RelViewModel.MdiChildActive).FormeCanvasViewModel.createMinMax();
-                }
+                // A toggle: each call shows or hides the marker (created by the FormeCanvasViewModel constructor).
+                if (min) imgIR.MinVisible = !imgIR.MinVisible;
+                else imgIR.MaxVisible = !imgIR.MaxVisible;
             }
         }
 

@@ -546,7 +546,12 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         protected void OnPreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Delete)
-            {
+                SupprimerFormesSelectionnees();
+        }
+
+        //Supprime les formes sélectionnées (touche Suppr et commande SupprimerForme du ruban)
+        public void SupprimerFormesSelectionnees()
+        {
                // Goes backwards because DeleteOne shrinks the list. Only shapes whose edit handles
                // are visible, meaning selected, are deleted.
                for (int i = imageIRViewModel.ListeFormeViewModel.Count - 1; i >= 0; i--)
@@ -567,7 +572,6 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                         DeleteOne(imageIRViewModel.ListeFormeViewModel[i]);
                     }
                 }
-            }
         }
 
         /// <summary>
