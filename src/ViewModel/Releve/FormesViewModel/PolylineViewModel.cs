@@ -448,11 +448,11 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         /// </summary>
         /// <param name="p"></param>
         /// <returns></returns>
-        private VernierViewModel InstancierEtAjouterVernier(Point p)
+        private VernierViewModel InstancierEtAjouterVernier(Point p, VernierModel vernierModel = null)
         {
             // Creates the view model and places it at p, then adds it to the collection, whose
             // change notice redraws the annotations.
-            VernierViewModel vernier = new VernierViewModel(p, PolylinePoints[0], PolylinePoints[1], ((PolylineContentControl)FormeVue).CanvasForme, this);
+            VernierViewModel vernier = new VernierViewModel(p, PolylinePoints[0], PolylinePoints[1], ((PolylineContentControl)FormeVue).CanvasForme, this, vernierModel);
             vernier.CreateFormeDown(p);
             VernierViewModels.Add(vernier);
             return vernier;
@@ -719,9 +719,9 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
 
                 foreach (VernierModel vernier in ((PolylineModel)formeModel).Verniers)
                 {
-                    // Rebuilds each stored cursor from its percentage along the line rather than
-                    // from a screen point.
-                    this.InstancierEtAjouterVernier(Mesures.GetVernierPoint(PolylinePoints[0],PolylinePoints[1], vernier.Pourcentage));
+                    // Rebuilds each stored cursor (with its stored model) from its percentage along
+                    // the line rather than from a screen point.
+                    this.InstancierEtAjouterVernier(Mesures.GetVernierPoint(PolylinePoints[0],PolylinePoints[1], vernier.Pourcentage), vernier);
                 }
             }
 

@@ -35,7 +35,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             }
         }
         /// <summary>
-        /// Every assignment, including the one made during construction, calls back into the
+        /// Every assignment, including the one made by CreateFormeDown, calls back into the
         /// polyline. PolyligneViewModel must therefore be set first.
         /// </summary>
         public double Pourcentage
@@ -62,8 +62,12 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         
 
         #region Constructors
-        public VernierViewModel(Point pointVernier, Point p1, Point p2, Canvas canvasLigne, PolylineViewModel polyligneViewModel)
+        public VernierViewModel(Point pointVernier, Point p1, Point p2, Canvas canvasLigne, PolylineViewModel polyligneViewModel, VernierModel vernierModel = null)
         {
+            //Vernier sauvegardé : on garde son modèle (celui de la liste Verniers de la polyligne)
+            if (vernierModel != null)
+                this.vernierModel = vernierModel;
+
             //On recupere la polyligne model
             PolyligneViewModel = polyligneViewModel;
 
@@ -75,26 +79,25 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             P1 = p1;
             P2 = p2;
 
-            // The view is created before CalculPourcentage runs, because setting the percentage
-            // notifies the polyline.
+            // The view is created here; CreateFormeDown computes the percentage once the point is
+            // snapped onto the line.
             VernierVue = new VernierContentControlView();
             VernierVue.DataContext = this;
-
-
-            CalculPourcentage();
            
         }
         #endregion
 
         #region Methodes
         /// <summary>
-        /// Snaps the clicked point onto the segment with Mesures.CorrectionVernier, then places a
+        /// Snaps the clicked point onto the segment with Mesures.CorrectionVernier (the percentage
+        /// is computed from the snapped point), then places a
         /// styled thumb centred on it. If the style is missing, no thumb is added, but the empty
         /// view is still placed on the line's canvas.
         /// </summary>
         public void CreateFormeDown(Point p)
         {
             CoordoneVernier = Mesures.CorrectionVernier(P1, P2, p);
+            CalculPourcentage();
             
             VernierVue.VernierControl = new MoveThumbVernier();
             VernierVue.VernierControl.DataContext = this;
