@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
@@ -97,8 +98,8 @@ namespace WeldaTix.ViewModel
         private ListSortDirection _lastDirection = ListSortDirection.Ascending;
 
         /// <summary>
-        /// Each sort assigns a new collection to ListeFormeViewModel instead of reordering the
-        /// existing one. Bindings follow only if that property raises change notification. OrderBy
+        /// Each sort reorders the existing ListeFormeViewModel in place (Move), so the handlers
+        /// subscribed to it keep seeing the shapes added later. OrderBy
         /// is stable, so equal keys keep their previous order.
         /// </summary>
         private void Sort(string sortBy, ListSortDirection direction)
@@ -110,57 +111,69 @@ namespace WeldaTix.ViewModel
                 if (sortBy == "Objet")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderBy(i => i.Nom));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.Nom));
                     else
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderByDescending(i => i.Nom));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.Nom));
                 }
                 else if (sortBy == "Temp. Moy.")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderBy(i => i.TempMoy));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.TempMoy));
                     else
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderByDescending(i => i.TempMoy));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.TempMoy));
 
                 }
                 else if (sortBy == "Temp. Max.")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderBy(i => i.TempMax));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.TempMax));
                     else
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderByDescending(i => i.TempMax));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.TempMax));
                 }
                 else if (sortBy == "Temp. Min.")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderBy(i => i.TempMin));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.TempMin));
                     else
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderByDescending(i => i.TempMin));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.TempMin));
                 }
                 else if (sortBy == "Emissivite")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderBy(i => i.GrandeursPhysiquesActuelles.Emissivite));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.GrandeursPhysiquesActuelles.Emissivite));
                     else
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderByDescending(i => i.GrandeursPhysiquesActuelles.Emissivite));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.GrandeursPhysiquesActuelles.Emissivite));
                 }
                 else if (sortBy == "Temp. Amb.")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderBy(i => i.GrandeursPhysiquesActuelles.TempAmbiante));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.GrandeursPhysiquesActuelles.TempAmbiante));
                     else
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderByDescending(i => i.GrandeursPhysiquesActuelles.TempAmbiante));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.GrandeursPhysiquesActuelles.TempAmbiante));
                 }
                 else if (sortBy == "Dist. Effec.")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderBy(i => i.GrandeursPhysiquesActuelles.DistanceEffective));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.GrandeursPhysiquesActuelles.DistanceEffective));
                     else
-                        sol.ListeFormeViewModel = new ObservableCollection<FormeViewModel>(sol.ListeFormeViewModel.OrderByDescending(i => i.GrandeursPhysiquesActuelles.DistanceEffective));
+                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.GrandeursPhysiquesActuelles.DistanceEffective));
                 }
                 else
                 {
                     return;
                 }
+            }
+        }
+
+        //Réordonne la liste existante selon l'ordre trié (sans la remplacer)
+        private static void Reordonner(ObservableCollection<FormeViewModel> liste, IEnumerable<FormeViewModel> ordre)
+        {
+            List<FormeViewModel> trie = ordre.ToList();
+            for (int i = 0; i < trie.Count; i++)
+            {
+                int ancien = liste.IndexOf(trie[i]);
+                if (ancien != i)
+                    liste.Move(ancien, i);
             }
         }
     }

@@ -613,7 +613,7 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
                         zoomCoef = MdiChild.MinHeight / Height100PerDisplay * 100;
                     }
                 }
-                OnPropertyChanged("zoomCoef");
+                OnPropertyChanged("ZoomCoef");
             }
         }
 

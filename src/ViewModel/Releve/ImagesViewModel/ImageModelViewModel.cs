@@ -138,7 +138,7 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
                     }
                 }
 
-                OnPropertyChanged("zoomCoef");
+                OnPropertyChanged("ZoomCoef");
             }
         }
 
