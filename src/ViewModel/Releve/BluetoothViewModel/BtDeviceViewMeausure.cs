@@ -254,7 +254,8 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
 
             // Throws if the parameter is not a boxed boolean.
             bool choSave = (bool)param;
-            bool usedBefore = false;
+            // Already influencing (re-applied by RefreshTabBluetooth): the original value is already saved.
+            bool usedBefore = (MeasureUse == e_BtMeasureUse.BT_MEAS_INFLUENCE);
             if (choSave)
             {
                 // Only one measure of a given type may influence at a time, so any other
@@ -270,6 +271,7 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
                         usedBefore = true;
                     }
                 }
+                MeasureUse = e_BtMeasureUse.BT_MEAS_INFLUENCE;
 
                 switch (Measure.ident)
                 {
@@ -337,9 +339,9 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
             }
             else
             {
-                // Release marks this measure unused before restoring, so the table and later
+                // Release marks this measure back to used before restoring, so the table and later
                 // refreshes no longer count it as influencing.
-                MeasureUse = e_BtMeasureUse.BT_MEAS_UNUSED;
+                MeasureUse = e_BtMeasureUse.BT_MEAS_USED;
                 switch (Measure.ident)
                 {
                     case e_MeasureType.MEASURE_CODE_DISTANCE:
