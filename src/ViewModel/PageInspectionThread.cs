@@ -242,8 +242,8 @@ namespace WeldaTix.ViewModel
 
                     // These results are kept in fields, not locals, because the temperature scale
                     // built later in RemplirImagesTableau reads them.
-                    widthPixelImageIrPixmap = taillePixelImages * (int)inspection.ImageIRViewModel.ScreenshotImageFormes.Height / maxWidthHeight;
-                    heigthPixelImageIRPixmap = taillePixelImages * (int)inspection.ImageIRViewModel.ScreenshotImageFormes.Width / maxWidthHeight;
+                    widthPixelImageIrPixmap = taillePixelImages * (int)inspection.ImageIRViewModel.ScreenshotImageFormes.Width / maxWidthHeight;
+                    heigthPixelImageIRPixmap = taillePixelImages * (int)inspection.ImageIRViewModel.ScreenshotImageFormes.Height / maxWidthHeight;
                     Picture pictureIR = imageTempIR.CreatePicture(heigthPixelImageIRPixmap, widthPixelImageIrPixmap);
                     return pictureIR;
 
