@@ -552,9 +552,9 @@ namespace WeldaTix.ViewModel
 
                 try
                 {
-                    // The template is filled again only when Word was not detected; otherwise the
-                    // export reads the file left by the last preview.
-                    if (!interopPresent)
+                    // The template is filled again (Word is needed for the PDF), so the export does
+                    // not read the file left by the last preview.
+                    if (interopPresent)
                     {
                         RemplirTemplate();
                     }
@@ -634,15 +634,17 @@ namespace WeldaTix.ViewModel
                 printDialog.PageRangeSelection = PageRangeSelection.AllPages;
                 printDialog.UserPageRangeEnabled = true;
 
-                // Fills the template before the dialog opens, so xpsDoc holds the current report
-                // when the user confirms.
+                // Fills the template and converts it to XPS before the dialog opens, so xpsDoc
+                // holds the current report when the user confirms.
                 RemplirTemplate();
+                creationEtApercuThread.ApercuDocumentXPS(cheminRapport);
+                NumTemplate++; // as for a preview, so FermerFichierXPS closes this XPS file
 
                 Nullable<bool> result = printDialog.ShowDialog();
 
                 if (result == true)
                 {
-                        // xpsDoc is set by the fill step; if it is still null this throws and the
+                        // xpsDoc is set by ApercuDocumentXPS; if it is still null this throws and the
                         // generic error message is shown.
                         var fds = xpsDoc.GetFixedDocumentSequence();
 

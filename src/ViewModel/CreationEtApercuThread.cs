@@ -144,7 +144,7 @@ namespace WeldaTix.ViewModel
         /// then "rapport1.xps". The file of the previous preview can still be held open while the
         /// new one is written.
         /// </summary>
-        private void ApercuDocumentXPS(string Filename)
+        public void ApercuDocumentXPS(string Filename)
         {
 
             string tempFileName = Path.GetDirectoryName(Filename) + "\\" + Path.GetFileNameWithoutExtension(Filename) + numTemplate + ".xps";
