@@ -188,7 +188,7 @@ namespace WeldaTix.ViewModel
                         // The audio note shares the image's base name with a .wav extension, for
                         // example "img01.jpg" gives "img01.wav" in the extraction folder.
                         Uri wavUri = new Uri(uriBase, imageName.Substring(0, imageName.Length - Path.GetExtension(imageName).Length) +
-                                                    this.MainViewModel.RmRapport.GetString(".wav"));
+                                                    ".wav");
                         if (File.Exists(wavUri.LocalPath))
                         {
                             imageIRVM.WavPath = wavUri.LocalPath;
