@@ -302,10 +302,10 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
 
                 for (int i = 0; i < ListePoint.Count; i++)
                 {
-                    // Only points strictly inside the temperature array are plotted; X and Y equal
-                    // to 0 are excluded too, which skips the (-1, -1) markers. The X value stays
+                    // Only points inside the temperature array are plotted, which skips the
+                    // (-1, -1) markers. The X value stays
                     // the index i, so skipped points leave gaps on the axis.
-                    if (ListePoint[i].X > 0 && ListePoint[i].Y > 0 && ListePoint[i].X < this.TemperaturesActuelles.GetLength(1) && ListePoint[i].Y < this.TemperaturesActuelles.GetLength(0))
+                    if (ListePoint[i].X >= 0 && ListePoint[i].Y >= 0 && ListePoint[i].X < this.TemperaturesActuelles.GetLength(1) && ListePoint[i].Y < this.TemperaturesActuelles.GetLength(0))
                     {
                         // The array is indexed [row, column], so Y comes first.
                         converterTemp = new Temperature((decimal)TemperaturesActuelles[(int)ListePoint[i].Y, (int)ListePoint[i].X]);
@@ -448,11 +448,11 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         /// </summary>
         /// <param name="p"></param>
         /// <returns></returns>
-        private VernierViewModel InstancierEtAjouterVernier(Point p)
+        private VernierViewModel InstancierEtAjouterVernier(Point p, VernierModel vernierModel = null)
         {
             // Creates the view model and places it at p, then adds it to the collection, whose
             // change notice redraws the annotations.
-            VernierViewModel vernier = new VernierViewModel(p, PolylinePoints[0], PolylinePoints[1], ((PolylineContentControl)FormeVue).CanvasForme, this);
+            VernierViewModel vernier = new VernierViewModel(p, PolylinePoints[0], PolylinePoints[1], ((PolylineContentControl)FormeVue).CanvasForme, this, vernierModel);
             vernier.CreateFormeDown(p);
             VernierViewModels.Add(vernier);
             return vernier;
@@ -719,9 +719,9 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
 
                 foreach (VernierModel vernier in ((PolylineModel)formeModel).Verniers)
                 {
-                    // Rebuilds each stored cursor from its percentage along the line rather than
-                    // from a screen point.
-                    this.InstancierEtAjouterVernier(Mesures.GetVernierPoint(PolylinePoints[0],PolylinePoints[1], vernier.Pourcentage));
+                    // Rebuilds each stored cursor (with its stored model) from its percentage along
+                    // the line rather than from a screen point.
+                    this.InstancierEtAjouterVernier(Mesures.GetVernierPoint(PolylinePoints[0],PolylinePoints[1], vernier.Pourcentage), vernier);
                 }
             }
 
