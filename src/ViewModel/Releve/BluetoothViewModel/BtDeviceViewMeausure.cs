@@ -339,9 +339,9 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
             }
             else
             {
-                // Release marks this measure back to used before restoring, so the table and later
+                // Release marks this measure unused before restoring, so the table and later
                 // refreshes no longer count it as influencing.
-                MeasureUse = e_BtMeasureUse.BT_MEAS_USED;
+                MeasureUse = e_BtMeasureUse.BT_MEAS_UNUSED;
                 switch (Measure.ident)
                 {
                     case e_MeasureType.MEASURE_CODE_DISTANCE:
