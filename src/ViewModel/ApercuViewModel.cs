@@ -439,11 +439,12 @@ namespace WeldaTix.ViewModel
                     Rappelativefusionh *= 5; //Represente le scale, plus il est grand, plus l'image sera grande.
                     Rappelativefusionw *= 5; //Represente le scale, plus il est grand, plus l'image sera grande.
 
-                    // Made visible for the capture only, then hidden again; a hidden canvas does
-                    // not render into the bitmap.
+                    // Made visible for the capture only, then given back its visibility; a hidden
+                    // canvas does not render into the bitmap.
+                    Visibility visibiliteAvant = ctemoin.Visibility;
                     ctemoin.Visibility = Visibility.Visible;
                     insp.ImageFusionneeViewModel.ScreenshotImageFusionnee = Screenshot.SnapShotToBitmap(ctemoin, Rappelativefusionw, Rappelativefusionh);
-                    ctemoin.Visibility = Visibility.Hidden;
+                    ctemoin.Visibility = visibiliteAvant;
                     insp.ImageFusionneeViewModel.ScreenshotImageFusionnee.Freeze();
                 }
 

@@ -55,7 +55,8 @@ namespace OxyPlot.Wpf
         private void OnModelChanged()
         {
             if (this.IsLoaded || this.attached != null) this.Attach(this.Model);
-            this.InvalidatePlot(true);
+            // The program fills a new model after assigning it, so the update waits until then.
+            this.Dispatcher.BeginInvoke(new Action(() => this.InvalidatePlot(true)), System.Windows.Threading.DispatcherPriority.Background);
         }
 
         private void Attach(PlotModel model)
