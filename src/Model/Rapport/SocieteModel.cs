@@ -14,7 +14,7 @@ namespace WeldaTix.Model.Rapport
 
        
         [NonSerialized]
-        private BitmapSource logoSociete = new BitmapImage(new Uri("pack://application:,,,../../Ressources/Icones/1460_PaintPalette_256x256.png"));
+        private BitmapSource logoSociete = new BitmapImage(new Uri("pack://application:,,,/WeldaTix;component/Ressources/Icones/1460_PaintPalette_256x256.png"));
         private System.Drawing.Bitmap SERIALIZ_logoSociete { get; set; }
 
         #region ACCESSEURS
