@@ -199,6 +199,8 @@ namespace WeldaTix.ViewModel
             {
                 StatusBarViewModel.RestaurerMessageDefautText1();
                 RapViewModel.GestionTemplatesViewModel.RemplirListeTemplatesWord();
+                if (RapViewModel.GestionTemplatesViewModel.TemplatesWordFile.Count > 0)
+                    RapViewModel.TemplateWord = RapViewModel.GestionTemplatesViewModel.TemplatesWordFile[0];
             }
         }
 
