@@ -1,48 +1,19 @@
 using System;
-using System.Windows.Input;
 
 namespace WeldaTix.ViewModel
 {
     /// <summary>
-    /// An ICommand without parameter: it runs a delegate, and its enabled state is asked again
-    /// each time CommandManager.RequerySuggested fires, like RelayCommand1Parameter. A missing
+    /// An ICommand without parameter: the parameter of RelayCommand1Parameter is ignored, and the
+    /// enabled state is asked again each time CommandManager.RequerySuggested fires. A missing
     /// canExecute means the command is always enabled.
     /// </summary>
-    public class RelayCommand : ICommand
+    public class RelayCommand : RelayCommand1Parameter
     {
-        readonly Action execute;
-        readonly Func<bool> canExecute;
-
         public RelayCommand(Action execute, Func<bool> canExecute)
+            : base(parameter => execute(), canExecute == null ? null : new Func<object, bool>(parameter => canExecute()))
         {
             if (execute == null)
                 throw new ArgumentNullException("execute");
-
-            this.execute = execute;
-            this.canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add
-            {
-                if (canExecute != null)
-                    CommandManager.RequerySuggested += value;
-            }
-            remove
-            {
-                if (canExecute != null)
-                    CommandManager.RequerySuggested -= value;
-            }
-        }
-
-        public void Execute(object parameter)
-        {
-            execute();
-        }
-        public bool CanExecute(object parameter)
-        {
-            return canExecute == null ? true : canExecute();
         }
     }
 }
