@@ -9,7 +9,8 @@ namespace WeldaTix.Tests
 {
     /// <summary>
     /// J36 et J38 : chaque clé que le code lit dans RmReleve ou RmRapport, descriptions de Priorite
-    /// comprises, existe en français et en anglais (sinon le message affiché est vide).
+    /// comprises, existe en français et en anglais (sinon le message affiché est vide), sous un seul nom
+    /// à la casse près.
     /// </summary>
     public class RessourcesTests
     {
@@ -31,7 +32,11 @@ namespace WeldaTix.Tests
 
             foreach (string fichier in new[] { nom + ".resx", nom + ".en.resx" })
             {
-                var presentes = XDocument.Load(Path.Combine(Src(), "Ressources", fichier)).Root.Elements("data")
+                var donnees = XDocument.Load(Path.Combine(Src(), "Ressources", fichier)).Root.Elements("data").ToList();
+                // Les noms de ressources ignorent la casse : deux noms qui n'en diffèrent que par elle
+                // n'en font qu'un à la construction, et l'un des deux est perdu.
+                Assert.Empty(donnees.GroupBy(d => (string)d.Attribute("name"), System.StringComparer.OrdinalIgnoreCase).Where(g => g.Count() > 1).Select(g => g.Key));
+                var presentes = donnees
                     .Where(d => !string.IsNullOrEmpty((string)d.Element("value"))).Select(d => (string)d.Attribute("name")).ToHashSet();
                 Assert.Empty(cles.Where(c => !presentes.Contains(c)).Distinct());
             }

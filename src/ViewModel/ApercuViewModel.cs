@@ -254,8 +254,9 @@ namespace WeldaTix.ViewModel
 
         private void DoActualiserApercu()
         {
-            // Same three conditions as CanDoActualiserApercu, checked again so a direct call
-            // cannot start a second generation while one is running or from another tab.
+            // Same conditions as CanDoActualiserApercu (LancerGenerationRapport checks the inspection
+            // count), checked again so a direct call cannot start a second generation while one is
+            // running or from another tab.
             if (interopPresent && !UpdateEncours && mainViewModel.MainWindow.Rapport.Onglets.SelectedIndex == 3) {     
                 LancerGenerationRapport();
             }
@@ -263,7 +264,8 @@ namespace WeldaTix.ViewModel
 
         private bool CanDoActualiserApercu()
         {
-            return interopPresent && !UpdateEncours && mainViewModel.MainWindow.Rapport.Onglets.SelectedIndex == 3;
+            return interopPresent && !UpdateEncours && mainViewModel.MainWindow.Rapport.Onglets.SelectedIndex == 3
+                && mainViewModel.RapViewModel.ListeInspectionViewModel.Count > 0;
         }
 
         /**
@@ -330,6 +332,10 @@ namespace WeldaTix.ViewModel
          * */
         private void LancerGenerationRapport()
         {
+            // La page de garde lit la première inspection : pas d'aperçu d'un rapport vide,
+            // comme pour le DOCX, le PDF et l'impression.
+            if (mainViewModel.RapViewModel.ListeInspectionViewModel.Count == 0)
+                return;
             try
             {
                 // Set before the thread starts so the commands and event handlers refuse a new
@@ -526,7 +532,7 @@ namespace WeldaTix.ViewModel
                 }
                 catch
                 {
-                    MessageBox.Show(MainViewModel.RmRapport.GetString("UneErreurSEstProduiteLorsDeLEnregistremenTDuRapport"));
+                    MessageBox.Show(MainViewModel.RmRapport.GetString("UneErreurSEstProduiteLorsDeLEnregistrementDuRapport"));
                 }
             }
         }
@@ -566,7 +572,7 @@ namespace WeldaTix.ViewModel
                 }
                 catch
                 {
-                    MessageBox.Show(MainViewModel.RmRapport.GetString("UneErreurSEstProduiteLorsDeLEnregistremenTDuRapport"));
+                    MessageBox.Show(MainViewModel.RmRapport.GetString("UneErreurSEstProduiteLorsDeLEnregistrementDuRapport"));
                 }
             }
         }
@@ -656,7 +662,7 @@ namespace WeldaTix.ViewModel
             }
             catch
             {
-                MessageBox.Show(MainViewModel.RmRapport.GetString("UneErreurSEstProduiteLorsDeLEnregistremenTDuRapport"));
+                MessageBox.Show(MainViewModel.RmRapport.GetString("UneErreurSEstProduiteLorsDeLEnregistrementDuRapport"));
             }
         }
 #endregion
