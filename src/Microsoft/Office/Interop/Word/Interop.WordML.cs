@@ -10,7 +10,8 @@ namespace Microsoft.Office.Interop.Word {
     [System.Runtime.InteropServices.ComImport,
     System.Runtime.InteropServices.TypeIdentifier,
     System.Reflection.DefaultMember("Item"),
-    System.Runtime.InteropServices.Guid("0002096C-0000-0000-C000-000000000046")]
+    System.Runtime.InteropServices.Guid("0002096C-0000-0000-C000-000000000046"),
+    System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     public interface Documents : System.Collections.IEnumerable {
         /// <summary>
         /// COM dispatches by DispId 19, so that number matters more than the method name. Every
@@ -77,7 +78,8 @@ namespace Microsoft.Office.Interop.Word {
     [System.Runtime.InteropServices.ComImport,
     System.Runtime.InteropServices.Guid("00020970-0000-0000-C000-000000000046"),
     System.Reflection.DefaultMember("Name"),
-    System.Runtime.InteropServices.TypeIdentifier]
+    System.Runtime.InteropServices.TypeIdentifier,
+    System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     public interface _Application {
         
         /// <summary>
@@ -117,7 +119,8 @@ namespace Microsoft.Office.Interop.Word {
     [System.Runtime.InteropServices.ComImport, 
     System.Runtime.InteropServices.TypeIdentifier,
     System.Reflection.DefaultMember("Name"),
-    System.Runtime.InteropServices.Guid("0002096B-0000-0000-C000-000000000046")]
+    System.Runtime.InteropServices.Guid("0002096B-0000-0000-C000-000000000046"),
+    System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     public interface _Document 
     {
 
