@@ -160,11 +160,12 @@ namespace Novacode
         /// <summary>
         /// Replaces every occurrence of search, even one split over several runs: the replacement goes
         /// in the run holding the first character, the rest of the match is cut from the next runs.
+        /// As in InsertText, "\n" in the replacement becomes a line break.
         /// </summary>
         public void ReplaceText(string search, string replace)
         {
             if (string.IsNullOrEmpty(search)) return;
-            replace = replace ?? "";
+            var lines = (replace ?? "").Replace("\r\n", "\n").Split('\n');
             int from = 0, pos;
             while (from <= Text.Length && (pos = Text.IndexOf(search, from, StringComparison.Ordinal)) >= 0)
             {
@@ -178,11 +179,18 @@ namespace Novacode
                     if (a >= s.Length) continue;
                     if (a < 0) a = 0;
                     int n = Math.Min(left, s.Length - a);
-                    t.Text = s.Substring(0, a) + (left == search.Length ? replace : "") + s.Substring(a + n);
+                    bool first = left == search.Length;
+                    t.Text = s.Substring(0, a) + (first ? lines[0] : "") + (first && lines.Length > 1 ? "" : s.Substring(a + n));
                     t.Space = SpaceProcessingModeValues.Preserve;
+                    OpenXmlElement last = t;
+                    for (int i = 1; first && i < lines.Length; i++)
+                    {
+                        last = last.InsertAfterSelf(new W.Break());
+                        last = last.InsertAfterSelf(new W.Text(lines[i] + (i == lines.Length - 1 ? s.Substring(a + n) : "")) { Space = SpaceProcessingModeValues.Preserve });
+                    }
                     left -= n;
                 }
-                from = pos + replace.Length;
+                from = pos + string.Concat(lines).Length;
             }
         }
     }
