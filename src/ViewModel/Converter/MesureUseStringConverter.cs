@@ -1,15 +1,23 @@
 using System;
 using System.Globalization;
+using System.Resources;
 using System.Windows.Data;
 using WeldaTix.Model.Images.Chunk;
 
 namespace WeldaTix.ViewModel.Converter
 {
     /// <summary>
-    /// Texte de l'usage d'une mesure Bluetooth (e_BtMeasureUse).
+    /// Texte de l'usage d'une mesure Bluetooth (e_BtMeasureUse), dans la langue de l'interface (ou
+    /// celle du thread qui crée le rapport).
     /// </summary>
     public class MesureUseStringConverter : IValueConverter
     {
+        #region Attributs
+
+        private static readonly ResourceManager RmRapport = new ResourceManager("WeldaTix.Ressources.Rapport", typeof(MesureUseStringConverter).Assembly);
+
+        #endregion
+
         #region Méthodes
 
         /// <param name="value">e_BtMeasureUse</param>
@@ -22,15 +30,15 @@ namespace WeldaTix.ViewModel.Converter
             switch ((e_BtMeasureUse)value)
             {
                 case e_BtMeasureUse.BT_MEAS_UNUSED:
-                    return "Non utilisée";
+                    return RmRapport.GetString("MesureNonUtilisée");
                 case e_BtMeasureUse.BT_MEAS_USED:
-                    return "Utilisée";
+                    return RmRapport.GetString("MesureUtilisée");
                 case e_BtMeasureUse.BT_MEAS_INFLUENCE:
                     // La mesure remplace la grandeur physique de l'image (température ambiante,
                     // humidité ou distance).
-                    return "Influence";
+                    return RmRapport.GetString("MesureInfluence");
                 default:
-                    return "Inconnue";
+                    return RmRapport.GetString("MesureInconnue");
             }
         }
 
