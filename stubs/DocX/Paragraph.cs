@@ -13,8 +13,8 @@ namespace Novacode
 {
     public enum Alignment { left, center, right, both }
 
-    /// <summary>Line: spacing in lines (1 = single). Before/After: space around the paragraph in points.</summary>
-    public enum LineSpacingType { Line, Before, After }
+    /// <summary>Line: spacing in lines (1 = single). After: space after the paragraph in points.</summary>
+    public enum LineSpacingType { Line, After }
 
     /// <summary>Run formatting; a null property leaves the inherited value.</summary>
     public class Formatting
@@ -147,13 +147,12 @@ namespace Novacode
             P.AppendChild(new W.Run(new W.Drawing(inline)));
         }
 
-        /// <summary>Line: value in lines (1 = single spacing). Before/After: value in points.</summary>
+        /// <summary>Line: value in lines (1 = single spacing). After: value in points.</summary>
         public void SetLineSpacing(LineSpacingType type, float value)
         {
             var pp = Properties();
             var s = pp.SpacingBetweenLines ?? (pp.SpacingBetweenLines = new W.SpacingBetweenLines());
             if (type == LineSpacingType.Line) { s.Line = ((int)Math.Round(value * 240)).ToString(); s.LineRule = W.LineSpacingRuleValues.Auto; }
-            else if (type == LineSpacingType.Before) s.Before = ((int)Math.Round(value * 20)).ToString();
             else s.After = ((int)Math.Round(value * 20)).ToString();
         }
 

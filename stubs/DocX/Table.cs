@@ -6,27 +6,26 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace Novacode
 {
-    /// <summary>None: no style, no borders. TableGrid: single borders on every edge.</summary>
-    public enum TableDesign { None, TableGrid }
-    /// <summary>Contents: columns fit their contents. Window: the table fills the text width. Fixed: fixed layout.</summary>
-    public enum AutoFit { Contents, Window, Fixed }
-    public enum TableBorderType { Top, Bottom, Left, Right, InsideH, InsideV }
-    public enum TableCellBorderType { Top, Bottom, Left, Right }
-    public enum BorderStyle { Tcbs_none, Tcbs_single, Tcbs_double, Tcbs_dotted, Tcbs_dashed }
-    /// <summary>Border widths offered by Word: value = width in eighths of a point (two = 1/2 pt).</summary>
-    public enum BorderSize { one = 2, two = 4, three = 6, four = 8, five = 12, six = 18, seven = 24, eight = 36, nine = 48 }
+    /// <summary>None: no style, no borders.</summary>
+    public enum TableDesign { None }
+    /// <summary>Contents: columns fit their contents.</summary>
+    public enum AutoFit { Contents }
+    public enum TableBorderType { Top }
+    public enum TableCellBorderType { Bottom }
+    public enum BorderStyle { Tcbs_single }
+    /// <summary>Border width: value = width in eighths of a point (two = 1/2 pt).</summary>
+    public enum BorderSize { two = 4 }
 
     /// <summary>A border line: style, width, space in points from the text, color.</summary>
     public class Border
     {
-        readonly BorderStyle style; readonly BorderSize size; readonly int space; readonly System.Drawing.Color color;
+        readonly BorderSize size; readonly int space; readonly System.Drawing.Color color;
         public Border(BorderStyle style, BorderSize size, int space, System.Drawing.Color color)
-        { this.style = style; this.size = size; this.space = space; this.color = color; }
+        { this.size = size; this.space = space; this.color = color; }
 
         internal T Make<T>() where T : W.BorderType, new() => new T
         {
-            Val = style == BorderStyle.Tcbs_single ? W.BorderValues.Single : style == BorderStyle.Tcbs_double ? W.BorderValues.Double
-                : style == BorderStyle.Tcbs_dotted ? W.BorderValues.Dotted : style == BorderStyle.Tcbs_dashed ? W.BorderValues.Dashed : W.BorderValues.None,
+            Val = W.BorderValues.Single,
             Size = (uint)size, Space = (uint)space, Color = $"{color.R:X2}{color.G:X2}{color.B:X2}"
         };
     }
@@ -47,37 +46,24 @@ namespace Novacode
 
         public TableDesign Design
         {
-            get => Props.TableBorders == null ? TableDesign.None : TableDesign.TableGrid;
             set
             {
                 Props.TableStyle = null;
                 Props.TableBorders = null;
-                if (value == TableDesign.TableGrid)
-                    foreach (TableBorderType b in System.Enum.GetValues(typeof(TableBorderType)))
-                        SetBorder(b, new Border(BorderStyle.Tcbs_single, BorderSize.one, 0, System.Drawing.Color.Black));
             }
         }
 
         public AutoFit AutoFit
         {
-            get => Props.TableLayout?.Type?.Value == W.TableLayoutValues.Fixed ? AutoFit.Fixed
-                : Props.TableWidth?.Type?.Value == W.TableWidthUnitValues.Pct ? AutoFit.Window : AutoFit.Contents;
             set
             {
-                Props.TableLayout = new W.TableLayout { Type = value == AutoFit.Fixed ? W.TableLayoutValues.Fixed : W.TableLayoutValues.Autofit };
-                Props.TableWidth = value == AutoFit.Window ? new W.TableWidth { Type = W.TableWidthUnitValues.Pct, Width = "5000" }
-                    : new W.TableWidth { Type = W.TableWidthUnitValues.Auto, Width = "0" };
+                Props.TableLayout = new W.TableLayout { Type = W.TableLayoutValues.Autofit };
+                Props.TableWidth = new W.TableWidth { Type = W.TableWidthUnitValues.Auto, Width = "0" };
             }
         }
 
         public Alignment Alignment
         {
-            get
-            {
-                var v = Props.TableJustification?.Val;
-                return v == null ? Alignment.left : v.Value == W.TableRowAlignmentValues.Center ? Alignment.center
-                    : v.Value == W.TableRowAlignmentValues.Right ? Alignment.right : Alignment.left;
-            }
             set => Props.TableJustification = new W.TableJustification
             {
                 Val = value == Alignment.center ? W.TableRowAlignmentValues.Center : value == Alignment.right ? W.TableRowAlignmentValues.Right : W.TableRowAlignmentValues.Left
@@ -94,15 +80,7 @@ namespace Novacode
         public void SetBorder(TableBorderType type, Border border)
         {
             var b = Props.TableBorders ?? (Props.TableBorders = new W.TableBorders());
-            switch (type)
-            {
-                case TableBorderType.Top: b.TopBorder = border.Make<W.TopBorder>(); break;
-                case TableBorderType.Bottom: b.BottomBorder = border.Make<W.BottomBorder>(); break;
-                case TableBorderType.Left: b.LeftBorder = border.Make<W.LeftBorder>(); break;
-                case TableBorderType.Right: b.RightBorder = border.Make<W.RightBorder>(); break;
-                case TableBorderType.InsideH: b.InsideHorizontalBorder = border.Make<W.InsideHorizontalBorder>(); break;
-                case TableBorderType.InsideV: b.InsideVerticalBorder = border.Make<W.InsideVerticalBorder>(); break;
-            }
+            b.TopBorder = border.Make<W.TopBorder>();
         }
     }
 
@@ -124,13 +102,7 @@ namespace Novacode
         {
             var pr = c.TableCellProperties ?? (c.TableCellProperties = new W.TableCellProperties());
             var b = pr.TableCellBorders ?? (pr.TableCellBorders = new W.TableCellBorders());
-            switch (type)
-            {
-                case TableCellBorderType.Top: b.TopBorder = border.Make<W.TopBorder>(); break;
-                case TableCellBorderType.Bottom: b.BottomBorder = border.Make<W.BottomBorder>(); break;
-                case TableCellBorderType.Left: b.LeftBorder = border.Make<W.LeftBorder>(); break;
-                case TableCellBorderType.Right: b.RightBorder = border.Make<W.RightBorder>(); break;
-            }
+            b.BottomBorder = border.Make<W.BottomBorder>();
         }
     }
 }
