@@ -37,12 +37,8 @@ namespace OxyPlot.Wpf
             set => this.SetValue(ModelProperty, value);
         }
 
-        /// <summary>Input controller; OxyPlot.Core's default <see cref="PlotController"/> unless set.</summary>
-        public IPlotController Controller
-        {
-            get => this.controller ?? (this.controller = new PlotController());
-            set => this.controller = value;
-        }
+        /// <summary>Input controller: OxyPlot.Core's default <see cref="PlotController"/>.</summary>
+        public IPlotController Controller => this.controller ?? (this.controller = new PlotController());
 
         public PlotModel ActualModel => this.Model;
 

@@ -12,7 +12,7 @@ namespace OxyPlot.Wpf
         /// Draws <paramref name="model"/> at <paramref name="width"/> x <paramref name="height"/> (device-independent
         /// units) over <paramref name="background"/>; the bitmap has <paramref name="resolution"/> dpi.
         /// </summary>
-        public static BitmapSource ExportToBitmap(PlotModel model, int width, int height, OxyColor background, double resolution = 96)
+        public static BitmapSource ExportToBitmap(PlotModel model, int width, int height, OxyColor background, double resolution)
         {
             var visual = new DrawingVisual();
             using (var dc = visual.RenderOpen())

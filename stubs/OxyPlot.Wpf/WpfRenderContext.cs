@@ -10,7 +10,7 @@ using System.Windows.Media;
 namespace OxyPlot.Wpf
 {
     /// <summary>Renders OxyPlot.Core output with WPF drawing primitives.</summary>
-    public class WpfRenderContext : RenderContextBase
+    internal class WpfRenderContext : RenderContextBase
     {
         private readonly DrawingContext dc;
         private int clips;

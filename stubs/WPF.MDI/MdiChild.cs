@@ -51,7 +51,7 @@ namespace WPF.MDI
         public event RoutedEventHandler Closing { add { AddHandler(ClosingEvent, value); } remove { RemoveHandler(ClosingEvent, value); } }
 
         /// <summary>Conteneur qui affiche la fenêtre (mis par MdiContainer.Children).</summary>
-        public MdiContainer Container { get; internal set; }
+        internal MdiContainer Container { get; set; }
 
         private readonly Border cadre, hote;
         private readonly Thumb poignee;
