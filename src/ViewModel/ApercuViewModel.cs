@@ -22,6 +22,7 @@ using DocX = Novacode.DocX;
 using Microsoft.Office.Interop.Word;
 using Word = Microsoft.Office.Interop.Word;
 
+using OxyPlot.Wpf;
 
 
 namespace WeldaTix.ViewModel

@@ -12,6 +12,7 @@ using System.Windows.Data;
 using System.Windows.Media;
 using MathNet.Numerics.LinearAlgebra.Single;
 using System.IO;
+using OxyPlot.Wpf;
 using Microsoft.Win32;
 using WeldaTix.ViewModel.Converter;
 using WeldaTix.Model.Images;
