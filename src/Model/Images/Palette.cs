@@ -53,17 +53,6 @@ namespace WeldaTix.Model.Images
 
         #endregion
 
-        #region Constructeurs
-
-        /// <summary>
-        /// Constructeur par défaut : les rampes sont statiques, rien à initialiser.
-        /// </summary>
-        public Palette()
-        {
-        }
-
-        #endregion
-
         #region Méthodes
 
         /// <summary>

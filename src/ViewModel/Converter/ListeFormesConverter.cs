@@ -13,7 +13,7 @@ namespace WeldaTix.ViewModel.Converter
     /// polygone) et les lignes qui ne sont pas déjà dans les graphes, dans l'ordre des formes.
     /// Les points n'ont pas de graphe.
     /// </summary>
-    public class ListeFormesConverter : IMultiValueConverter
+    class ListeFormesConverter : IMultiValueConverter
     {
         #region Méthodes
 

@@ -10,7 +10,7 @@ namespace WeldaTix.ViewModel.Converter
     /// haut %, droite %, bas % } ; gauche et droite sont des pourcentages de la largeur, haut et
     /// bas de la hauteur. Avec 320 × 240 et { 5, 5, 0, 0 } la marge vaut (16, 12, 0, 0).
     /// </summary>
-    public class MarginConverter : IMultiValueConverter
+    class MarginConverter : IMultiValueConverter
     {
         #region Méthodes
 

@@ -8,7 +8,7 @@ namespace WeldaTix.ViewModel.Converter
     /// Ajoute le paramètre à la valeur liée, par exemple pour décaler un marqueur de la moitié de
     /// sa taille : 120 avec le paramètre -4,5 donne 115,5.
     /// </summary>
-    public class MathAdditionConverter : IValueConverter
+    class MathAdditionConverter : IValueConverter
     {
         #region Méthodes
 

@@ -9,7 +9,7 @@ namespace WeldaTix.ViewModel.Converter
     /// Texte d'une mesure Bluetooth (BtMeasure) : valeur et unité, par exemple "21.50 °C" ;
     /// "OL" (hors gamme) ou "---" (en attente) selon sa validité.
     /// </summary>
-    public class MeasureConverter : IValueConverter
+    class MeasureConverter : IValueConverter
     {
         #region Attributs
 

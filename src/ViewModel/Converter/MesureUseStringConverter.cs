@@ -8,7 +8,7 @@ namespace WeldaTix.ViewModel.Converter
     /// <summary>
     /// Texte de l'usage d'une mesure Bluetooth (e_BtMeasureUse).
     /// </summary>
-    public class MesureUseStringConverter : IValueConverter
+    class MesureUseStringConverter : IValueConverter
     {
         #region Méthodes
 

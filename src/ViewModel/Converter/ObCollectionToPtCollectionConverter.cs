@@ -11,7 +11,7 @@ namespace WeldaTix.ViewModel.Converter
     /// Copie une collection de points (ObservableCollection&lt;Point&gt;) dans une PointCollection
     /// pour Polyline.Points.
     /// </summary>
-    public class ObCollectionToPtCollectionConverter : IValueConverter
+    class ObCollectionToPtCollectionConverter : IValueConverter
     {
         #region Méthodes
 

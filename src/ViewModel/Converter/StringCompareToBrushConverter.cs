@@ -9,7 +9,7 @@ namespace WeldaTix.ViewModel.Converter
     /// Surligne une vignette : le chemin lié (value) égal au chemin de la vignette (parameter)
     /// donne le pinceau de surbrillance, sinon un pinceau transparent.
     /// </summary>
-    public class StringCompareToBrushConverter : IValueConverter
+    class StringCompareToBrushConverter : IValueConverter
     {
         #region Attributs
 
