@@ -1,4 +1,3 @@
-using WeldaTix.BDD;
 using WeldaTix.Model.Images;
 using WeldaTix.Model.Images.Chunk;
 using Xunit;
@@ -12,18 +11,6 @@ namespace WeldaTix.Tests
     public class GrandeursPhysiquesTests
     {
         const float Min = -50, Max = 600;
-
-        [Fact]
-        public void LaTransmittanceVautUnSansDistanceEtBaisseAvecDistanceEtHumidite()
-        {
-            Assert.Equal(1f, new Transmittance(0, 50, 20).ValeurTransmittance());
-            float dix = new Transmittance(10, 50, 20).ValeurTransmittance();
-            float cent = new Transmittance(100, 50, 20).ValeurTransmittance();
-            float centHumide = new Transmittance(100, 100, 20).ValeurTransmittance();
-            Assert.InRange(dix, 0.5f, 0.9999f);
-            Assert.True(cent < dix);
-            Assert.True(centHumide < cent);
-        }
 
         [Fact]
         public void UneEmissivitePlusFaibleReleveLaTemperatureDUnObjetChaud()
@@ -42,6 +29,7 @@ namespace WeldaTix.Tests
             GrandeursPhysiques camera = new GrandeursPhysiques(1f, 50f, 20f, 0f);
             GrandeursPhysiques loin = new GrandeursPhysiques(1f, 50f, 20f, 100f);
             Assert.True(loin.Transmittance < 1f);
+            Assert.True(new GrandeursPhysiques(1f, 100f, 20f, 100f).Transmittance < loin.Transmittance);
 
             float corrigee = GrandeursPhysiques.ChangementGrandeurPhysiqueNew(100f, camera, loin, Min, Max);
             Assert.True(corrigee > 100f);

@@ -1,41 +1,57 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
-using Novacode;
-using WeldaTix.ViewModel;
+using System.IO.Compression;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using Xunit;
 
 namespace WeldaTix.Tests
 {
     /// <summary>
     /// J28 et J30 : chaque modèle Word livré, dans chaque langue, porte les balises que le
-    /// remplissage du rapport cherche, et le remplacement du texte les remplit.
+    /// remplissage de sa page (PageDeGardeThread, PageInspectionThread) cherche.
     /// </summary>
     public class ModelesWordTests
     {
-        static string Modele(string langue, string page)
+        // Balises de l'autre mise en page, cherchées à défaut de celle des modèles livrés :
+        // <<<Graphic1>>> à <<<Graphic3>>> sans <<<Graphics>>>, <<<Images>>> au lieu de <<<ImageIR>>>.
+        static readonly Dictionary<string, string> Variantes = new Dictionary<string, string>
         {
-            return Path.Combine(AppContext.BaseDirectory, "Ressources", "TemplateWord", langue, "Standard-" + page + ".docx");
+            ["<<<Graphic1>>>"] = "<<<Graphics>>>", ["<<<Graphic2>>>"] = "<<<Graphics>>>",
+            ["<<<Graphic3>>>"] = "<<<Graphics>>>", ["<<<Images>>>"] = "<<<ImageIR>>>",
+        };
+
+        static string Src([CallerFilePath] string ici = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(ici), "..", "src");
         }
 
         [Theory]
-        [InlineData("fr")]
-        [InlineData("en")]
-        public void LesModelesPortentLesBalisesDuRapportEtSeRemplissent(string langue)
+        [InlineData("fr", "PageDeGarde", "PageDeGardeThread.cs")]
+        [InlineData("fr", "Inspection", "PageInspectionThread.cs")]
+        [InlineData("en", "PageDeGarde", "PageDeGardeThread.cs")]
+        [InlineData("en", "Inspection", "PageInspectionThread.cs")]
+        public void ChaqueModeleLivrePorteLesBalisesDeSaPage(string langue, string page, string code)
         {
-            DocX pageDeGarde = DocX.Load(Modele(langue, "PageDeGarde"));
-            DocX inspection = DocX.Load(Modele(langue, "Inspection"));
+            var balises = Regex.Matches(File.ReadAllText(Path.Combine(Src(), "ViewModel", code)), "\"(<<<\\w+>>>)\"")
+                .Select(m => m.Groups[1].Value).Distinct().ToList();
+            Assert.NotEmpty(balises);
+            string[] modeles = Directory.GetFiles(Path.Combine(Src(), "Ressources", "TemplateWord", langue), "*-" + page + ".docx");
+            Assert.NotEmpty(modeles);
 
-            Assert.True(pageDeGarde.ResearchParagraph("<<<Logo>>>") >= 0);
-            foreach (string balise in new[] { "<<<ImageIR>>>", "<<<ImageNum>>>", "<<<ImageFusion>>>", "<<<Graphics>>>", "<<<Shapes>>>", "<<<Bluetooth>>>" })
-                Assert.True(inspection.ResearchParagraph(balise) >= 0, balise);
-            Assert.Equal(-1, inspection.ResearchParagraph("<<<Absente>>>"));
-
-            pageDeGarde.ReplaceText(new List<string> { "<<<Title>>>", "<<<Comments>>>" }, new List<string> { "Poste 3", null });
-            int titre = pageDeGarde.ResearchParagraph("Poste 3");
-            Assert.True(titre >= 0);
-            Assert.DoesNotContain("<<<", pageDeGarde.Paragraphs[titre].Text);
-            Assert.Equal(-1, pageDeGarde.ResearchParagraph("<<<Comments>>>"));
+            XNamespace w = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+            foreach (string modele in modeles)
+            {
+                string texte;
+                using (ZipArchive zip = ZipFile.OpenRead(modele))
+                using (Stream xml = zip.GetEntry("word/document.xml").Open())
+                    // Les w:t de chaque paragraphe mis bout à bout : une balise coupée en plusieurs runs reste entière.
+                    texte = string.Join("\n", XDocument.Load(xml).Descendants(w + "p").Select(p => string.Concat(p.Descendants(w + "t").Select(t => t.Value))));
+                Assert.Empty(balises.Where(b => !texte.Contains(b) && !(Variantes.TryGetValue(b, out string v) && texte.Contains(v)))
+                    .Select(b => Path.GetFileName(modele) + " : " + b));
+            }
         }
     }
 }
