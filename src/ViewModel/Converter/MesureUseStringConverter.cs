@@ -10,7 +10,7 @@ namespace WeldaTix.ViewModel.Converter
     /// Texte de l'usage d'une mesure Bluetooth (e_BtMeasureUse), dans la langue de l'interface (ou
     /// celle du thread qui crée le rapport).
     /// </summary>
-    public class MesureUseStringConverter : IValueConverter
+    class MesureUseStringConverter : IValueConverter
     {
         #region Attributs
 
