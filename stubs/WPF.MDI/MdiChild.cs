@@ -103,6 +103,9 @@ namespace WPF.MDI
             IsKeyboardFocusWithinChanged += (s, e) => { if ((bool)e.NewValue) Container?.BringToFront(this); };
         }
 
+        /// <summary>Donne le focus à la fenêtre, sauf s'il est déjà dans son contenu (le canevas garde alors le clavier).</summary>
+        public new bool Focus() => IsKeyboardFocusWithin || base.Focus();
+
         private static Button BoutonTitre(string texte, RoutedEventHandler clic)
         {
             var b = new Button { Content = texte, Width = 22, Margin = new Thickness(1), Padding = new Thickness(0), Focusable = false };

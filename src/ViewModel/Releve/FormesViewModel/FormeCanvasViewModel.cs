@@ -227,8 +227,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         protected void OnMouseDown(object sender, MouseButtonEventArgs e)
         {
             formeCanvas.Focus();
-            // The MDI child holding the image gets focus so the Delete key reaches
-            // OnPreviewKeyDown.
+            // The MDI child holding the image becomes the active one; the focus stays on the canvas
+            // inside it, so the Delete key reaches OnPreviewKeyDown.
             imageIRViewModel.MdiChild.Focus();
             switch (TypeForme)
             {
