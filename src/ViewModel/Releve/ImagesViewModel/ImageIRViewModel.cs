@@ -1235,6 +1235,11 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
         public void AjouterForme(FormeViewModel formeVM)
         {
             ListeFormeViewModel.Add(formeVM);
+            // Une forme dessinée est déjà la cible des champs (DoGrandeursPhysiques) avant d'être dans
+            // la liste, qui refusait alors de la sélectionner : la liste des cibles la montre maintenant.
+            GrandeurPhysiqueReleveView vueGrandeurs = MainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView;
+            if (System.Windows.Data.BindingOperations.GetBinding(vueGrandeurs.ChampEmissivite, System.Windows.Controls.TextBox.TextProperty)?.Source == formeVM)
+                vueGrandeurs.selectionCible.SelectedItem = formeVM;
             ImageIR.Formes.Add(formeVM.FormeModel);
             ScreenshotImageFormesRefresh = true;
         }
