@@ -634,13 +634,17 @@ namespace WeldaTix.ViewModel
             {
                 // Clears shape selection so selection marks are left out of the capture.
                 imageIRVM.FormeCanvasViewModel.UnSelectAll();
-                // Rows over columns of the temperature grid give the height-to-width ratio. The
-                // capture is 400 pixels wide for the image plus the palette width. Example: a
-                // 240x320 grid gives a height of 300.
-                double ratioAffiche = (double)imageIRVM.TemperaturesActuelles.GetLength(0) / (double)imageIRVM.TemperaturesActuelles.GetLength(1);
-                this.MainViewModel.MainWindow.ZoneSnapshot.Height = 400 * ratioAffiche;
-                this.MainViewModel.MainWindow.ZoneSnapshot.Width = 400 + RecupererTaillePalette(imageIRVM);
-                this.MainViewModel.MainWindow.ZoneSnapshot.Content = new FenetreReleveView { DataContext = imageIRVM };
+                // La fenêtre elle-même est capturée, telle qu'affichée : ses formes et ses marqueurs
+                // min/max ne sont que sur son canevas.
+                FenetreReleveView fenetre = (FenetreReleveView)imageIRVM.MdiChild.Content;
+                if (uri != null)
+                {
+                    WeldaTix.Model.Images.Screenshot.SnapShotPNG(fenetre, uri, 1, 1);
+                }
+                else
+                {
+                    WeldaTix.Model.Images.Screenshot.SnapShotClipBoard(fenetre, 1, 1);
+                }
             }
             else if (imageModelVM != null)
             {
@@ -659,8 +663,8 @@ namespace WeldaTix.ViewModel
             {
                 if (uri != null)
                 {
-                    // Chart windows are captured at once from their own view; the other kinds are
-                    // first rebuilt in ZoneSnapshot off screen.
+                    // Chart windows are captured at once from their own view, like IR windows; the
+                    // other kinds are first rebuilt in ZoneSnapshot off screen.
                     WeldaTix.Model.Images.Screenshot.SnapShotPNG(((GraphiqueFenetreReleveView)formeVM.MdiChild.Content).ZoneSnapShot, uri, 1, 1);
                 }
                 else
