@@ -547,8 +547,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
 
         /// <summary>
         /// A change of temperature unit affects the displayed minimum, maximum and average and the
-        /// physical settings, so all four properties are notified. A change of distance unit
-        /// affects only the physical settings.
+        /// physical settings, so all four properties are notified, and the graph where one is open.
+        /// A change of distance unit affects only the physical settings.
         /// </summary>
         public void UniteTemperatureMiseAJours()
         {
@@ -556,6 +556,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             this.OnPropertyChanged("TempMax");
             this.OnPropertyChanged("TempMin");
             this.OnPropertyChanged("TempMoy");
+            this.MAJGraphe();
         }
 
         public void UniteDistanceMiseAJours()
