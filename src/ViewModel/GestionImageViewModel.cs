@@ -271,9 +271,16 @@ namespace WeldaTix.ViewModel
 
                 // Auto ouverture de l'img num en lien
                 ImageModelViewModel imageNum;
-                string localPathNum = GetLocalPathImageNum(uri, ImageModel.ExtensionImageNum);
-                // Unlike the branch above, this path is built outside any try, so a short file
-                // name throws here.
+                string localPathNum;
+                try
+                {
+                    localPathNum = GetLocalPathImageNum(uri, ImageModel.ExtensionImageNum);
+                }
+                catch
+                {
+                    // Comme dans la branche du dessus : un nom trop court n'a pas de photo associée.
+                    return;
+                }
                 Uri uriImageNum = new Uri(localPathNum);
                 
                 imageNum = IsImageOpen(uriImageNum, mainViewModel.RelViewModel.MdiChildren);                
