@@ -113,8 +113,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         //Méthodes de création des formes sur le canvas
         public override void CreerVisuel()
         {
-            // A new view is created on each call; unlike the rectangle, no saved graph is reopened
-            // here.
+            // A new view is created on each call.
             FormeVue = new SurfaceContentControlView();
             FormeVue.DataContext = this;
 
@@ -135,6 +134,12 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 // Size comes from values read before the bindings were created.
                 FormeVue.Height = EllipseHeight;
                 FormeVue.Width = EllipseWidth;
+
+            // Reopens the histogram that was open when the ellipse was saved.
+            if (formeModel.GrapheAssocieOuvert)
+            {
+                DoGenererGraphique();
+            }
         }
     }
 }
