@@ -1,3 +1,5 @@
+using System;
+using System.Runtime.Loader;
 using WeldaTix.Model.Images;
 using WeldaTix.Model.Images.Chunk;
 using Xunit;
@@ -34,6 +36,16 @@ namespace WeldaTix.Tests
             float corrigee = GrandeursPhysiques.ChangementGrandeurPhysiqueNew(100f, camera, loin, Min, Max);
             Assert.True(corrigee > 100f);
             Assert.Equal(110f, GrandeursPhysiques.ChangementGrandeurPhysiqueNew(500f, camera, new GrandeursPhysiques(0.1f, 50f, 20f, 0f), Min, 110f));
+        }
+
+        [Fact]
+        public void AvantTouteBorneRegleeLeFluxSeRelitEnSaTemperature()
+        {
+            // Un contexte neuf : les bornes statiques de FluxCalculate n'y ont jamais été réglées.
+            Type flux = new AssemblyLoadContext("neuf", true).LoadFromAssemblyPath(typeof(FluxCalculate).Assembly.Location)
+                .GetType(typeof(FluxCalculate).FullName);
+            object f = flux.GetMethod("TemperatureToFlux").Invoke(null, new object[] { 100.0 });
+            Assert.Equal(100.0, (double)flux.GetMethod("FluxToTemperature").Invoke(null, new[] { f }), 3);
         }
 
         [Fact]

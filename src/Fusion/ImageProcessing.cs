@@ -21,15 +21,15 @@ namespace WeldaTix.Fusion
         }
 
         /// <summary>
-        /// Retourne le nombre d'octet représentant une ligne de l'image. Cette valeur est un multiple de 4.
+        /// Retourne le nombre d'octet représentant une ligne de l'image, sans octets de bourrage.
         /// </summary>
         /// <param name="bmp"></param>
         /// <returns></returns>
         public static int GetStrideFromeBitmapSource(BitmapSource bmp)
         {
-            // Pads each row to a multiple of 4 bytes: width 10 at 3 bytes per pixel is 30 bytes,
-            // stored as 32.
-            return 4 * ((bmp.PixelWidth * GetBytesPerPixel(bmp) + 3) / 4);
+            // No padding, so the width read back from the stride is the pixel width: width 10 at
+            // 3 bytes per pixel is 30 bytes.
+            return bmp.PixelWidth * GetBytesPerPixel(bmp);
         }
 
         public static byte[] GetBytesFromBitmapSource(BitmapSource bmp)
@@ -37,8 +37,7 @@ namespace WeldaTix.Fusion
             int height = bmp.PixelHeight;
             int stride = GetStrideFromeBitmapSource(bmp); // Nombre d’octets d’une ligne d’image  
 
-            // The buffer holds the padding bytes too, so its length is height times stride, not
-            // height times width times bytes per pixel.
+            // Rows are not padded, so the length is height times width times bytes per pixel.
             byte[] bits = new byte[height * stride];
             bmp.CopyPixels(bits, stride, 0);
             return bits;

@@ -26,9 +26,8 @@ namespace WeldaTix.Model
         /// <returns>Le point du vernier en fonction du pourcentage passé en paramètre</returns>
         public static Point GetVernierPoint(Point p1, Point p2, double pourcentage)
         {
-            double norme = NormeLigne(p1, p2);
-            double newX = ((norme * pourcentage) * (p2.X - p1.X) / norme) + p1.X;
-            double newY = ((norme * pourcentage) * (p2.Y - p1.Y) / norme) + p1.Y;
+            double newX = (pourcentage * (p2.X - p1.X)) + p1.X;
+            double newY = (pourcentage * (p2.Y - p1.Y)) + p1.Y;
             return new Point(newX, newY);
         }
 

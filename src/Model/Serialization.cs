@@ -2,6 +2,8 @@ using WeldaTix.Model.Images;
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Media.Imaging;
 
@@ -21,6 +23,7 @@ namespace WeldaTix.Model
             }
             catch
             {
+                throw;
             }
             finally
             {
@@ -31,6 +34,7 @@ namespace WeldaTix.Model
         public static T Charger<T>(string path)
         {
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new TypesEnregistresBinder();
             FileStream stream = null;
             try
             {
@@ -72,7 +76,37 @@ namespace WeldaTix.Model
                 enc.Save(outStream);
                 System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(outStream);
 
-                return new Bitmap(bitmap);
+                using (bitmap)
+                    return new Bitmap(bitmap);
+            }
+        }
+
+        /// <summary>
+        /// A la lecture, n'accepte que les types que les modèles du programme enregistrent : ceux du
+        /// programme, les types simples, les collections génériques, Uri, Bitmap et Point. Tout
+        /// autre type d'un fichier ouvert est refusé.
+        /// </summary>
+        private class TypesEnregistresBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !Autorise(type))
+                    throw new SerializationException(typeName);
+                return type;
+            }
+
+            private static bool Autorise(Type type)
+            {
+                if (type.IsArray)
+                    return Autorise(type.GetElementType());
+                if (type.IsGenericType && !type.GetGenericArguments().All(Autorise))
+                    return false;
+                return type.Assembly == typeof(Serialization).Assembly || type.IsPrimitive || type.IsEnum
+                    || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime)
+                    || type == typeof(Uri) || type == typeof(Bitmap) || type == typeof(System.Windows.Point)
+                    || type.Namespace == "System.Collections.Generic" || type.Namespace == "System.Collections.ObjectModel"
+                    || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Nullable<>));
             }
         }
     }

@@ -501,9 +501,13 @@ namespace WeldaTix.ViewModel
             catch (Exception ex)
             {
                 System.Diagnostics.Trace.WriteLine("exception: " + ex);
+                throw;
             }
-            // Supprime le dossier
-            di.Delete(true);
+            finally
+            {
+                // Supprime le dossier
+                di.Delete(true);
+            }
             if (fileName != autoSave)
                 mainViewModel.StatusBarViewModel.AfficherMessageTemporaire(this.MainViewModel.RmRapport.GetString("SauvegardeEffectuéeALEmplacement")+ fileName, 2);
             else

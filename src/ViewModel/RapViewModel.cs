@@ -692,7 +692,11 @@ namespace WeldaTix.ViewModel
             {
                 listeAuteurs.Add(elem.Auteur);
             }
-            Serialization.Enregistrer(listeAuteurs, App.DataDirectory.LocalPath + this.listeAuteursFilePath);
+            try
+            {
+                Serialization.Enregistrer(listeAuteurs, App.DataDirectory.LocalPath + this.listeAuteursFilePath);
+            }
+            catch { }
 
             // sauvegarde de la liste des societes
             SetCollection<SocieteModel> listeSocietes = new SetCollection<SocieteModel>();
@@ -700,7 +704,11 @@ namespace WeldaTix.ViewModel
             {
                 listeSocietes.Add(elem.Societe);
             }
-            Serialization.Enregistrer(listeSocietes, App.DataDirectory.LocalPath + this.listeSocietesFilePath);
+            try
+            {
+                Serialization.Enregistrer(listeSocietes, App.DataDirectory.LocalPath + this.listeSocietesFilePath);
+            }
+            catch { }
         }
 
         /// <summary>

@@ -15,11 +15,11 @@ namespace WeldaTix.Model.Images
         private static double tempMin = -40; // température min du module thermique
         private static double tempMax = 287; // température max du module thermique
         /// <summary>
-        /// Both start at 0 and take their value only when TempMin or TempMax is set; until then,
-        /// FluxToTemperature compares against 0.
+        /// Both start as the fluxes of the default bounds and follow TempMin and TempMax when they
+        /// are set.
         /// </summary>
-        private static double fluxMax;
-        private static double fluxMin;
+        private static double fluxMax = TemperatureToFlux(tempMax);
+        private static double fluxMin = TemperatureToFlux(tempMin);
 
         public static double TempMin
         {

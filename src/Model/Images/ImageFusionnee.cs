@@ -118,6 +118,12 @@ namespace WeldaTix.Model.Images
         [OnSerializing]
         protected void PreSerialisation(StreamingContext context)
         {
+            // Les bitmaps d'un enregistrement précédent sont libérées, et une image remise à null
+            // n'est plus écrite.
+            SERIALIZ_screenshotImageFusionnee?.Dispose();
+            SERIALIZ_contoursImageNumerique?.Dispose();
+            SERIALIZ_screenshotImageFusionnee = null;
+            SERIALIZ_contoursImageNumerique = null;
             if (screenshotImageFusionnee != null)
             {
                 SERIALIZ_screenshotImageFusionnee = Serialization.BitmapFromSource(screenshotImageFusionnee);

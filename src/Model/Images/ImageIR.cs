@@ -451,7 +451,11 @@ namespace WeldaTix.Model.Images
                 }
             }
             else
+            {
                 MessageBox.Show("Le fichier n'est pas un BMP enrichi");
+                // Sans chunk, l'image ne peut être construite : le constructeur s'arrête ici.
+                throw new Exception();
+            }
         }
 
         private void RemplirFichierIR()
@@ -655,6 +659,8 @@ namespace WeldaTix.Model.Images
             // extreme pixel in row-major order. X is the column and Y the row.
             this.tempMax = temperaturesAffiches[0,0];
             this.tempMin = temperaturesAffiches[0, 0];
+            tempMaxPoint.X = tempMaxPoint.Y = 0;
+            tempMinPoint.X = tempMinPoint.Y = 0;
             this.tempMoy = 0;
             
             for (int i = 0; i < temperaturesAffiches.GetLength(0); i++)
@@ -929,6 +935,7 @@ namespace WeldaTix.Model.Images
             base.PreSerialisation(context);
             // BitmapSource cannot be serialized, so the snapshot travels as a
             // System.Drawing.Bitmap.
+            this.SERIALIZ_screenshotImageInitialeNoirEtBlanc?.Dispose();
             this.SERIALIZ_screenshotImageInitialeNoirEtBlanc = Serialization.BitmapFromSource(this.screenshotImageInitialeNoirEtBlanc);
         }
 

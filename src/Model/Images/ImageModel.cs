@@ -95,6 +95,7 @@ namespace WeldaTix.Model.Images
         [OnSerializing]
         protected void PreSerialisation(StreamingContext context)
         {
+            SERIALIZ_apercuImage?.Dispose();
             SERIALIZ_apercuImage = Serialization.BitmapFromSource((BitmapSource)apercuImage);
         }
 

@@ -51,6 +51,7 @@ namespace WeldaTix.Model.Rapport
         [OnSerializing]
         private void PreSerialisation(StreamingContext context)
         {
+            SERIALIZ_logoSociete?.Dispose();
             SERIALIZ_logoSociete = Model.Serialization.BitmapFromSource(logoSociete);
         }
 

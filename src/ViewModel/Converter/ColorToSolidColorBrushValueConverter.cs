@@ -15,9 +15,8 @@ namespace WeldaTix.ViewModel.Converter
             var color = value as Couleur?;
             if (color.HasValue)
             {
-                // FromRgb makes the brush opaque, while ConvertBack keeps the alpha, so a round
-                // trip loses Couleur's A.
-                return new SolidColorBrush(Color.FromRgb(color.Value.R,color.Value.G,color.Value.B));
+                // The brush keeps Couleur's A, which ConvertBack reads back.
+                return new SolidColorBrush(Color.FromArgb(color.Value.A,color.Value.R,color.Value.G,color.Value.B));
             }
 
             // A null value throws NullReferenceException from GetType before this exception is

@@ -69,8 +69,8 @@ namespace WeldaTix.ViewModel.Converter
             }
             catch
             {
-                // Unparseable text gives 5 as a boxed decimal, while other paths return a double.
-                return DistanceParDefaut;
+                // Unparseable text gives 5, as a double like the other paths.
+                return (double)DistanceParDefaut;
             }
         }
     }

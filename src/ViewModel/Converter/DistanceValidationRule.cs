@@ -1,3 +1,4 @@
+using WeldaTix.Model;
 using System;
 using System.Globalization;
 using System.Windows.Controls;
@@ -15,11 +16,16 @@ namespace WeldaTix.ViewModel.Converter
         {
             try
             {
-                // Only lowercase m and spaces are split off: "5 m" gives 5, "5 ft" is checked as
-                // 5, and "5ft" fails to parse.
+                // Only lowercase m and spaces are split off: "5 m" gives 5, "5 ft" gives 5 feet,
+                // and "5ft" fails to parse.
                 String[] param = value.ToString().Split(new char[] { 'm', ' ' });
 
                 var puissance = Double.Parse(param[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                // Feet (an F typed, or the app's unit when no letter is typed) are checked once
+                // converted to metres, as DistanceConverter reads them.
+                string texte = value.ToString().ToUpper();
+                if (texte.IndexOf('M') == -1 && (texte.IndexOf('F') != -1 || ((App)App.Current).LengthUnit == LengthUnitEnum.F))
+                    puissance = puissance * 0.3048;
                 // Accepted range is 0.01 to 1000 inclusive, the same bounds DistanceConverter
                 // clamps to.
                 if (puissance < 0.01)

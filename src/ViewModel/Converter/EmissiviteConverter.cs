@@ -39,8 +39,8 @@ namespace WeldaTix.ViewModel.Converter
             }
             catch (Exception)
             {
-                // The fallback is a boxed decimal, while successful conversions return a double.
-                return EmissiviteParDefaut;
+                // The fallback is a double, like successful conversions.
+                return (double)EmissiviteParDefaut;
             }
         }
     }

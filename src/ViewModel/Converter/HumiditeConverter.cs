@@ -14,7 +14,7 @@ namespace WeldaTix.ViewModel.Converter //∗ Pourcentage
         public static int ChiffresApresVirgule = 1; //Nb de chiffre après virgulre dans l'affichage
         public static double HumiditeMax = 100;
         public static double HumiditeMin = 1;
-        public static double HumiditeParDefaut = 0;
+        public static double HumiditeParDefaut = HumiditeMin;
         public Object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // This method has no try block, so a value that does not parse throws here.
@@ -42,8 +42,7 @@ namespace WeldaTix.ViewModel.Converter //∗ Pourcentage
             }
             catch
             {
-                // The fallback 0 lies below HumiditeMin, so bad input yields a value that the
-                // clamp would never allow.
+                // The fallback is the lowest humidity the clamp allows.
                 return HumiditeParDefaut;
             }
         }

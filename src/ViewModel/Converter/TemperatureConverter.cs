@@ -77,11 +77,17 @@ namespace WeldaTix.ViewModel.Converter
                 string[] chiffres = value.ToString().ToUpper().Split('C', 'G', 'K', 'F', '°', ' ');
                 decimal temperature = decimal.Parse(chiffres[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture); //Temperature dans l'unité choisi par l'utilisateur
 
-                Temperature tempCelsius = new Temperature(unite, temperature);
-                // A result below absolute zero is reread as Celsius, so the typed number is kept
-                // but the unit is dropped.
-                if (tempCelsius.Celsius < TemperatureMin)
+                Temperature tempCelsius;
+                try
+                {
+                    tempCelsius = new Temperature(unite, temperature);
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                    // A result below absolute zero is reread as Celsius, so the typed number is
+                    // kept but the unit is dropped.
                     tempCelsius = new Temperature("C", temperature);
+                }
 
                 return tempCelsius.Celsius; //retourne temperature en celsius par defaut 
             }

@@ -17,8 +17,11 @@ namespace WeldaTix.ViewModel.Converter
                 // Only uppercase unit letters, ° and spaces are split off, so "20 °C" passes while
                 // " 20" or "20c" fail.
                 String[] param = value.ToString().Split('C', 'G', 'K', 'F', '°',' ');
-                // Constructed only for its check against -273.15, whatever the unit letter.
-                var temp = new Temperature(decimal.Parse(param[0].Replace(',', '.'), CultureInfo.InvariantCulture));
+                // Constructed only for its check against absolute zero in the typed unit, or the
+                // app's unit when none is typed, as TemperatureConverter reads it.
+                int position = value.ToString().ToUpper().IndexOfAny(new char[] { 'C', 'F', 'K' });
+                string unite = position == -1 ? ((App)App.Current).TemperatureUnit.ToString() : value.ToString().ToUpper().Substring(position, 1);
+                var temp = new Temperature(unite, decimal.Parse(param[0].Replace(',', '.'), CultureInfo.InvariantCulture));
 
                 return new ValidationResult(true, null);
             }

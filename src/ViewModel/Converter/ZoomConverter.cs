@@ -51,13 +51,15 @@ namespace WeldaTix.ViewModel.Converter
             if (value != null)
             {
                 String stringValue = value as String;
-                if (stringValue != null)
+                double zoom;
+                // The text must contain "%", and only the part before the first one is parsed:
+                // "150%" gives 150. Parsing follows the current culture.
+                if (stringValue != null && stringValue.IndexOf("%") >= 0 && Double.TryParse(stringValue.Substring(0, stringValue.IndexOf("%")), out zoom))
                 {
-                    // The text must contain "%", and only the part before the first one is parsed:
-                    // "150%" gives 150. Parsing follows the current culture.
-                    return Double.Parse(stringValue.Substring(0, stringValue.IndexOf("%")));
+                    return zoom;
                 }
-                // A non-string value returns -1, the error marker named in the summary.
+                // A non-string value or a text that does not read as a zoom returns -1, the error
+                // marker named in the summary.
                 return -1d;
             }
             return -1d;

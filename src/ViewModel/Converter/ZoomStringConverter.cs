@@ -49,14 +49,15 @@ namespace WeldaTix.ViewModel.Converter
             if (value != null )
             {
                 String stringValue = value as String;
-                if (stringValue != null)
+                double zoom;
+                if (stringValue != null && stringValue.IndexOf("%") >= 0 && Double.TryParse(stringValue.Substring(0, stringValue.IndexOf("%")), out zoom))
                 {
                     // Only the first source gets the parsed number. UnsetValue in the second slot
                     // means nothing is written back to that binding.
-                    return new object[] { Double.Parse(stringValue.Substring(0, stringValue.IndexOf("%"))), DependencyProperty.UnsetValue };
+                    return new object[] { zoom, DependencyProperty.UnsetValue };
                 }
-                // A non-string value returns -1 for the zoom and still leaves the second source
-                // untouched.
+                // A non-string value or a text that does not read as a zoom returns -1 for the
+                // zoom and still leaves the second source untouched.
                 return new object[] { -1d, DependencyProperty.UnsetValue };
             }
             return new object[] { -1d, DependencyProperty.UnsetValue };

@@ -56,8 +56,8 @@ namespace WeldaTix.Model.Images.Chunk
                         {
                             sENSSN_ = carac;
                         }
-                        dernierIndice = i + 1;
                     }
+                    dernierIndice = i + 1;
                 }
             }
         }
