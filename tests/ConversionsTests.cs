@@ -38,6 +38,9 @@ namespace WeldaTix.Tests
             historique.Insert(0, "r4.rap");
 
             Assert.Equal(new[] { "r4.rap", "r7.rap", "r6.rap", "r5.rap", "r3.rap", "r2.rap" }, historique);
+
+            historique.Add("r7.rap");
+            Assert.Equal(new[] { "r4.rap", "r6.rap", "r5.rap", "r3.rap", "r2.rap", "r7.rap" }, historique);
         }
     }
 }

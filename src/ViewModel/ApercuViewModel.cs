@@ -584,18 +584,21 @@ namespace WeldaTix.ViewModel
             Documents docs = objWord.Documents;
             object missing = System.Reflection.Missing.Value;
             object filename = cheminRapport;
-            var doc = docs.Open(ref filename, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
+            Word.Document doc = null;
 
             string ofile = destination;
 
             try
             {
+                // Opened inside the try, so Word is quit in finally even when the report file
+                // cannot be opened.
+                doc = docs.Open(ref filename, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
                 var ext = ".pdf";
                 switch (ext)
                 {
                     case ".pdf":
-                        // The export error is only traced, so the caller still shows the success
-                        // message and Process.Start still runs even when no PDF was written.
+                        // An export error is traced and passed on, so the caller shows its error
+                        // message and Process.Start does not run.
                         doc.ExportAsFixedFormat(ofile, WdExportFormat.wdExportFormatPDF);
                         break;
                 }
@@ -603,6 +606,7 @@ namespace WeldaTix.ViewModel
             catch (Exception ex)
             {
                 Trace.WriteLine("Exception attrapée  : " + ex);
+                throw;
             }
             finally
             {
@@ -631,7 +635,7 @@ namespace WeldaTix.ViewModel
 #region Imprimer
         private bool CanDoImprimerRapport()
         {
-            return interopPresent && mainViewModel.RapViewModel.ListeInspectionViewModel.Count > 0;
+            return interopPresent && mainViewModel.RapViewModel.ListeInspectionViewModel.Count > 0 && !updateEncours;
         }
 
         private void DoImprimerRapport()

@@ -50,12 +50,11 @@ namespace WeldaTix.ViewModel
         /// </summary>
         public void Remplir()
         {
-            RemplirTemplate();
-
             try
             {
-                // A failure while building the preview shows the replacement control instead of
-                // the preview.
+                // A failure while building the report or its preview shows the replacement
+                // control instead of the preview.
+                RemplirTemplate();
                 ApercuDocumentXPS(cheminRapport);
                 Application.Current.Dispatcher.Invoke((Action)delegate
                 {

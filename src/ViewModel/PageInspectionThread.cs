@@ -260,9 +260,8 @@ namespace WeldaTix.ViewModel
                 case TypeImage.ImageFusionnee:
                     System.Windows.Media.Imaging.BitmapSource bitmapFusion = inspection.ImageFusionneeViewModel.ScreenshotImageFusionnee.Clone();
                     Image imageTempFusion = InspectionTemporaire.AddImage(ApercuViewModel.ObtenirStreamDepuisBitmapSource(bitmapFusion));
-                    // The largest side here comes from the pixel dimensions, while the two
-                    // products below use Width and Height.
-                    int maxWidthHeightImageFusion = Math.Max(inspection.ImageFusionneeViewModel.ScreenshotImageFusionnee.PixelHeight, inspection.ImageFusionneeViewModel.ScreenshotImageFusionnee.PixelWidth);
+                    // The largest side comes from Width and Height, like the two products below.
+                    int maxWidthHeightImageFusion = (int)Math.Max(inspection.ImageFusionneeViewModel.ScreenshotImageFusionnee.Height, inspection.ImageFusionneeViewModel.ScreenshotImageFusionnee.Width);
 
                     widthPixelImageFusPixmap = taillePixelImages * (int)inspection.ImageFusionneeViewModel.ScreenshotImageFusionnee.Width / maxWidthHeightImageFusion;
                     heigthPixelImageFusPixmap = taillePixelImages * (int)inspection.ImageFusionneeViewModel.ScreenshotImageFusionnee.Height / maxWidthHeightImageFusion;

@@ -16,6 +16,8 @@ namespace WeldaTix.ViewModel
 
         private string text1;
 
+        private DispatcherTimer minuterieMessage; // minuterie du dernier message temporaire
+
         private string messageDefaut
         {
             get { return MainViewModel.RmReleve.GetString("BienvenueDansLeStudio"); }
@@ -56,8 +58,8 @@ namespace WeldaTix.ViewModel
         #region Méthodes
 
         /// <summary>
-        /// The timer fires once after the given seconds, then stops itself. A later call starts a
-        /// second timer, and the earlier timer may restore the default too soon.
+        /// The timer fires once after the given seconds, then stops itself. A later call stops the
+        /// earlier timer, so the new message keeps its whole duration.
         /// </summary>
         public void AfficherMessageTemporaire(string message, int secondes)
         {
@@ -65,7 +67,8 @@ namespace WeldaTix.ViewModel
             
             // The timer is created on the UI dispatcher, so it can be called from any thread; the
             // constructor starts it at once.
-            new DispatcherTimer(TimeSpan.FromSeconds(secondes), DispatcherPriority.Background, RestaurerMessageDefautText1, Application.Current.Dispatcher);
+            minuterieMessage?.Stop();
+            minuterieMessage = new DispatcherTimer(TimeSpan.FromSeconds(secondes), DispatcherPriority.Background, RestaurerMessageDefautText1, Application.Current.Dispatcher);
         }
 
         private void RestaurerMessageDefautText1(object sender, EventArgs e)

@@ -268,7 +268,6 @@ namespace WeldaTix.ViewModel.Rapport
             {
                 ChangerImageNumerique(imageIRViewModel.ImageNumVM);
             }
-            Graphes.CollectionChanged += mainViewModel.RapViewModel.RessourceTabViewModel.UpdateBindingGrapheList;
         }
 
         public void ChangeTableau(object sender, SelectionChangedEventArgs e)

@@ -11,6 +11,9 @@ namespace WeldaTix.ViewModel.Rapport
             // si la liste contient déjà l'item l'efface avant de le rajouter à la première place
             if (Contains(item))
             {
+                // L'index visé recule d'une place si l'item retiré était avant lui
+                if (IndexOf(item) < index)
+                    index--;
                 Remove(item);
             }
             base.InsertItem(index, item);

@@ -186,8 +186,7 @@ namespace WeldaTix.ViewModel.Rapport
         public void RemoveListeInspectionViewModel(ImageIRViewModel imageIRVM)
         {
             InspectionViewModel inspecVM = null;
-            // If no inspection matches, inspecVM stays null and null is passed on to
-            // RemoveInListeInspection.
+            // If no inspection matches, inspecVM stays null and there is nothing to remove.
             foreach (InspectionViewModel inspecVMInListe in mainViewModel.RapViewModel.ListeInspectionViewModel)
             {
                 if (inspecVMInListe.ImageIRViewModel == imageIRVM)
@@ -196,7 +195,8 @@ namespace WeldaTix.ViewModel.Rapport
                 }
             }
 
-            RemoveInListeInspection(inspecVM);
+            if (inspecVM != null)
+                RemoveInListeInspection(inspecVM);
         }
 
         public bool CanDoAjouterInspection()

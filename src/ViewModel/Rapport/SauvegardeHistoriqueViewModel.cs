@@ -102,7 +102,9 @@ namespace WeldaTix.ViewModel.Rapport
         private void DoOuvrir()
         {
             // Opens whatever path is selected in the ribbon's history control. If nothing is
-            // selected, SelectedValue is null and this call throws.
+            // selected, SelectedValue is null and there is nothing to open.
+            if (mainViewModel.MainWindow.Rubban.SauvegardeHistorique.SelectedValue == null)
+                return;
             this.MainViewModel.RapViewModel.OpenSaveRapViewModel.OpenRapport(new Uri(mainViewModel.MainWindow.Rubban.SauvegardeHistorique.SelectedValue.ToString()));
         }
 

@@ -488,12 +488,14 @@ namespace WeldaTix.ViewModel.Rapport.Apercu
                     MessageBox.Show((Window)this.MainViewModel.MainWindow, this.MainViewModel.RmRapport.GetString("ErreurTemplateExisteDeja"));
                     return;
                 }
+                bool inspectionCopiee = false;
                 try
                 {
                     
                     // File.Copy does not overwrite here, so an existing target file throws and
                     // leads to the error message.
                     File.Copy(UrlInspectionNouveauModele, CheminTemplate + NomNouveauModel + "-Inspection.docx");
+                    inspectionCopiee = true;
                     File.Copy(UrlPageDeGardeNouveauModele, CheminTemplate + NomNouveauModel + "-PageDeGarde.docx");
                     // The entry is added directly and uses the same file names that the scan would
                     // derive.
@@ -506,6 +508,10 @@ namespace WeldaTix.ViewModel.Rapport.Apercu
                 }
                 catch (Exception)
                 {
+                    // Sans page de garde, la page d'inspection copiée est retirée pour qu'un nouvel
+                    // essai sous ce nom ne bute pas sur elle.
+                    if (inspectionCopiee)
+                        File.Delete(CheminTemplate + NomNouveauModel + "-Inspection.docx");
                     MessageBox.Show((Window)this.MainViewModel.MainWindow, this.MainViewModel.RmRapport.GetString("ErreurLorsAjoutTemplate"));
                 }
             }
