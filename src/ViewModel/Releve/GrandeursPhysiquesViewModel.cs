@@ -81,7 +81,8 @@ namespace WeldaTix.ViewModel.Releve
             set
             {
                 materielModel = value;
-                OnPropertyChanged("MaterielModel");
+                // Every quantity is read through the model, so all of them are announced.
+                OnPropertyChanged(string.Empty);
             }
         }
 

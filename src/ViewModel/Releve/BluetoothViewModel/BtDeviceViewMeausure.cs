@@ -259,11 +259,12 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
             if (choSave)
             {
                 // Only one measure of a given type may influence at a time, so any other
-                // influencing measure of the same type is set back to unused.
+                // influencing measure of the same type, or of any humidity type for a humidity,
+                // is set back to unused.
                 foreach (BtDeviceViewMeausure device in tabBlueDevice.ListBluetoothMeasure)
                 {
                     if (device.MeasureUse == e_BtMeasureUse.BT_MEAS_INFLUENCE
-                        && device.Measure.ident == Measure.ident
+                        && (device.Measure.ident == Measure.ident || (EstHumidite(device.Measure.ident) && EstHumidite(Measure.ident)))
                         && device != this
                         )
                     {
@@ -289,7 +290,7 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
                             break;
                         }
                     // All three humidity types write the same Humidite field and share one saved
-                    // value, but only measures of the exact same type displace one another above.
+                    // value, so they displace one another above.
                     case e_MeasureType.MEASURE_CODE_RELATIVE_HUMIDITY:
                         {
                             if (!usedBefore)
@@ -381,6 +382,16 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
                         break;
                 }
             }
+        }
+
+        /// <summary>
+        /// Les trois types d'humidité agissent sur le même champ Humidite de l'image.
+        /// </summary>
+        private static bool EstHumidite(e_MeasureType ident)
+        {
+            return ident == e_MeasureType.MEASURE_CODE_RELATIVE_HUMIDITY
+                || ident == e_MeasureType.MEASURE_CODE_SPECIFIC_HUMIDITY
+                || ident == e_MeasureType.MEASURE_CODE_ABSOLUTE_HUMIDITY;
         }
         #endregion
     }

@@ -157,13 +157,13 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
         }
 
         /// <summary>
-        /// Same walk as GetNameDevice; the tracking variable doubles as the result and is null when
-        /// the index is not below nBDevice.
+        /// Same walk as GetNameDevice; null when the index is not below nBDevice.
         /// </summary>
         public String GetAddressDevice(int index)
         {
             int i = 0;
-            String addressold = null;
+            String addressold = "";
+            String address = null;
             if (index < nBDevice)
             {
                 foreach (BtDeviceViewMeausure device in ListBluetoothMeasure)
@@ -172,7 +172,7 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
                     {
                         if (index == i)
                         {
-                            addressold = device.Address;
+                            address = device.Address;
                             break;
                         }
                         i++;
@@ -180,7 +180,7 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
                     addressold = device.Address;
                 }
             }
-            return addressold;
+            return address;
         }
 
         /// <summary>
@@ -190,7 +190,7 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
         public BitmapImage GetIconeDevice(int index)
         {
             int i = 0;
-            String addressold = null;
+            String addressold = "";
             BitmapImage iconeDevice = null;
             if (index < nBDevice)
             {

@@ -49,8 +49,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                         Canvas.SetLeft(polyline.VernierViewModels[i].VernierVue.VernierControl as UIElement, newVernierPoint.X - tailleVernier);
                         Canvas.SetTop(polyline.VernierViewModels[i].VernierVue.VernierControl as UIElement, newVernierPoint.Y - tailleVernier);
                         polyline.VernierViewModels[i].CoordoneVernier = newVernierPoint;
-                        polyline.VernierViewModels[i].P1 = pointsPolyligne[0];
-                        polyline.VernierViewModels[i].P2 = pointsPolyligne[1];
+                        polyline.VernierViewModels[i].P1 = polyline.PolylinePoints[0];
+                        polyline.VernierViewModels[i].P2 = polyline.PolylinePoints[1];
                     }
                 }
                 polyline.LancerCalculs();

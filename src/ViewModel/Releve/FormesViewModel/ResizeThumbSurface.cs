@@ -82,14 +82,15 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                         mauvaisVertical = true;
                         System.Diagnostics.Trace.WriteLine("cas 2 ! ");
                     }
-                    // Checked after the left correction, so it uses the left already reset to 0.
-                    if (Canvas.GetLeft(formeVM.FormeVue) + largeur > formeCanvas.Width)
+                    // Checked with the new left, or the left already reset to 0 by the correction
+                    // above, so a left edge dragged outward does not count as crossing the right.
+                    if (Math.Max(FormeTopLeft.X, 0) + largeur > formeCanvas.Width)
                     {
                         formeVM.FormeVue.Width = formeCanvas.Width - Canvas.GetLeft(formeVM.FormeVue);
                         mauvaisHorizontal = true;
                         System.Diagnostics.Trace.WriteLine("cas 3 ! ");
                     }
-                    if (Canvas.GetTop(formeVM.FormeVue) + hauteur > formeCanvas.Height)
+                    if (Math.Max(FormeTopLeft.Y, 0) + hauteur > formeCanvas.Height)
                     {
                         formeVM.FormeVue.Height = formeCanvas.Height - Canvas.GetTop(formeVM.FormeVue);
                         mauvaisVertical = true;

@@ -345,8 +345,8 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
                     //Calcul des valeurs d'intercorrélation
                     this.CalculCorrelationPositionSauvegardeePositionCalibration(ref sauvegardeeCameraPosition, suppose, ref correlationCalibration, ref correlationSauvegarde);
                     
-                    //La position de placement dépends de l'intercorrelation maximale
-                    if (correlationCalibration > correlationSauvegarde)
+                    //La position de placement dépends de l'intercorrelation maximale ; sans position sauvegardée, celle de la calibration
+                    if (sauvegardeeCameraPosition == null || correlationCalibration > correlationSauvegarde)
                         PositionImgIRTopLeft = new Point(suppose.X / cooefficientTailleMatrice, suppose.Y / cooefficientTailleMatrice);
                     else
                         PositionImgIRTopLeft = new Point(sauvegardeeCameraPosition.X / cooefficientTailleMatrice, sauvegardeeCameraPosition.Y / cooefficientTailleMatrice);
@@ -383,7 +383,7 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
             if (this.mainViewModel.RelViewModel.GestionImageFusionneeViewModel.CorrespondanceNoSerieCameraPosition.ContainsKey(ImageIR.ChunkInfo.IDENT_ + ImageIR.ChunkInfo.SENSID_))
                 positionSauvegardee = this.mainViewModel.RelViewModel.GestionImageFusionneeViewModel.CorrespondanceNoSerieCameraPosition[ImageIR.ChunkInfo.IDENT_ + ImageIR.ChunkInfo.SENSID_];
             if (positionSauvegardee != null)
-                intercorrélationPositionSauvegardee = ImagesIntercorrelation.Intercorrelation2Matrices(ref matriceContourNum, ref matriceContourIR, positionSauvegardee, ImagesIntercorrelation.MoyenneMatricielle(ref matriceContourNum), ImagesIntercorrelation.MoyenneMatricielle(ref matriceContourIR));
+                intercorrélationPositionSauvegardee = ImagesIntercorrelation.Intercorrelation2Matrices(ref matriceContourNum, ref matriceContourIR, positionSauvegardee, ImagesIntercorrelation.MoyenneMatricielle(ref matriceContourNum), ImagesIntercorrelation.MoyenneMatricielle(ref matriceContourIR)) / (CalculsMatriciels.NormeMatricielle(ref matriceContourNum, moyenneNum) * CalculsMatriciels.NormeMatricielle(ref matriceContourIR, moyenneIR));
         }
 
         /// <summary>

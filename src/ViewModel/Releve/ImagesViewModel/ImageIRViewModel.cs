@@ -335,7 +335,7 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
                 if (formeCanvasViewModel != value)
                 {
                     formeCanvasViewModel = value;
-                    OnPropertyChanged("FormeCanvas");
+                    OnPropertyChanged("FormeCanvasViewModel");
                 }
             }
         }
