@@ -70,12 +70,12 @@ namespace WeldaTix.Fusion
                     // |x| + |y| approximates the gradient magnitude without a square root and can
                     // reach 2040 before clamping, e.g. a full black-to-white step gives 1020 per
                     // axis.
-                    int i1 = Math.Abs(x) + Math.Abs(y);
-                    i1 = i1 > 255 ? 255 : i1;
+                    int intensite = Math.Abs(x) + Math.Abs(y);
+                    intensite = intensite > 255 ? 255 : intensite;
                     // Never true, since the sum of absolute values is not negative with a
                     // coefficient of 0 or more; only a negative coefficient could bring it in.
-                    i1 = i1 < 0 ? 0 : i1;
-                    resultat[j, i] = (Byte)i1;
+                    intensite = intensite < 0 ? 0 : intensite;
+                    resultat[j, i] = (Byte)intensite;
                 }
             }
             return resultat;

@@ -24,18 +24,18 @@ namespace WeldaTix.Model.Formes
             tempMin = float.MaxValue;
             tempMax = float.MinValue;
             tempMoy = 0;
-            int nbIntruction = 0;
+            int nbSeparateurs = 0;
             for (int i = 1; i < polylinePoints.Count; i++)
             {
                 tempMoy+=CalculPointLigne(polylinePoints[i - 1], polylinePoints[i], premiereLigne);
                 if (i != polylinePoints.Count-1)
                 {
-                    nbIntruction++;
+                    nbSeparateurs++;
                     AjouterPoint(new Images.PointInt(-1, -1));
                 }
                 premiereLigne = false;
             }
-            tempMoy /= (ListePoint.Count- nbIntruction);
+            tempMoy /= (ListePoint.Count- nbSeparateurs);
         }
 
         public float CalculPointLigne(Point p1, Point p2, bool premiereLigne)

@@ -79,7 +79,7 @@ namespace WeldaTix.Model.Images
         {
             double Temperature;
             int n = 100;
-            Func<double, double> Temp = T => TemperatureToFlux(T) - Flux;
+            Func<double, double> EcartFlux = T => TemperatureToFlux(T) - Flux;
             // Flux values outside the range are clamped to the nearest temperature bound without
             // solving.
             if (Flux > fluxMax)
@@ -96,7 +96,7 @@ namespace WeldaTix.Model.Images
                 {
                     // The flux rises with temperature, so a single root lies between TempMin and
                     // TempMax whenever Flux is between their fluxes.
-                    Temperature = Brent.FindRoot(Temp, TempMin, TempMax, 1e-8, n);
+                    Temperature = Brent.FindRoot(EcartFlux, TempMin, TempMax, 1e-8, n);
                 }
                 catch
                 {

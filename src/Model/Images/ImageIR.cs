@@ -80,8 +80,8 @@ namespace WeldaTix.Model.Images
             this.palettes = palettes;
             ParserFichierBMP(uri);
             RemplirFichierIR();
-            e_Palette tmp = NumeroPalette;
-            BitmapSource tmpimg = base.ApercuImage;
+            e_Palette paletteUtilisateur = NumeroPalette;
+            BitmapSource apercuCouleur = base.ApercuImage;
             // The monochrome snapshot uses BLACKFUSION when the mean sits below 40% of the range,
             // else BLACK. With min 10 and max 30 the threshold is 18, so a mean of 15 picks
             // BLACKFUSION.
@@ -94,8 +94,8 @@ namespace WeldaTix.Model.Images
             // lines matters.
             RecalculerBitmap();
             this.screenshotImageInitialeNoirEtBlanc = base.ApercuImage.Clone();
-            NumeroPalette = tmp;
-            base.ApercuImage = tmpimg;
+            NumeroPalette = paletteUtilisateur;
+            base.ApercuImage = apercuCouleur;
         }
 
         #endregion
@@ -642,7 +642,7 @@ namespace WeldaTix.Model.Images
 
         public void CalculerStatImageIR()
         {
-            float midpos = 0.0f;
+            float maxpos = 0.0f;
             float minpos = 0.0f;
             bool adjusted = false;
             if (this.ajustementMax != 0.0f && this.ajustementMin != 0.0f && this.tempMax != this.tempMin)
@@ -651,7 +651,7 @@ namespace WeldaTix.Model.Images
                 // range. Old range 10..30 with adjustment 15..25 gives 0.25 and 0.75. A new range
                 // of 0..40 then yields 10..30. If either bound is exactly 0, the adjustment counts
                 // as unset and is reset to the full range.
-                midpos = (this.ajustementMax - this.TempMin) / (this.tempMax - this.TempMin);
+                maxpos = (this.ajustementMax - this.TempMin) / (this.tempMax - this.TempMin);
                 minpos = (this.ajustementMin - this.TempMin) / (this.tempMax - this.TempMin);
                 adjusted = true;
             }
@@ -687,7 +687,7 @@ namespace WeldaTix.Model.Images
             if (adjusted)
             {
                 this.ajustementMin = minpos * (this.tempMax - this.TempMin) + this.tempMin;
-                this.ajustementMax = midpos * (this.tempMax - this.TempMin) + this.tempMin;
+                this.ajustementMax = maxpos * (this.tempMax - this.TempMin) + this.tempMin;
             }
             else
             {

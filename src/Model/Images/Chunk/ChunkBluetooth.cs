@@ -21,20 +21,20 @@ namespace WeldaTix.Model.Images.Chunk
         /// NbDevice is not used; all three slots are always decoded, so data must cover 3 x 148
         /// bytes from Offsetstart.
         /// </summary>
-        public ChunkBluetooth(byte[] data, int Offsetstart, int NbDevice, int NbDeViceByMeasure)
+        public ChunkBluetooth(byte[] data, int Offsetstart, int NbDevice, int NbMeasureByDevice)
         {
             this.ListBTDevice = new List<BluetoothDeviceMeasure>();
-            BluetoothDeviceMeasure BtDeviceMeasure0 = new BluetoothDeviceMeasure(data, NbDeViceByMeasure, Offsetstart,"Device0");
+            BluetoothDeviceMeasure BtDeviceMeasure0 = new BluetoothDeviceMeasure(data, NbMeasureByDevice, Offsetstart,"Device0");
             if (BtDeviceMeasure0.DeviceUse != 0 && BtDeviceMeasure0.ConnectState == 1)
             {
                 this.ListBTDevice.Add(BtDeviceMeasure0);
             }
-            BluetoothDeviceMeasure BtDeviceMeasure1 = new BluetoothDeviceMeasure(data, NbDeViceByMeasure, Offsetstart + 148,"Device1");
+            BluetoothDeviceMeasure BtDeviceMeasure1 = new BluetoothDeviceMeasure(data, NbMeasureByDevice, Offsetstart + 148,"Device1");
             if (BtDeviceMeasure1.DeviceUse != 0 && BtDeviceMeasure1.ConnectState == 1)
             {
                 this.ListBTDevice.Add(BtDeviceMeasure1);
             }
-            BluetoothDeviceMeasure BtDeviceMeasure2 = new BluetoothDeviceMeasure(data, NbDeViceByMeasure, Offsetstart + 296,"Device2");
+            BluetoothDeviceMeasure BtDeviceMeasure2 = new BluetoothDeviceMeasure(data, NbMeasureByDevice, Offsetstart + 296,"Device2");
             if (BtDeviceMeasure2.DeviceUse != 0 && BtDeviceMeasure2.ConnectState == 1)
             {
                 this.ListBTDevice.Add(BtDeviceMeasure2);
