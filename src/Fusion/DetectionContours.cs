@@ -21,10 +21,10 @@ namespace WeldaTix.Fusion
         /// <param name="seuil">Luminance minimale : 0 = aucun contour. 255 = tous les contours</param>
         /// <param name="couleurContour">Couleur des contours</param>
         /// <param name="coefficientIntensiteContours">Defaut : 1, monter pour une détection plus sensible, descendre pour moins de sensibilité</param>
-        public static BitmapSource DetectionCoutoursBitmapSource(BitmapSource bmp, Byte seuil, WeldaTix.Model.Images.Couleur couleurContour, Double coefficientIntensiteContours)
+        public static BitmapSource DetectionContoursBitmapSource(BitmapSource bmp, Byte seuil, WeldaTix.Model.Images.Couleur couleurContour, Double coefficientIntensiteContours)
         {
             byte[] bits = ImageProcessing.GetBytesFromBitmapSource(bmp);
-            int stride = ImageProcessing.GetStrideFromeBitmapSource(bmp);
+            int stride = ImageProcessing.GetStrideFromBitmapSource(bmp);
             int bytesPerPixel = ImageProcessing.GetBytesPerPixel(bmp);
             return DetectionContoursFromBytes(ref bits, stride, bytesPerPixel, seuil, couleurContour, coefficientIntensiteContours);
         }
@@ -42,7 +42,7 @@ namespace WeldaTix.Fusion
         public static byte[,] DetectionContoursBytesArray (BitmapSource bmp)
         {
             byte[] bits = ImageProcessing.GetBytesFromBitmapSource(bmp);
-            int stride = ImageProcessing.GetStrideFromeBitmapSource(bmp);
+            int stride = ImageProcessing.GetStrideFromBitmapSource(bmp);
             int bytesPerPixel = ImageProcessing.GetBytesPerPixel(bmp);
             return DetectionContoursBytesArray(ref bits,stride,bytesPerPixel,1);
         }

@@ -25,7 +25,7 @@ namespace WeldaTix.Fusion
         /// </summary>
         /// <param name="bmp"></param>
         /// <returns></returns>
-        public static int GetStrideFromeBitmapSource(BitmapSource bmp)
+        public static int GetStrideFromBitmapSource(BitmapSource bmp)
         {
             // No padding, so the width read back from the stride is the pixel width: width 10 at
             // 3 bytes per pixel is 30 bytes.
@@ -35,7 +35,7 @@ namespace WeldaTix.Fusion
         public static byte[] GetBytesFromBitmapSource(BitmapSource bmp)
         {
             int height = bmp.PixelHeight;
-            int stride = GetStrideFromeBitmapSource(bmp); // Nombre d’octets d’une ligne d’image  
+            int stride = GetStrideFromBitmapSource(bmp); // Nombre d’octets d’une ligne d’image  
 
             // Rows are not padded, so the length is height times width times bytes per pixel.
             byte[] bits = new byte[height * stride];

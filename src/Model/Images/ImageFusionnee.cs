@@ -109,8 +109,8 @@ namespace WeldaTix.Model.Images
         {
             this.imageIR = imageIR;
             this.imageNum = imageNum;
-            LargeurImageIR = ImageIR.ApercuImage.PixelWidth * ImageIR.ChunkData.AdjRationVisibleIr;
-            HauteurImageIR = ImageIR.ApercuImage.PixelHeight * ImageIR.ChunkData.AdjRationVisibleIr;
+            LargeurImageIR = ImageIR.ApercuImage.PixelWidth * ImageIR.ChunkData.AdjRatioVisibleIr;
+            HauteurImageIR = ImageIR.ApercuImage.PixelHeight * ImageIR.ChunkData.AdjRatioVisibleIr;
         }
 
         #region SERIALISATION

@@ -62,7 +62,7 @@ namespace WeldaTix.Model.Images.Chunk
         public float DispPaletteMax { get => dispPaletteMax; set => dispPaletteMax = value; }
         public float DispPaletteMin { get => dispPaletteMin; set => dispPaletteMin = value; }
         public e_Palette DispPaletteType { get => dispPaletteType; set => dispPaletteType = value; }
-        public float AdjRationVisibleIr { get => adjRatioVisibleIr; set => adjRatioVisibleIr = value; }
+        public float AdjRatioVisibleIr { get => adjRatioVisibleIr; set => adjRatioVisibleIr = value; }
         public float CalEmissivity { get => calEmissivity; set => calEmissivity = value; }
         public float CalTransmittance { get => calTransmittance; set => calTransmittance = value; }
         public int CamVisibleSaveBorder { get => camVisibleSaveBorder; set => camVisibleSaveBorder = value; }

@@ -340,7 +340,7 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
                     
                     //Nécessaire au calcul
                     if (ContoursImageNumerique == null)
-                        ContoursImageNumerique = DetectionContours.DetectionCoutoursBitmapSource(this.imageNumVM.ApercuImage, seuilAffichageContour, couleurAffichageContour, 1.0 / 3.0);
+                        ContoursImageNumerique = DetectionContours.DetectionContoursBitmapSource(this.imageNumVM.ApercuImage, seuilAffichageContour, couleurAffichageContour, 1.0 / 3.0);
                     
                     //Calcul des valeurs d'intercorrélation
                     this.CalculCorrelationPositionSauvegardeePositionCalibration(ref sauvegardeeCameraPosition, suppose, ref correlationCalibration, ref correlationSauvegarde);
@@ -365,7 +365,7 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
         {
             //Permet d'avoir des images de taille réduite pour la détection de contour. Temps gagné sans perte de qualité
             //Important d'optimiser la quantité de mémoire des calculs : des images moins grandes => moins de mémoire utilisé => Fonctionne en temps réel !
-            BitmapImage imageIRbmp =Screenshot.BitmapImageFromBitmapSourceResized(this.ImageIRVM.ImageIR.ScreenshotImageInitialeNoirEtBlanc, (int)(this.ImageIRVM.ImageIR.ScreenshotImageInitialeNoirEtBlanc.PixelWidth * cooefficientTailleMatrice*this.ImageIRVM.ImageIR.ChunkData.AdjRationVisibleIr));
+            BitmapImage imageIRbmp =Screenshot.BitmapImageFromBitmapSourceResized(this.ImageIRVM.ImageIR.ScreenshotImageInitialeNoirEtBlanc, (int)(this.ImageIRVM.ImageIR.ScreenshotImageInitialeNoirEtBlanc.PixelWidth * cooefficientTailleMatrice*this.ImageIRVM.ImageIR.ChunkData.AdjRatioVisibleIr));
             // The infrared image is also scaled by the visible-to-IR ratio so both edge maps share
             // one pixel scale before correlating.
             BitmapImage imageNumbmp = Screenshot.BitmapImageFromBitmapSourceResized(ImageNum.ApercuImage, (int)(this.ImageNum.ApercuImage.PixelWidth * cooefficientTailleMatrice));
@@ -401,10 +401,10 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
 
                 //Nécessaire au calcul
                 if (ContoursImageNumerique == null)
-                    ContoursImageNumerique = DetectionContours.DetectionCoutoursBitmapSource((BitmapSource)fenetre.ImageNum.Source, seuilAffichageContour, couleurAffichageContour, 1.0 / 3.0);
+                    ContoursImageNumerique = DetectionContours.DetectionContoursBitmapSource((BitmapSource)fenetre.ImageNum.Source, seuilAffichageContour, couleurAffichageContour, 1.0 / 3.0);
 
                 //Permet d'avoir des images de taille réduite pour la détection de contour. Temps gagné sans perte de qualité
-                BitmapImage imageIRbmp = Screenshot.BitmapImageFromBitmapSourceResized(this.ImageIRVM.ImageIR.ScreenshotImageInitialeNoirEtBlanc, (int)(this.ImageIRVM.ImageIR.ScreenshotImageInitialeNoirEtBlanc.PixelWidth * cooefficientTailleMatrice * this.ImageIRVM.ImageIR.ChunkData.AdjRationVisibleIr));
+                BitmapImage imageIRbmp = Screenshot.BitmapImageFromBitmapSourceResized(this.ImageIRVM.ImageIR.ScreenshotImageInitialeNoirEtBlanc, (int)(this.ImageIRVM.ImageIR.ScreenshotImageInitialeNoirEtBlanc.PixelWidth * cooefficientTailleMatrice * this.ImageIRVM.ImageIR.ChunkData.AdjRatioVisibleIr));
                 BitmapImage imageNumbmp = Screenshot.BitmapImageFromBitmapSourceResized(this.ImageNum.ApercuImage, (int)(this.ImageNum.ApercuImage.PixelWidth * cooefficientTailleMatrice));
 
                 //Avant exploitation: Freeze pour lutter contre les problèmes de threads.
@@ -432,8 +432,8 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
                                     PositionImgIRTopLeft = new Point(position.X/cooefficientTailleMatrice, position.Y / cooefficientTailleMatrice);
                                     // The layer is resized to the visible scale using the same
                                     // ratio applied before correlating.
-                                    LargeurImageIR = this.ImageIR.ApercuImage.PixelWidth * this.ImageIR.ChunkData.AdjRationVisibleIr;
-                                    HauteurImageIR = this.ImageIR.ApercuImage.PixelHeight * this.ImageIR.ChunkData.AdjRationVisibleIr;
+                                    LargeurImageIR = this.ImageIR.ApercuImage.PixelWidth * this.ImageIR.ChunkData.AdjRatioVisibleIr;
+                                    HauteurImageIR = this.ImageIR.ApercuImage.PixelHeight * this.ImageIR.ChunkData.AdjRatioVisibleIr;
                                     fenetre.ProgressBar.Visibility = Visibility.Hidden;
                                     fenetre.ProgressBar.Value = 0;
                                     // Stores the reduced-scale offset, which is what the next
