@@ -15,7 +15,7 @@ namespace WeldaTix.Fusion
             double resultat = 0;
             for (int i=0; i < matrice.GetLength(0); i++){
                 for (int j=0; j < matrice.GetLength(1); j++){
-                    resultat += (double)(matrice[i,j] - moyenne)*(double)(matrice[i,j] - moyenne);
+                    resultat += (matrice[i,j] - moyenne)*(matrice[i,j] - moyenne);
                 }
             }
             return Math.Sqrt(resultat);

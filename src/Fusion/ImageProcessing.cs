@@ -81,7 +81,7 @@ namespace WeldaTix.Fusion
             for (int y = 0; y < height; y++)
                 for (int x = 0; x < width; x++)
                 {
-                    float ecart = (float)tableauDesContours[x, y];
+                    float ecart = tableauDesContours[x, y];
                     // The test is strictly greater, so a value equal to the threshold comes out
                     // transparent.
                     if (ecart > seuil)

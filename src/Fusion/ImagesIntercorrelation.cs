@@ -142,7 +142,7 @@ namespace WeldaTix.Fusion
             foreach (var pointMatriceA in listePositionsMatriceA)
 	        {
                 if (pointMatriceA.X - positionB.X >= 0 && pointMatriceA.Y - positionB.Y >= 0 && pointMatriceA.X - positionB.X < matriceB.GetLength(0) && pointMatriceA.Y - positionB.Y < matriceB.GetLength(1))
-                    result += ((pointMatriceA.Value - moyenneA) * ((double)matriceB[pointMatriceA.X-positionB.X, pointMatriceA.Y-positionB.Y] - moyenneB));
+                    result += ((pointMatriceA.Value - moyenneA) * (matriceB[pointMatriceA.X-positionB.X, pointMatriceA.Y-positionB.Y] - moyenneB));
 	        }
             return result;
         }

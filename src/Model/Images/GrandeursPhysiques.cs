@@ -300,10 +300,10 @@ namespace WeldaTix.Model.Images
             double transmittanceNew = GrandeursNouvelles.Transmittance;
 
             // Initialisation du calcul Plank Integral.
-            FluxCalculate.TempMax = (double)maxTemp;
+            FluxCalculate.TempMax = maxTemp;
             // These static bounds are shared by every caller, so they must be set before each
             // conversion; concurrent calls with different ranges would interfere.
-            FluxCalculate.TempMin = (double)minTemp;
+            FluxCalculate.TempMin = minTemp;
 
             // Calcul du nouveau flux
             double flux = (emissivite * transmittance * FluxCalculate.TemperatureToFlux(tempScene) +
@@ -363,7 +363,7 @@ namespace WeldaTix.Model.Images
                 {
                     // The two GrandeursPhysiques objects are the same for every pixel; only the
                     // temperature changes.
-                    temperaturesActuelles[i, j] = (float)ChangementGrandeurPhysiqueNew(temperaturesInitiales[i, j], grandeursPhysiquesInitiales, grandeursPhysiquesActuelles, minTemp, maxTemp);                    
+                    temperaturesActuelles[i, j] = ChangementGrandeurPhysiqueNew(temperaturesInitiales[i, j], grandeursPhysiquesInitiales, grandeursPhysiquesActuelles, minTemp, maxTemp);                    
                 }
             }
         }

@@ -446,7 +446,7 @@ namespace WeldaTix.Model.Images
                             break;
                     }
                     offset += taille + 4;
-                    if (offset == (Int64)flux.Length)
+                    if (offset == flux.Length)
                         isFinOfFlux = true;
                 }
             }
@@ -461,7 +461,7 @@ namespace WeldaTix.Model.Images
         private void RemplirFichierIR()
         {
             // The palette stored at capture becomes the initial display palette.
-            numeroPalette = (e_Palette)chunkData.DispPaletteType;
+            numeroPalette = chunkData.DispPaletteType;
             // Initial quantities come from the capture calibration. The current ones start from
             // the data chunk and may be edited later. The temperature array is computed from both.
             grandeursPhysiquesInitiales = new GrandeursPhysiques(chunkData.CalEmissivity, chunkData.AcqMountContactTemp, chunkData.CalTransmittance);
@@ -731,11 +731,11 @@ namespace WeldaTix.Model.Images
             // Isotherm bounds move by the same delta so they stay on the same physical pixels.
             if (this.isothermeMax != null)
             {
-                this.isothermeMax = (float?)this.isothermeMax + (-this.tempCorrection + newCorrection);
+                this.isothermeMax = this.isothermeMax + (-this.tempCorrection + newCorrection);
             }
             if (this.isothermeMin != null)
             {
-                this.isothermeMin = (float?)this.isothermeMin + (-this.tempCorrection + newCorrection);
+                this.isothermeMin = this.isothermeMin + (-this.tempCorrection + newCorrection);
             }
             // Any palette adjustment is dropped and reset to the full corrected range.
             this.ajustementMin = this.tempMin;

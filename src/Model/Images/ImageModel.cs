@@ -96,7 +96,7 @@ namespace WeldaTix.Model.Images
         protected void PreSerialisation(StreamingContext context)
         {
             SERIALIZ_apercuImage?.Dispose();
-            SERIALIZ_apercuImage = Serialization.BitmapFromSource((BitmapSource)apercuImage);
+            SERIALIZ_apercuImage = Serialization.BitmapFromSource(apercuImage);
         }
 
         [OnDeserialized]

@@ -62,7 +62,7 @@ namespace WeldaTix.Model.Images
 
                 // The third argument allows the bitmap to be converted to other clipboard formats.
                 dataObject.SetData(DataFormats.Bitmap,
-                                             (object)renderTarget, true);
+                                             renderTarget, true);
                 // Passing true keeps the data on the clipboard after the application exits.
                 Clipboard.SetDataObject(dataObject, true);
             }
