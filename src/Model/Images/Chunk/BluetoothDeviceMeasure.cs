@@ -174,7 +174,7 @@ namespace WeldaTix.Model.Images.Chunk
             {
                 BtMeasure measure = new BtMeasure();
                 this.InitMeasure(data, out measure, offsetStart + offsetMeasure, "Measure" + i);
-                if (measure.use != 0)
+                if (measure.use != e_BtMeasureUse.BT_MEAS_UNKNOWN)
                 {
                     this.ListMeasure.Add(measure);
                 }

@@ -25,17 +25,17 @@ namespace WeldaTix.Model.Images.Chunk
         {
             this.ListBTDevice = new List<BluetoothDeviceMeasure>();
             BluetoothDeviceMeasure BtDeviceMeasure0 = new BluetoothDeviceMeasure(data, NbMeasureByDevice, Offsetstart,"Device0");
-            if (BtDeviceMeasure0.DeviceUse != 0 && BtDeviceMeasure0.ConnectState == 1)
+            if (BtDeviceMeasure0.DeviceUse != e_BtDeviceUse.BT_DEV_DELETED && BtDeviceMeasure0.ConnectState == 1)
             {
                 this.ListBTDevice.Add(BtDeviceMeasure0);
             }
             BluetoothDeviceMeasure BtDeviceMeasure1 = new BluetoothDeviceMeasure(data, NbMeasureByDevice, Offsetstart + 148,"Device1");
-            if (BtDeviceMeasure1.DeviceUse != 0 && BtDeviceMeasure1.ConnectState == 1)
+            if (BtDeviceMeasure1.DeviceUse != e_BtDeviceUse.BT_DEV_DELETED && BtDeviceMeasure1.ConnectState == 1)
             {
                 this.ListBTDevice.Add(BtDeviceMeasure1);
             }
             BluetoothDeviceMeasure BtDeviceMeasure2 = new BluetoothDeviceMeasure(data, NbMeasureByDevice, Offsetstart + 296,"Device2");
-            if (BtDeviceMeasure2.DeviceUse != 0 && BtDeviceMeasure2.ConnectState == 1)
+            if (BtDeviceMeasure2.DeviceUse != e_BtDeviceUse.BT_DEV_DELETED && BtDeviceMeasure2.ConnectState == 1)
             {
                 this.ListBTDevice.Add(BtDeviceMeasure2);
             }
