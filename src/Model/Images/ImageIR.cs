@@ -764,7 +764,7 @@ namespace WeldaTix.Model.Images
         /// Vérifie un fichier image a son extention est .bmp et qu'il est aussi un format ITHERMOGRAMME 1.2.2
         /// </summary>
         /// <param name="uri">fichier a tester</param>
-        /// <returns>si c'est việ ou no</returns>
+        /// <returns>si c'est vrai ou non</returns>
         public static bool IsImageIRFile(System.Uri uri)
         {
             // The extension check is case-insensitive, so ".BMP" matches too.
