@@ -249,7 +249,7 @@ namespace WeldaTix.Fusion
                 for (int j = 0; j < matrice.GetLength(1); j++)
                     result += matrice[i, j];
             // An empty matrix divides 0 by 0, which gives NaN.
-            return result = result / matrice.Length;
+            return result / matrice.Length;
         }
     }
 }
