@@ -24,7 +24,7 @@ namespace WeldaTix.Model.Images
         public string NomImage { get => nomImage; set => nomImage = value; }
         public Uri Uri { get => uri; set => uri = value; }
 
-        public bool IsImageIR { get => ((this as ImageIR) != null); }
+        public bool IsImageIR { get => this is ImageIR; }
         public static string[] Extensions { get => extensions; }
         public static string ExtensionImageNum { get => extensionImageNum; }
 
@@ -32,7 +32,7 @@ namespace WeldaTix.Model.Images
         {
             this.uri = uri;
             this.nomImage = Path.GetFileName(uri.LocalPath);
-            if ((this as ImageIR) == null)
+            if (!(this is ImageIR))
             {
                 apercuImage = LoadImage(uri.LocalPath);
             }
