@@ -5,13 +5,13 @@ using MathNet.Numerics.RootFinding;
 namespace WeldaTix.Model.Images
 {
     /// <summary>
-    /// Converts a scene temperature in degrees Celsius to the flux radiated between LangdaMin and
-    /// LangdaMax, and back.
+    /// Converts a scene temperature in degrees Celsius to the flux radiated between LambdaMin and
+    /// LambdaMax, and back.
     /// </summary>
     class FluxCalculate
     {
-        public static double LangdaMin = 8e-6;
-        public static double LangdaMax = 12.25e-6;
+        public static double LambdaMin = 8e-6;
+        public static double LambdaMax = 12.25e-6;
         private static double tempMin = -40; // température min du module thermique
         private static double tempMax = 287; // température max du module thermique
         /// <summary>
@@ -68,10 +68,10 @@ namespace WeldaTix.Model.Images
             double Flux;
             // Planck's spectral radiance times pi, which gives the exitance per metre of
             // wavelength from a black body.
-            Func<double, double> Planck = Langda => Math.PI * h * Math.Pow(c, 2) / Math.Pow(Langda, 5) * (1 / (Math.Exp((h * c) / (Langda * Kb * TKscene)) - 1)); // Calcul selon la loi de Planck
+            Func<double, double> Planck = Lambda => Math.PI * h * Math.Pow(c, 2) / Math.Pow(Lambda, 5) * (1 / (Math.Exp((h * c) / (Lambda * Kb * TKscene)) - 1)); // Calcul selon la loi de Planck
             // Integrating between 8 and 12.25 micrometres gives the flux in that band only, not
             // the total flux.
-            Flux = MathNet.Numerics.Integration.DoubleExponentialTransformation.Integrate(Planck, LangdaMin, LangdaMax, 1e-4 ); // Calcul du flux avec une méthode d'intégration
+            Flux = MathNet.Numerics.Integration.DoubleExponentialTransformation.Integrate(Planck, LambdaMin, LambdaMax, 1e-4 ); // Calcul du flux avec une méthode d'intégration
             return Flux;
         }
 
