@@ -197,7 +197,7 @@ namespace WeldaTix.ViewModel
             }
             if (e.PropertyName == "CultureCurrent")
             {
-                StatusBarViewModel.RestaurerMessageDefautText1();
+                StatusBarViewModel.RestaurerMessageDefaut();
                 RapViewModel.GestionTemplatesViewModel.RemplirListeTemplatesWord();
                 if (RapViewModel.GestionTemplatesViewModel.TemplatesWordFile.Count > 0)
                     RapViewModel.TemplateWord = RapViewModel.GestionTemplatesViewModel.TemplatesWordFile[0];

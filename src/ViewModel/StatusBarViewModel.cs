@@ -14,7 +14,7 @@ namespace WeldaTix.ViewModel
 
         private MainViewModel mainViewModel;
 
-        private string text1;
+        private string texte;
 
         private DispatcherTimer minuterieMessage; // minuterie du dernier message temporaire
 
@@ -30,13 +30,13 @@ namespace WeldaTix.ViewModel
         {
             get { return mainViewModel; }
         }
-        public string Text1
+        public string Texte
         {
-            get { return text1; }
+            get { return texte; }
             set
             {
-                text1 = value;
-                OnPropertyChanged("Text1");
+                texte = value;
+                OnPropertyChanged("Texte");
             }
         }
 
@@ -49,7 +49,7 @@ namespace WeldaTix.ViewModel
         {
             this.mainViewModel = mainViewModel;
 
-            text1 = messageDefaut;
+            texte = messageDefaut;
 
         }
         #endregion
@@ -63,23 +63,23 @@ namespace WeldaTix.ViewModel
         /// </summary>
         public void AfficherMessageTemporaire(string message, int secondes)
         {
-            Text1 = message;
+            Texte = message;
             
             // The timer is created on the UI dispatcher, so it can be called from any thread; the
             // constructor starts it at once.
             minuterieMessage?.Stop();
-            minuterieMessage = new DispatcherTimer(TimeSpan.FromSeconds(secondes), DispatcherPriority.Background, RestaurerMessageDefautText1, Application.Current.Dispatcher);
+            minuterieMessage = new DispatcherTimer(TimeSpan.FromSeconds(secondes), DispatcherPriority.Background, RestaurerMessageDefaut, Application.Current.Dispatcher);
         }
 
-        private void RestaurerMessageDefautText1(object sender, EventArgs e)
+        private void RestaurerMessageDefaut(object sender, EventArgs e)
         {
-            Text1 = messageDefaut;
+            Texte = messageDefaut;
             (sender as DispatcherTimer).Stop();
         }
 
-        public void RestaurerMessageDefautText1()
+        public void RestaurerMessageDefaut()
         {
-            Text1 = messageDefaut;
+            Texte = messageDefaut;
         }
         #endregion
     }
