@@ -27,14 +27,14 @@ namespace WeldaTix.ViewModel
                 // attached and closed once the window is set to null.
                 if (this is FormeViewModel)
                 {
-                    FormeViewModel realTemp = this as FormeViewModel;
+                    FormeViewModel formeViewModel = (FormeViewModel)this;
                     if (mdiChild == null)
                     {
-                        realTemp.FormeModel.GrapheAssocieOuvert = false;
+                        formeViewModel.FormeModel.GrapheAssocieOuvert = false;
                     }
                     else
                     {
-                        realTemp.FormeModel.GrapheAssocieOuvert = true;
+                        formeViewModel.FormeModel.GrapheAssocieOuvert = true;
                     }
                 }
             }
