@@ -500,8 +500,8 @@ namespace WeldaTix.ViewModel
                 DataGridCellInfo test = this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0];
                 if (this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item != null)
                 {
-                    var t = (TableEmissiviteItem)this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item;
-                    if (this.ListeEmissivitePerso.Contains(t))
+                    var item = (TableEmissiviteItem)this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item;
+                    if (this.ListeEmissivitePerso.Contains(item))
                         return true;
                     return false;
                 }
@@ -566,10 +566,10 @@ namespace WeldaTix.ViewModel
                 System.Windows.Controls.DataGridCellInfo dgCellInfo = this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0];
                 if (this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item != null)
                 {
-                    var t = (TableEmissiviteItem)this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item;
-                    if (this.ListeEmissivitePerso.Contains(t))
+                    var item = (TableEmissiviteItem)this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item;
+                    if (this.ListeEmissivitePerso.Contains(item))
                     {
-                        this.ListeEmissivitePerso.Remove(t);
+                        this.ListeEmissivitePerso.Remove(item);
                         this.addListeItemXML();
                     }
                 }

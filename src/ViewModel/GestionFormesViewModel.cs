@@ -302,8 +302,8 @@ namespace WeldaTix.ViewModel
                         //Liste surface visible
                         if (formeViewModel.EditableVisible == System.Windows.Visibility.Visible)
                         {
-                            PolylineViewModel surfaceViewModel = formeViewModel as PolylineViewModel;
-                            if (surfaceViewModel != null)
+                            PolylineViewModel polylineViewModel = formeViewModel as PolylineViewModel;
+                            if (polylineViewModel != null)
                             {
                                 res = true;
                             }

@@ -281,16 +281,16 @@ namespace WeldaTix.ViewModel
             // Two template layouts are supported: separate
             // <<<ImageIR>>>/<<<ImageNum>>>/<<<ImageFusion>>> placeholders, or a single
             // <<<Images>>> placeholder that becomes a side-by-side table.
-            int numParagraphImages = InspectionTemporaire.ResearchParagraph("<<<ImageIR>>>");
-            if (numParagraphImages >= 0)
+            int numParagraphImageIR = InspectionTemporaire.ResearchParagraph("<<<ImageIR>>>");
+            if (numParagraphImageIR >= 0)
             {
-                RemplirImagesIndividuelles(numParagraphImages);
+                RemplirImagesIndividuelles(numParagraphImageIR);
             }
 
-            int paragraphImageIr = InspectionTemporaire.ResearchParagraph("<<<Images>>>");
-            if (paragraphImageIr >= 0)
+            int numParagraphImages = InspectionTemporaire.ResearchParagraph("<<<Images>>>");
+            if (numParagraphImages >= 0)
             {
-                RemplirImagesTableau(paragraphImageIr);
+                RemplirImagesTableau(numParagraphImages);
             }
         }
 
@@ -537,11 +537,11 @@ namespace WeldaTix.ViewModel
         /// </summary>
         private void RemplirInfoFormes()
         {
-            int numParagraphImages = InspectionTemporaire.ResearchParagraph("<<<Shapes>>>");
+            int numParagraphFormes = InspectionTemporaire.ResearchParagraph("<<<Shapes>>>");
             //Si on trouve le mot clé
-            if (numParagraphImages >= 0)
+            if (numParagraphFormes >= 0)
             {
-                Paragraph meausreTxt = InspectionTemporaire.Paragraphs[numParagraphImages];
+                Paragraph meausreTxt = InspectionTemporaire.Paragraphs[numParagraphFormes];
 
                 if (inspection.ImageIRViewModel.ImageIR.Formes.Count > 0)
                 {
@@ -619,11 +619,11 @@ namespace WeldaTix.ViewModel
         /// </summary>
         private void RemplirInfoFBluetooth()
         {
-            int numParagraphImages = InspectionTemporaire.ResearchParagraph("<<<Bluetooth>>>");
+            int numParagraphBluetooth = InspectionTemporaire.ResearchParagraph("<<<Bluetooth>>>");
             //Si on trouve le mot clé
-            if (numParagraphImages >= 0)
+            if (numParagraphBluetooth >= 0)
             {
-                Paragraph meausreTxt = InspectionTemporaire.Paragraphs[numParagraphImages];
+                Paragraph meausreTxt = InspectionTemporaire.Paragraphs[numParagraphBluetooth];
 
                 if (inspection.ImageIRViewModel.TabBluetooth.Visibility)
                 {

@@ -314,13 +314,13 @@ namespace WeldaTix.ViewModel
         {
             // DoFermerActive warns about lost work and report usage, then closes the active child;
             // a No answer leaves every window open.
-            ImageIRViewModel temp = mainViewModel.RelViewModel.MdiChildActive as ImageIRViewModel;
-            if (temp != null)
+            ImageIRViewModel imageIR = mainViewModel.RelViewModel.MdiChildActive as ImageIRViewModel;
+            if (imageIR != null)
             {
-                string messageQuestionFermeture = this.MainViewModel.RmReleve.GetString("VoulezVousFermerLaFenetre") + " \"" + temp.NomImage + "\"  ?";
+                string messageQuestionFermeture = this.MainViewModel.RmReleve.GetString("VoulezVousFermerLaFenetre") + " \"" + imageIR.NomImage + "\"  ?";
                 // Any shape on the image counts as work that would be lost, even if nothing else
                 // was edited.
-                bool formeOuModificationSupprimee = (temp.ListeFormeViewModel.Count > 0);
+                bool formeOuModificationSupprimee = (imageIR.ListeFormeViewModel.Count > 0);
                 if (formeOuModificationSupprimee)
                 {
                     messageQuestionFermeture += this.MainViewModel.RmReleve.GetString("ToutesFormesAjoutesEtDonneesModifieesSerontPerdus");
@@ -332,7 +332,7 @@ namespace WeldaTix.ViewModel
                 {
                     // The loop does not break on a match, so every inspection is scanned; the flag
                     // only ever goes from false to true.
-                    if (inspectionViewModel.ImageIRViewModel == temp)
+                    if (inspectionViewModel.ImageIRViewModel == imageIR)
                         fenetreEditeModeRapport = true;
                 }
                 if (fenetreEditeModeRapport)

@@ -32,7 +32,7 @@ namespace WeldaTix.ViewModel
             // ListView catches every column header.
             this.mainViewModel.MainWindow.Releve.TableauInformations.listeTableauInformations
                     .AddHandler(System.Windows.Controls.Primitives.ButtonBase.ClickEvent,
-                    new RoutedEventHandler(this.MyHandlerFunc));
+                    new RoutedEventHandler(this.TrierSurClicEnTete));
             this.mainViewModel.MainWindow.Releve.TableauInformations.listeTableauInformations
                         .MouseDoubleClick += FocusForme;
         }
@@ -41,18 +41,18 @@ namespace WeldaTix.ViewModel
         {
             // Only the first selected item is focused, and nothing happens when the selection is
             // empty.
-            var customer = sender as ListView;
-            if (customer != null)
+            var liste = sender as ListView;
+            if (liste != null)
             {
-                if (customer.SelectedItems.Count > 0)
+                if (liste.SelectedItems.Count > 0)
                 {
-                    var x = customer.SelectedItems[0];
-                    mainViewModel.RelViewModel.DoChangerCibleGrandeursPhysiques(x);
+                    var selection = liste.SelectedItems[0];
+                    mainViewModel.RelViewModel.DoChangerCibleGrandeursPhysiques(selection);
                 }
             }
         }
 
-        private void MyHandlerFunc(object sender, RoutedEventArgs e)
+        private void TrierSurClicEnTete(object sender, RoutedEventArgs e)
         {
             GridViewColumnHeader headerClicked = e.OriginalSource as GridViewColumnHeader;
             if (headerClicked != null)
@@ -105,58 +105,58 @@ namespace WeldaTix.ViewModel
         private void Sort(string sortBy, ListSortDirection direction)
         {
             // Nothing is sorted unless the active MDI child is an ImageIRViewModel.
-            ImageIRViewModel sol = mainViewModel.RelViewModel.MdiChildActive as ImageIRViewModel;
-            if (sol != null)
+            ImageIRViewModel imageIR = mainViewModel.RelViewModel.MdiChildActive as ImageIRViewModel;
+            if (imageIR != null)
             {
                 if (sortBy == "Objet")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.Nom));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderBy(i => i.Nom));
                     else
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.Nom));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderByDescending(i => i.Nom));
                 }
                 else if (sortBy == "Temp. Moy.")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.TempMoy));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderBy(i => i.TempMoy));
                     else
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.TempMoy));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderByDescending(i => i.TempMoy));
 
                 }
                 else if (sortBy == "Temp. Max.")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.TempMax));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderBy(i => i.TempMax));
                     else
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.TempMax));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderByDescending(i => i.TempMax));
                 }
                 else if (sortBy == "Temp. Min.")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.TempMin));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderBy(i => i.TempMin));
                     else
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.TempMin));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderByDescending(i => i.TempMin));
                 }
                 else if (sortBy == "Emissivite")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.GrandeursPhysiquesActuelles.Emissivite));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderBy(i => i.GrandeursPhysiquesActuelles.Emissivite));
                     else
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.GrandeursPhysiquesActuelles.Emissivite));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderByDescending(i => i.GrandeursPhysiquesActuelles.Emissivite));
                 }
                 else if (sortBy == "Temp. Amb.")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.GrandeursPhysiquesActuelles.TempAmbiante));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderBy(i => i.GrandeursPhysiquesActuelles.TempAmbiante));
                     else
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.GrandeursPhysiquesActuelles.TempAmbiante));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderByDescending(i => i.GrandeursPhysiquesActuelles.TempAmbiante));
                 }
                 else if (sortBy == "Dist. Effec.")
                 {
                     if (direction.Equals(ListSortDirection.Ascending))
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderBy(i => i.GrandeursPhysiquesActuelles.DistanceEffective));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderBy(i => i.GrandeursPhysiquesActuelles.DistanceEffective));
                     else
-                        Reordonner(sol.ListeFormeViewModel, sol.ListeFormeViewModel.OrderByDescending(i => i.GrandeursPhysiquesActuelles.DistanceEffective));
+                        Reordonner(imageIR.ListeFormeViewModel, imageIR.ListeFormeViewModel.OrderByDescending(i => i.GrandeursPhysiquesActuelles.DistanceEffective));
                 }
                 else
                 {

@@ -20,19 +20,19 @@ namespace WeldaTix.ViewModel.Converter
                 // and "5ft" fails to parse.
                 String[] param = value.ToString().Split(new char[] { 'm', ' ' });
 
-                var puissance = Double.Parse(param[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                var valeur = Double.Parse(param[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
                 // Feet (an F typed, or the app's unit when no letter is typed) are checked once
                 // converted to metres, as DistanceConverter reads them.
                 string texte = value.ToString().ToUpper();
                 if (texte.IndexOf('M') == -1 && (texte.IndexOf('F') != -1 || ((App)App.Current).LengthUnit == LengthUnitEnum.F))
-                    puissance = puissance * 0.3048;
+                    valeur = valeur * 0.3048;
                 // Accepted range is 0.01 to 1000 inclusive, the same bounds DistanceConverter
                 // clamps to.
-                if (puissance < 0.01)
+                if (valeur < 0.01)
                 {
                     return new ValidationResult(false, erreur);
                 }
-                if (puissance > 1000)
+                if (valeur > 1000)
                 {
                     return new ValidationResult(false, erreur);
                 }

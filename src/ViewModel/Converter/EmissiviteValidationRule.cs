@@ -17,13 +17,13 @@ namespace WeldaTix.ViewModel.Converter
             {
                 // No unit is stripped; surrounding spaces are allowed by Double.Parse, and a comma
                 // decimal is read as a dot.
-                var puissance = Double.Parse(value.ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                var valeur = Double.Parse(value.ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
                 // 0.001 is the smallest value accepted, so 0 itself is rejected; 1 is accepted.
-                if (puissance < 0.001)
+                if (valeur < 0.001)
                 {
                     return new ValidationResult(false, erreur);
                 }
-                if (puissance > 1)
+                if (valeur > 1)
                 {
                     return new ValidationResult(false, erreur);
                 }

@@ -18,13 +18,13 @@ namespace WeldaTix.ViewModel.Converter
                 // "45,5" gives 45.5.
                 String[] param = value.ToString().Split(new char[] { '%', ' ' });
 
-                var puissance = Double.Parse(param[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                var valeur = Double.Parse(param[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
                 // Accepted range is 1 to 100 inclusive; 0 is rejected.
-                if (puissance < 1)
+                if (valeur < 1)
                 {
                     return new ValidationResult(false, erreur);
                 }
-                if (puissance > 100)
+                if (valeur > 100)
                 {
                     return new ValidationResult(false, erreur);
                 }

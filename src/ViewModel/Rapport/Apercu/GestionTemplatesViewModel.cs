@@ -472,7 +472,7 @@ namespace WeldaTix.ViewModel.Rapport.Apercu
         {
             if (!String.IsNullOrEmpty(NomNouveauModel) && !String.IsNullOrEmpty(UrlInspectionNouveauModele) && !String.IsNullOrEmpty(UrlPageDeGardeNouveauModele))
             {
-                bool ajouterModel = false;
+                bool modeleExiste = false;
                 // The comparison is case-sensitive. A name differing only in case passes this
                 // check, and then File.Copy fails on the existing file and shows the error
                 // message.
@@ -480,10 +480,10 @@ namespace WeldaTix.ViewModel.Rapport.Apercu
                 {
                     if (template.NomModele == NomNouveauModel)
                     {
-                        ajouterModel = true;
+                        modeleExiste = true;
                     }
                 }
-                if (ajouterModel)
+                if (modeleExiste)
                 {
                     MessageBox.Show((Window)this.MainViewModel.MainWindow, this.MainViewModel.RmRapport.GetString("ErreurTemplateExisteDeja"));
                     return;
