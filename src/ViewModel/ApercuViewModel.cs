@@ -413,7 +413,7 @@ namespace WeldaTix.ViewModel
             int hauteur;
             int largeur;
             double hauteurFusion, largeurFusion;
-            double Rappelativefusionh, Rappelativefusionw;
+            double echelleFusionHauteur, echelleFusionLargeur;
             List<BitmapSource> bitmapSourceGraphList;
             foreach (InspectionViewModel insp in mainViewModel.RapViewModel.ListeInspectionViewModel)
             {
@@ -440,17 +440,17 @@ namespace WeldaTix.ViewModel
 
                     // Ratio of IR pixels to on-screen canvas size, e.g. 320 px on a 160 px tall
                     // canvas gives 2, times 5 gives a capture scale of 10.
-                    Rappelativefusionh = hauteur / hauteurFusion;
-                    Rappelativefusionw = largeur / largeurFusion;
+                    echelleFusionHauteur = hauteur / hauteurFusion;
+                    echelleFusionLargeur = largeur / largeurFusion;
 
-                    Rappelativefusionh *= 5; //Represente le scale, plus il est grand, plus l'image sera grande.
-                    Rappelativefusionw *= 5; //Represente le scale, plus il est grand, plus l'image sera grande.
+                    echelleFusionHauteur *= 5; //Represente le scale, plus il est grand, plus l'image sera grande.
+                    echelleFusionLargeur *= 5; //Represente le scale, plus il est grand, plus l'image sera grande.
 
                     // Made visible for the capture only, then given back its visibility; a hidden
                     // canvas does not render into the bitmap.
                     Visibility visibiliteAvant = ctemoin.Visibility;
                     ctemoin.Visibility = Visibility.Visible;
-                    insp.ImageFusionneeViewModel.ScreenshotImageFusionnee = Screenshot.SnapShotToBitmap(ctemoin, Rappelativefusionw, Rappelativefusionh);
+                    insp.ImageFusionneeViewModel.ScreenshotImageFusionnee = Screenshot.SnapShotToBitmap(ctemoin, echelleFusionLargeur, echelleFusionHauteur);
                     ctemoin.Visibility = visibiliteAvant;
                     insp.ImageFusionneeViewModel.ScreenshotImageFusionnee.Freeze();
                 }
@@ -680,10 +680,10 @@ namespace WeldaTix.ViewModel
         /// </summary>
         public static MemoryStream ObtenirStreamDepuisBitmapSource(BitmapSource bitmapSource)
         {
-            PngBitmapEncoder crunchyEncoder = new PngBitmapEncoder();
-            crunchyEncoder.Frames.Add(BitmapFrame.Create(bitmapSource));
+            PngBitmapEncoder encodeurPng = new PngBitmapEncoder();
+            encodeurPng.Frames.Add(BitmapFrame.Create(bitmapSource));
             MemoryStream memStream = new MemoryStream();
-            crunchyEncoder.Save(memStream);
+            encodeurPng.Save(memStream);
             memStream.Seek(0, SeekOrigin.Begin);
 
             return memStream;

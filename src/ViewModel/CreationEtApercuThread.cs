@@ -12,7 +12,7 @@ using System.Windows.Xps.Packaging;
 using Microsoft.Office.Interop.Word;
 using Novacode;
 using Application = System.Windows.Application;
-using Application2 = Microsoft.Office.Interop.Word.Application;
+using WordApplication = Microsoft.Office.Interop.Word.Application;
 using Document = Microsoft.Office.Interop.Word.Document;
 using Paragraph = Novacode.Paragraph;
 
@@ -196,7 +196,7 @@ namespace WeldaTix.ViewModel
                 Boolean BitmapMissingFonts = true;
                 Boolean UseISO19005_1 = false;
                 // déclaration des variables objets de word
-                Application2 appWord = null;
+                WordApplication appWord = null;
                 Document doc = null;
 
                 // Releases and deletes the previous preview before Word writes the new file.
@@ -204,7 +204,7 @@ namespace WeldaTix.ViewModel
 
                 try
                 {
-                    appWord = new Application2();
+                    appWord = new WordApplication();
                 }
                 catch (Exception ex)
                 {

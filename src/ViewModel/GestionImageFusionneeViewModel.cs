@@ -210,11 +210,11 @@ namespace WeldaTix.ViewModel
             if (wasEmpty)
                 return;
 
-            bool b = true;
+            bool lectureReussie = true;
 
             // Skips any node that is not an item, so the Items wrapper written by WriteXml and
-            // whitespace are stepped over; b stops the loop at end of input.
-            while (reader.NodeType != XmlNodeType.EndElement && b != false)
+            // whitespace are stepped over; lectureReussie stops the loop at end of input.
+            while (reader.NodeType != XmlNodeType.EndElement && lectureReussie != false)
             {
                 if (reader.Name == "item")
                 {
@@ -239,7 +239,7 @@ namespace WeldaTix.ViewModel
                 }
                 else
                 {
-                    b = reader.Read();
+                    lectureReussie = reader.Read();
                 }
             }
         }

@@ -98,13 +98,13 @@ namespace WeldaTix.ViewModel
             // comme valeur le nom de la propriété, la deuxième la valeur.
             foreach (FormeViewModel forme in sources)
             {
-                foreach (ligneTableau ligne2 in forme.ListeProprieteAAfficher)
+                foreach (ligneTableau propriete in forme.ListeProprieteAAfficher)
                 {
                     addRow();
-                    createTextoxCelulle0(forme.Nom + ": " + ligne2.Nom, ligne);
+                    createTextoxCelulle0(forme.Nom + ": " + propriete.Nom, ligne);
                     // The value cell is bound to the shape by property path and converter, so it
                     // updates when the shape changes.
-                    createTextoxCelulle1(ligne2.Path, ligne, forme, ligne2.Converter);
+                    createTextoxCelulle1(propriete.Path, ligne, forme, propriete.Converter);
                     ligne++;
                 }
             }

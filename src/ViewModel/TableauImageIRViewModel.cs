@@ -70,13 +70,13 @@ namespace WeldaTix.ViewModel
 
             // Créer les deux cellules de chaque rangée, la première ayant
             // comme valeur le nom de la propriété, la deuxième la valeur.
-            foreach (ligneTableau ligne2 in source.ListeProprieteAAfficher)
+            foreach (ligneTableau propriete in source.ListeProprieteAAfficher)
             {
                 addRow();
-                createTextoxCelulle0(ligne2.Nom, ligne);
+                createTextoxCelulle0(propriete.Nom, ligne);
                 // The value is bound to the image view model, so later changes to the image show
                 // in the table.
-                createTextoxCelulle1(ligne2.Path, ligne, source, ligne2.Converter);
+                createTextoxCelulle1(propriete.Path, ligne, source, propriete.Converter);
                 ligne++;
             }
         }

@@ -37,7 +37,7 @@ namespace WeldaTix.ViewModel.Rapport
             mainViewModel.MainWindow.Rapport.RapportRessources.listeInspections.Drop += new DragEventHandler(doDropInspections);
             mainViewModel.MainWindow.Rapport.RapportRessources.listeImagesOuvertes.Drop += new DragEventHandler(doDropImagesIROuvertes);
             mainViewModel.MainWindow.Rapport.RapportRessources.ApercuImageHitTestable.MouseLeftButtonDown += new MouseButtonEventHandler(DoEditerReleve);
-            mainViewModel.MainWindow.Rapport.RapportAnalyse.RapportAnalyseImage.ImageIRHitTestable.MouseLeftButtonDown += new MouseButtonEventHandler(DoEditerReleve2);
+            mainViewModel.MainWindow.Rapport.RapportAnalyse.RapportAnalyseImage.ImageIRHitTestable.MouseLeftButtonDown += new MouseButtonEventHandler(DoEditerReleveInspectionActive);
         }
 
         public ExplorerImageIR GenererExplorerImageIR(ImageIRViewModel imageIRVM, bool inspection)
@@ -424,7 +424,7 @@ namespace WeldaTix.ViewModel.Rapport
             }
         }
 
-        public void DoEditerReleve2(object sender, MouseButtonEventArgs e) // version avec souris II
+        public void DoEditerReleveInspectionActive(object sender, MouseButtonEventArgs e) // version avec souris II
         {
             if (e.ClickCount == 2)
             {
@@ -562,11 +562,11 @@ namespace WeldaTix.ViewModel.Rapport
         {
             // The graph list's ItemsSource comes from a multibinding that is refreshed by hand
             // when the collection changes, and selection is reset to the first graph.
-            MultiBindingExpression b = BindingOperations.GetMultiBindingExpression(this.MainViewModel.MainWindow.Rapport.RapportAnalyse.ComboboxGraphiques, ComboBox.ItemsSourceProperty);
+            MultiBindingExpression expression = BindingOperations.GetMultiBindingExpression(this.MainViewModel.MainWindow.Rapport.RapportAnalyse.ComboboxGraphiques, ComboBox.ItemsSourceProperty);
 
-            if (b != null)
+            if (expression != null)
             {
-                b.UpdateTarget();
+                expression.UpdateTarget();
             }
 
             mainViewModel.MainWindow.Rapport.RapportAnalyse.ComboboxGraphiques.SelectedIndex = 0;

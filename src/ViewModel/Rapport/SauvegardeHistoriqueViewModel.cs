@@ -55,7 +55,7 @@ namespace WeldaTix.ViewModel.Rapport
         /// </summary>
         private void initialiserHistoriqueSauvegardes()
         {
-            ObservableNoDoublonWithRemplacementCollection<string> temp = new ObservableNoDoublonWithRemplacementCollection<string>();
+            ObservableNoDoublonWithRemplacementCollection<string> historiqueLu = new ObservableNoDoublonWithRemplacementCollection<string>();
             XmlSerializer formatter = new XmlSerializer(
                 typeof(ObservableNoDoublonWithRemplacementCollection<string>));
             try
@@ -63,12 +63,12 @@ namespace WeldaTix.ViewModel.Rapport
                 using (StreamReader str = new StreamReader(
                                             App.DataDirectory.LocalPath + "HistoriqueSauvegarde.xml"))
                 {
-                    temp = formatter.Deserialize(str)
+                    historiqueLu = formatter.Deserialize(str)
                                     as ObservableNoDoublonWithRemplacementCollection<string>;
                 }
                 // This replaces the collection without raising a property-change notification. It
                 // runs in the constructor, before anything can bind to it.
-                historiqueSauvegardes = temp;
+                historiqueSauvegardes = historiqueLu;
             }
             catch
             {
