@@ -1066,13 +1066,13 @@ namespace WeldaTix.ViewModel
                     // values. Example: with TempMax 40 and TempMoy 20, the lower bound is 30.
                     if (imageIRVM.IsothermeMax == null)
                     {
-                        imageIRVM.IsothermeMax = (float)imageIRVM.TempMax;
+                        imageIRVM.IsothermeMax = imageIRVM.TempMax;
                     }
                     if (imageIRVM.IsothermeMin == null)
                     {
-                        imageIRVM.IsothermeMin = (float)((imageIRVM.TempMax + imageIRVM.TempMoy) / 2f);
+                        imageIRVM.IsothermeMin = (imageIRVM.TempMax + imageIRVM.TempMoy) / 2f;
                     }
-                    if ((byte?)imageIRVM.IsothermeOpacity == null)
+                    if (imageIRVM.IsothermeOpacity == null)
                     {
                         imageIRVM.IsothermeOpacity = 180;
                     }

@@ -181,7 +181,7 @@ namespace WeldaTix.ViewModel
                 {
                     if (vm is ImageIRViewModel)
                     {
-                        ImageIRViewModel imageIRVM = vm as ImageIRViewModel;
+                        ImageIRViewModel imageIRVM = (ImageIRViewModel)vm;
                         hauteurMaxWav = Math.Max(hauteurMaxWav, imageIRVM.ListeFormeViewModel.Count);
 
                         string imageName = Path.GetFileName(imageIRVM.Uri.LocalPath);
@@ -473,12 +473,12 @@ namespace WeldaTix.ViewModel
             // Ajoute au workspace les .wav s'il en existe (audio seulement sans image preview)
             foreach (MdiChildViewModel vm in mainViewModel.RelViewModel.MdiChildren)
             {
-                if ((vm is ImageIRViewModel) && (vm as ImageIRViewModel).CanDoLecteurAudio())
+                if ((vm is ImageIRViewModel) && ((ImageIRViewModel)vm).CanDoLecteurAudio())
                 {
                     // The .wav is expected next to the image's source file, with the same base
                     // name.
-                    Uri wavUri = new Uri(fileDirUri, (vm as ImageIRViewModel).Uri.LocalPath.Substring(0, (vm as ImageIRViewModel).Uri.LocalPath.Length -
-                        Path.GetExtension((vm as ImageIRViewModel).Uri.LocalPath).Length) + ".wav");
+                    Uri wavUri = new Uri(fileDirUri, ((ImageIRViewModel)vm).Uri.LocalPath.Substring(0, ((ImageIRViewModel)vm).Uri.LocalPath.Length -
+                        Path.GetExtension(((ImageIRViewModel)vm).Uri.LocalPath).Length) + ".wav");
                     string wavScrPath = wavUri.LocalPath;
                     string wavDstPath = new Uri(fileDirUri, Path.GetFileName(wavUri.LocalPath)).LocalPath;
                     // Overwrite is allowed because the staging folder may still hold a copy from

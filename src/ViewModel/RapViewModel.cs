@@ -81,9 +81,9 @@ namespace WeldaTix.ViewModel
             gestionTemplatesViewModel = new GestionTemplatesViewModel(mainViewModel);
 
 
-            ((Button)mainViewModel.MainWindow.Rapport.RapportPresentation.ButtonSuivant).Click += new RoutedEventHandler(GoToOngletRessource);
-            ((Image)mainViewModel.MainWindow.Rapport.RapportPresentation.LogoEntreprise).Drop += new DragEventHandler(doOuvrirDrop);
-            ((Image)mainViewModel.MainWindow.Rapport.RapportPresentation.LogoEntreprise).MouseLeftButtonDown += new MouseButtonEventHandler(ouvrirImage);
+            mainViewModel.MainWindow.Rapport.RapportPresentation.ButtonSuivant.Click += new RoutedEventHandler(GoToOngletRessource);
+            mainViewModel.MainWindow.Rapport.RapportPresentation.LogoEntreprise.Drop += new DragEventHandler(doOuvrirDrop);
+            mainViewModel.MainWindow.Rapport.RapportPresentation.LogoEntreprise.MouseLeftButtonDown += new MouseButtonEventHandler(ouvrirImage);
 
             rempliListesAutoCompletion();
 
@@ -575,7 +575,7 @@ namespace WeldaTix.ViewModel
         {
             if (e.Data is DataObject && (e.Data as DataObject) != null && (e.Data as DataObject).ContainsFileDropList())
             {
-                StringCollection fileNames = (e.Data as DataObject).GetFileDropList() as System.Collections.Specialized.StringCollection;
+                StringCollection fileNames = (e.Data as DataObject).GetFileDropList();
                 if (fileNames.Count > 0)
                 {
                     setLogoEntreprise(new Uri(fileNames[0]));

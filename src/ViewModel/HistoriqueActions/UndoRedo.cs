@@ -309,7 +309,7 @@ namespace WeldaTix.ViewModel.HistoriqueActions
         /// </summary>
         private void deplacerPolygone(PolygoneViewModel polygonVM, ChangeRepresentationObject dataobject)
         {
-            ObservableCollection<Point> Points = ((PolygoneViewModel)polygonVM).PolygonePoints;
+            ObservableCollection<Point> Points = polygonVM.PolygonePoints;
             ChangeRepresentationPolylignePolygone polygonObject = (ChangeRepresentationPolylignePolygone)dataobject;
             Double DemiLargeurPoint = (Double)Application.Current.Resources["HauteurLargeurThumbResize"] / 2;
 
@@ -324,7 +324,7 @@ namespace WeldaTix.ViewModel.HistoriqueActions
 
         private void deplacerPolyligne(PolylineViewModel polylineVM, ChangeRepresentationObject dataobject)
         {
-            ObservableCollection<Point> points = ((PolylineViewModel)polylineVM).PolylinePoints;
+            ObservableCollection<Point> points = polylineVM.PolylinePoints;
             ChangeRepresentationPolylignePolygone polylineObject = (ChangeRepresentationPolylignePolygone)dataobject;
             Double DemiLargeurPoint = (Double)Application.Current.Resources["HauteurLargeurThumbResize"] / 2;
 

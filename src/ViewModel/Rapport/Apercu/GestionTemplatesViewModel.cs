@@ -485,7 +485,7 @@ namespace WeldaTix.ViewModel.Rapport.Apercu
                 }
                 if (modeleExiste)
                 {
-                    MessageBox.Show((Window)this.MainViewModel.MainWindow, this.MainViewModel.RmRapport.GetString("ErreurTemplateExisteDeja"));
+                    MessageBox.Show(this.MainViewModel.MainWindow, this.MainViewModel.RmRapport.GetString("ErreurTemplateExisteDeja"));
                     return;
                 }
                 bool inspectionCopiee = false;
@@ -512,7 +512,7 @@ namespace WeldaTix.ViewModel.Rapport.Apercu
                     // essai sous ce nom ne bute pas sur elle.
                     if (inspectionCopiee)
                         File.Delete(CheminTemplate + NomNouveauModel + "-Inspection.docx");
-                    MessageBox.Show((Window)this.MainViewModel.MainWindow, this.MainViewModel.RmRapport.GetString("ErreurLorsAjoutTemplate"));
+                    MessageBox.Show(this.MainViewModel.MainWindow, this.MainViewModel.RmRapport.GetString("ErreurLorsAjoutTemplate"));
                 }
             }
         }
