@@ -431,7 +431,6 @@ namespace WeldaTix.ViewModel
 
                 if (dg != null && dg.SelectedItems != null && dg.SelectedItems.Count == 1)
                 {
-                    var row = dg.ItemContainerGenerator.ContainerFromItem(dg.SelectedItem) as DataGridRow;
 
                     string emissivite = ((TableEmissiviteItem)this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item).Valeur;
                     // The first part of "low-high", or the whole single value. The comma becomes a
@@ -480,7 +479,6 @@ namespace WeldaTix.ViewModel
             DataGrid dg = param as DataGrid;
             if (this.tableEmissiviteView != null && dg != null && dg.SelectedItems != null && dg.SelectedItems.Count == 1)
             {
-                DataGridCellInfo test = this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0];
                 if (this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item != null)
                     return true;
                 return false;
@@ -497,7 +495,6 @@ namespace WeldaTix.ViewModel
             DataGrid dg = param as DataGrid;
             if (this.tableEmissiviteView != null && dg != null && dg.SelectedItems != null && dg.SelectedItems.Count == 1 && this.ListeEmissivitePerso.Count != 0)
             {
-                DataGridCellInfo test = this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0];
                 if (this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item != null)
                 {
                     var item = (TableEmissiviteItem)this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item;
@@ -519,10 +516,8 @@ namespace WeldaTix.ViewModel
             DataGrid dg = param as DataGrid;
             if (this.tableEmissiviteView != null && dg != null && dg.SelectedItems != null && dg.SelectedItems.Count == 1)
             {
-                System.Windows.Controls.DataGridCellInfo dgCellInfo = this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0];
                 if (this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item != null)
                 {
-                    var row = dg.ItemContainerGenerator.ContainerFromItem(dg.SelectedItem) as DataGridRow;
 
                     string emissivite = ((TableEmissiviteItem)this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item).Valeur;
                     float emissiviteValue1 = float.Parse(emissivite.Split('-')[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
@@ -563,7 +558,6 @@ namespace WeldaTix.ViewModel
             DataGrid dg = param as DataGrid;
             if (this.tableEmissiviteView != null && dg != null && dg.SelectedItems != null && dg.SelectedItems.Count == 1 && this.ListeEmissivitePerso.Count != 0)
             {
-                System.Windows.Controls.DataGridCellInfo dgCellInfo = this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0];
                 if (this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item != null)
                 {
                     var item = (TableEmissiviteItem)this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item;

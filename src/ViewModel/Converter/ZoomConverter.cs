@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Data;
-using System.Windows.Controls;
 
 namespace WeldaTix.ViewModel.Converter
 {
@@ -20,11 +19,9 @@ namespace WeldaTix.ViewModel.Converter
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             string str;
-            Label l = new Label();
             // A null or unresolved (UnsetValue) binding gives an empty string instead of failing
             // on the cast to double.
             if (value == null || value == System.Windows.DependencyProperty.UnsetValue) {
-                l.Content = "";
                 return "";
             }
             // The value must be a boxed double. ToString uses the current culture, so 150 gives
@@ -32,7 +29,6 @@ namespace WeldaTix.ViewModel.Converter
             str = ((double)value).ToString();
             str += "%";
 
-            l.Content = str;
             return str;
 
         }
