@@ -28,11 +28,11 @@ namespace WeldaTix.ViewModel.Converter
                     valeur = valeur * 0.3048;
                 // Accepted range is 0.01 to 1000 inclusive, the same bounds DistanceConverter
                 // clamps to.
-                if (valeur < 0.01)
+                if (valeur < DistanceConverter.DistanceMin)
                 {
                     return new ValidationResult(false, erreur);
                 }
-                if (valeur > 1000)
+                if (valeur > DistanceConverter.DistanceMax)
                 {
                     return new ValidationResult(false, erreur);
                 }

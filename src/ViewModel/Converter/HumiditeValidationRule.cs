@@ -20,11 +20,11 @@ namespace WeldaTix.ViewModel.Converter
 
                 var valeur = Double.Parse(param[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
                 // Accepted range is 1 to 100 inclusive; 0 is rejected.
-                if (valeur < 1)
+                if (valeur < HumiditeConverter.HumiditeMin)
                 {
                     return new ValidationResult(false, erreur);
                 }
-                if (valeur > 100)
+                if (valeur > HumiditeConverter.HumiditeMax)
                 {
                     return new ValidationResult(false, erreur);
                 }
