@@ -486,10 +486,10 @@ namespace WeldaTix.ViewModel
             {
                     // Number of zoom steps between min and max. Example: (300-50)/25 = 10 steps,
                     // so 11 entries from "50%" to "300%" are listed.
-                    int reste = (int)((imageIRVM.ZoomCoefMax - imageIRVM.ZoomCoefMin) / pas);
+                    int nombrePas = (int)((imageIRVM.ZoomCoefMax - imageIRVM.ZoomCoefMin) / pas);
                     {
                         // The +1 includes both ends of the range.
-                        for (int a = 0; a < reste + 1; ++a)
+                        for (int a = 0; a < nombrePas + 1; ++a)
                         {
                             int value = (int)(imageIRVM.ZoomCoefMin + a*pas);
                             ZoomString zoomstring = new ZoomString();

@@ -102,8 +102,8 @@ namespace WeldaTix.ViewModel
         {
             // The command parameter must be the Image control whose DataContext is the shape's
             // view model; any other object type makes this cast throw.
-            Image remove = (Image)parameter;
-            FormeViewModel forme = remove.DataContext as FormeViewModel;
+            Image imageSupprimer = (Image)parameter;
+            FormeViewModel forme = imageSupprimer.DataContext as FormeViewModel;
             if (forme != null)
             {
                 // Assumes an active inspection exists whenever a chart's remove button can be

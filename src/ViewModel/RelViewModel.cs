@@ -454,25 +454,25 @@ namespace WeldaTix.ViewModel
                     this.MainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.selectionCible.SelectedIndex = 0;
                     // Bindings use LostFocus, so a typed value reaches the source only when the
                     // field loses focus, not on every keystroke.
-                    Binding bindingEmissiviteReleve = new Binding("GrandeursPhysiquesActuelles.Emissivite")
+                    Binding bindingReleve = new Binding("GrandeursPhysiquesActuelles.Emissivite")
                     {
                         Source = MdiChildActive,
                         Mode = BindingMode.TwoWay,
                         UpdateSourceTrigger = UpdateSourceTrigger.LostFocus,
                         Converter = (Converter.EmissiviteConverter)Application.Current.Resources["EmissiviteConverter"]
                     };
-                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampEmissivite.SetBinding(TextBox.TextProperty, bindingEmissiviteReleve);
+                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampEmissivite.SetBinding(TextBox.TextProperty, bindingReleve);
                     //Changement binding Humidite
-                    bindingEmissiviteReleve = new Binding("GrandeursPhysiquesActuelles.Humidite")
+                    bindingReleve = new Binding("GrandeursPhysiquesActuelles.Humidite")
                     {
                         Source = MdiChildActive,
                         Mode = BindingMode.TwoWay,
                         UpdateSourceTrigger = UpdateSourceTrigger.LostFocus,
                         Converter = (Converter.HumiditeConverter)Application.Current.Resources["HumiditeConverter"]
                     };
-                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampHumidite.SetBinding(TextBox.TextProperty, bindingEmissiviteReleve);
+                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampHumidite.SetBinding(TextBox.TextProperty, bindingReleve);
                     //Changement binding Température
-                    bindingEmissiviteReleve = new Binding("GrandeursPhysiquesActuelles.TempAmbiante")
+                    bindingReleve = new Binding("GrandeursPhysiquesActuelles.TempAmbiante")
                     {
                         Source = MdiChildActive,
                         Mode = BindingMode.TwoWay,
@@ -480,16 +480,16 @@ namespace WeldaTix.ViewModel
                         Converter = (Converter.TemperatureConverter)Application.Current.Resources["TemperatureConverter"],
                         ConverterParameter = 2
                     };
-                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampTempAmb.SetBinding(TextBox.TextProperty, bindingEmissiviteReleve);
+                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampTempAmb.SetBinding(TextBox.TextProperty, bindingReleve);
                     //Changemlent binding Distance
-                    bindingEmissiviteReleve = new Binding("GrandeursPhysiquesActuelles.DistanceEffective")
+                    bindingReleve = new Binding("GrandeursPhysiquesActuelles.DistanceEffective")
                     {
                         Source = MdiChildActive,
                         Mode = BindingMode.TwoWay,
                         UpdateSourceTrigger = UpdateSourceTrigger.LostFocus,
                         Converter = (Converter.DistanceConverter)Application.Current.Resources["DistanceConverter"]
                     };
-                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampDistEff.SetBinding(TextBox.TextProperty, bindingEmissiviteReleve);
+                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampDistEff.SetBinding(TextBox.TextProperty, bindingReleve);
                     mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampHumidite.IsEnabled = true;
                     mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampTempAmb.IsEnabled = true;
                     ImageIRViewModel actif = mainViewModel.RelViewModel.MdiChildActive as ImageIRViewModel;
@@ -507,35 +507,35 @@ namespace WeldaTix.ViewModel
                     // and ambient temperature stay bound to the active image and are made
                     // read-only, as these are shared by all shapes of the image.
                     this.MainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.selectionCible.SelectedItem = forme;
-                    Binding bindingEmissiviteReleve = new Binding("GrandeursPhysiquesActuelles.Emissivite")
+                    Binding bindingReleve = new Binding("GrandeursPhysiquesActuelles.Emissivite")
                     {
                         Source = forme,
                         Mode = BindingMode.TwoWay,
                         UpdateSourceTrigger = UpdateSourceTrigger.LostFocus,
                         Converter = (Converter.EmissiviteConverter)Application.Current.Resources["EmissiviteConverter"]
                     };
-                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampEmissivite.SetBinding(TextBox.TextProperty, bindingEmissiviteReleve);
+                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampEmissivite.SetBinding(TextBox.TextProperty, bindingReleve);
                     //Changemlent binding Distance
-                    bindingEmissiviteReleve = new Binding("GrandeursPhysiquesActuelles.DistanceEffective")
+                    bindingReleve = new Binding("GrandeursPhysiquesActuelles.DistanceEffective")
                     {
                         Source = forme,
                         Mode = BindingMode.TwoWay,
                         UpdateSourceTrigger = UpdateSourceTrigger.LostFocus,
                         Converter = (Converter.DistanceConverter)Application.Current.Resources["DistanceConverter"]
                     };
-                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampDistEff.SetBinding(TextBox.TextProperty, bindingEmissiviteReleve);
+                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampDistEff.SetBinding(TextBox.TextProperty, bindingReleve);
                     //Changement binding Humidite
-                    bindingEmissiviteReleve = new Binding("GrandeursPhysiquesActuelles.Humidite")
+                    bindingReleve = new Binding("GrandeursPhysiquesActuelles.Humidite")
                     {
                         Source = MdiChildActive,
                         Mode = BindingMode.TwoWay,
                         UpdateSourceTrigger = UpdateSourceTrigger.LostFocus,
                         Converter = (Converter.HumiditeConverter)Application.Current.Resources["HumiditeConverter"]
                     };
-                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampHumidite.SetBinding(TextBox.TextProperty, bindingEmissiviteReleve);
+                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampHumidite.SetBinding(TextBox.TextProperty, bindingReleve);
                     mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampHumidite.IsEnabled = false;
                     //Changement binding Température
-                    bindingEmissiviteReleve = new Binding("GrandeursPhysiquesActuelles.TempAmbiante")
+                    bindingReleve = new Binding("GrandeursPhysiquesActuelles.TempAmbiante")
                     {
                         Source = MdiChildActive,
                         Mode = BindingMode.TwoWay,
@@ -543,7 +543,7 @@ namespace WeldaTix.ViewModel
                         Converter = (Converter.TemperatureConverter)Application.Current.Resources["TemperatureConverter"],
                         ConverterParameter = 2
                     };
-                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampTempAmb.SetBinding(TextBox.TextProperty, bindingEmissiviteReleve);
+                    mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampTempAmb.SetBinding(TextBox.TextProperty, bindingReleve);
                     mainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampTempAmb.IsEnabled = false;
                 }
             }
