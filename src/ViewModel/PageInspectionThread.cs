@@ -77,7 +77,7 @@ namespace WeldaTix.ViewModel
             RemplirGraphiques();
             RemplirInfoImage();
             RemplirInfoFormes();
-            RemplirInfoFBluetooth();
+            RemplirInfoBluetooth();
         }
 
         /// <summary>
@@ -617,7 +617,7 @@ namespace WeldaTix.ViewModel
         /// &lt;&lt;&lt;Bluetooth&gt;&gt;&gt;. The table is added only when the Bluetooth tab is
         /// visible, but the placeholder is always removed.
         /// </summary>
-        private void RemplirInfoFBluetooth()
+        private void RemplirInfoBluetooth()
         {
             int numParagraphBluetooth = InspectionTemporaire.ResearchParagraph("<<<Bluetooth>>>");
             //Si on trouve le mot clé
