@@ -486,10 +486,10 @@ namespace WeldaTix.ViewModel
             {
                     // Number of zoom steps between min and max. Example: (300-50)/25 = 10 steps,
                     // so 11 entries from "50%" to "300%" are listed.
-                    int reste = (int)((imageIRVM.ZoomCoefMax - imageIRVM.ZoomCoefMin) / pas);
+                    int nombrePas = (int)((imageIRVM.ZoomCoefMax - imageIRVM.ZoomCoefMin) / pas);
                     {
                         // The +1 includes both ends of the range.
-                        for (int a = 0; a < reste + 1; ++a)
+                        for (int a = 0; a < nombrePas + 1; ++a)
                         {
                             int value = (int)(imageIRVM.ZoomCoefMin + a*pas);
                             ZoomString zoomstring = new ZoomString();
@@ -1066,13 +1066,13 @@ namespace WeldaTix.ViewModel
                     // values. Example: with TempMax 40 and TempMoy 20, the lower bound is 30.
                     if (imageIRVM.IsothermeMax == null)
                     {
-                        imageIRVM.IsothermeMax = (float)imageIRVM.TempMax;
+                        imageIRVM.IsothermeMax = imageIRVM.TempMax;
                     }
                     if (imageIRVM.IsothermeMin == null)
                     {
-                        imageIRVM.IsothermeMin = (float)((imageIRVM.TempMax + imageIRVM.TempMoy) / 2f);
+                        imageIRVM.IsothermeMin = (imageIRVM.TempMax + imageIRVM.TempMoy) / 2f;
                     }
-                    if ((byte?)imageIRVM.IsothermeOpacity == null)
+                    if (imageIRVM.IsothermeOpacity == null)
                     {
                         imageIRVM.IsothermeOpacity = 180;
                     }

@@ -472,7 +472,7 @@ namespace WeldaTix.ViewModel.Rapport.Apercu
         {
             if (!String.IsNullOrEmpty(NomNouveauModel) && !String.IsNullOrEmpty(UrlInspectionNouveauModele) && !String.IsNullOrEmpty(UrlPageDeGardeNouveauModele))
             {
-                bool ajouterModel = false;
+                bool modeleExiste = false;
                 // The comparison is case-sensitive. A name differing only in case passes this
                 // check, and then File.Copy fails on the existing file and shows the error
                 // message.
@@ -480,12 +480,12 @@ namespace WeldaTix.ViewModel.Rapport.Apercu
                 {
                     if (template.NomModele == NomNouveauModel)
                     {
-                        ajouterModel = true;
+                        modeleExiste = true;
                     }
                 }
-                if (ajouterModel)
+                if (modeleExiste)
                 {
-                    MessageBox.Show((Window)this.MainViewModel.MainWindow, this.MainViewModel.RmRapport.GetString("ErreurTemplateExisteDeja"));
+                    MessageBox.Show(this.MainViewModel.MainWindow, this.MainViewModel.RmRapport.GetString("ErreurTemplateExisteDeja"));
                     return;
                 }
                 bool inspectionCopiee = false;
@@ -512,7 +512,7 @@ namespace WeldaTix.ViewModel.Rapport.Apercu
                     // essai sous ce nom ne bute pas sur elle.
                     if (inspectionCopiee)
                         File.Delete(CheminTemplate + NomNouveauModel + "-Inspection.docx");
-                    MessageBox.Show((Window)this.MainViewModel.MainWindow, this.MainViewModel.RmRapport.GetString("ErreurLorsAjoutTemplate"));
+                    MessageBox.Show(this.MainViewModel.MainWindow, this.MainViewModel.RmRapport.GetString("ErreurLorsAjoutTemplate"));
                 }
             }
         }
