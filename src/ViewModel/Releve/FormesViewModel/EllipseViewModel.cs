@@ -72,7 +72,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             }
             set
             {
-                ((EllipseModel)formeModel).EllipsePointTopLeft = value; ;
+                ((EllipseModel)formeModel).EllipsePointTopLeft = value;
                 OnPropertyChanged("EllipsePointTopLeft");
 
                 this.CalculPointsRecouvert();

@@ -83,7 +83,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                                 toucheY = false;
 
                             }
-                            ((polygoneVM.FormeVue as PolygoneContentControlView).ListePointControl[i] as ThumbPointView).Margin = new Thickness(maListe[i].X - decalageVisee, maListe[i].Y - decalageVisee, 0, 0);
+                            (polygoneVM.FormeVue as PolygoneContentControlView).ListePointControl[i].Margin = new Thickness(maListe[i].X - decalageVisee, maListe[i].Y - decalageVisee, 0, 0);
                         }
 
                         // Moves every vertex back by the worst overshoot on each axis, so the
@@ -95,7 +95,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                             for (int i = 0; i < maListe.Count; i++)
                             {
                                 maListe[i] = new Point(maListe[i].X - (minX == double.MaxValue ? 0 : minX) - (maxX == double.MinValue ? 0 : maxX), maListe[i].Y - (maxY == double.MinValue ? 0 : maxY) - (minY == double.MaxValue ? 0 : minY));
-                                ((polygoneVM.FormeVue as PolygoneContentControlView).ListePointControl[i] as ThumbPointView).Margin = new Thickness(maListe[i].X - decalageVisee, maListe[i].Y - decalageVisee, 0, 0);
+                                (polygoneVM.FormeVue as PolygoneContentControlView).ListePointControl[i].Margin = new Thickness(maListe[i].X - decalageVisee, maListe[i].Y - decalageVisee, 0, 0);
                             }
                         }
                     }

@@ -79,7 +79,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                                 toucheY = false;
 
                             }
-                            ((polylineVM.FormeVue as PolylineContentControl).ListePointControl[i] as ThumbPointView).Margin = new Thickness(maListe[i].X - decalageVisee, maListe[i].Y - decalageVisee, 0, 0);
+                            (polylineVM.FormeVue as PolylineContentControl).ListePointControl[i].Margin = new Thickness(maListe[i].X - decalageVisee, maListe[i].Y - decalageVisee, 0, 0);
                         }
 
                         if (!toucheX || !toucheY)
@@ -90,7 +90,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                                 // Shifts all points by the same overshoot correction, so the
                                 // polyline keeps its shape.
                                 maListe[i] = new Point(maListe[i].X - (minX == double.MaxValue ? 0 : minX) - (maxX == double.MinValue ? 0 : maxX), maListe[i].Y - (maxY == double.MinValue ? 0 : maxY) - (minY == double.MaxValue ? 0 : minY));
-                                ((polylineVM.FormeVue as PolylineContentControl).ListePointControl[i] as ThumbPointView).Margin = new Thickness(maListe[i].X - decalageVisee, maListe[i].Y - decalageVisee, 0, 0);
+                                (polylineVM.FormeVue as PolylineContentControl).ListePointControl[i].Margin = new Thickness(maListe[i].X - decalageVisee, maListe[i].Y - decalageVisee, 0, 0);
                             }
                         }
 

@@ -221,7 +221,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 ((PointContentControlView)FormeVue).CanvasForme.Children.Add(((PointContentControlView)FormeVue).PointContentControl);
             }
 
-            ((PointContentControlView)FormeVue).Content = ((PointContentControlView)FormeVue).CanvasForme;
+            FormeVue.Content = ((PointContentControlView)FormeVue).CanvasForme;
             Canvas.SetLeft(FormeVue, 0);
             Canvas.SetTop(FormeVue, 0);
             Canvas.SetZIndex(FormeVue, ImageIR.FormeCanvasViewModel.Zindexmax);

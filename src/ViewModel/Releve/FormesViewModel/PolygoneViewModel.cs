@@ -20,7 +20,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
 
         #endregion
 
-        new public ObservableCollection<Point> PolygonePoints
+        public ObservableCollection<Point> PolygonePoints
         {
             get
             {
@@ -29,7 +29,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         }
 
         public PolygoneViewModel(ImageIRViewModel imageIR, FormeModel forme = null)
-            : base(((forme == null) ? (FormeModel)new PolygoneModel() : forme), imageIR, (forme == null ? false : true))
+            : base(((forme == null) ? new PolygoneModel() : forme), imageIR, (forme == null ? false : true))
         {
             FormeVue = new PolygoneContentControlView();
             FormeVue.DataContext = this;
@@ -232,7 +232,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         {
             ChangeRepresentationPolylignePolygone historique = new ChangeRepresentationPolylignePolygone();
             historique.Action = HistoriqueActions.ActionType.Insert;
-            historique.Forme = (PolygoneViewModel)this;
+            historique.Forme = this;
             ImageIR.Historique.InsertObjectforUndoRedo(historique);
         }
 

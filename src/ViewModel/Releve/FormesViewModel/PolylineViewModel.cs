@@ -308,7 +308,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                     if (ListePoint[i].X >= 0 && ListePoint[i].Y >= 0 && ListePoint[i].X < this.TemperaturesActuelles.GetLength(1) && ListePoint[i].Y < this.TemperaturesActuelles.GetLength(0))
                     {
                         // The array is indexed [row, column], so Y comes first.
-                        converterTemp = new Temperature((decimal)TemperaturesActuelles[(int)ListePoint[i].Y, (int)ListePoint[i].X]);
+                        converterTemp = new Temperature((decimal)TemperaturesActuelles[ListePoint[i].Y, ListePoint[i].X]);
 
                         // Exactly one series value is added per point, in the unit chosen by the
                         // application; an unmatched unit adds nothing.

@@ -137,7 +137,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             FormeVue.Width = RectangleWidth;
 
             // Reopens the histogram that was open when the rectangle was saved.
-            if (((RectangleModel)formeModel).GrapheAssocieOuvert)
+            if (formeModel.GrapheAssocieOuvert)
             {
                 DoGenererGraphique();
             }

@@ -46,8 +46,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                         // Each vernier is placed again at its stored percentage along point 0 to
                         // point 1, so at least two points are needed.
                         var newVernierPoint = Mesures.GetVernierPoint(polyline.PolylinePoints[0], polyline.PolylinePoints[1], polyline.VernierViewModels[i].Pourcentage);
-                        Canvas.SetLeft(polyline.VernierViewModels[i].VernierVue.VernierControl as UIElement, newVernierPoint.X - tailleVernier);
-                        Canvas.SetTop(polyline.VernierViewModels[i].VernierVue.VernierControl as UIElement, newVernierPoint.Y - tailleVernier);
+                        Canvas.SetLeft(polyline.VernierViewModels[i].VernierVue.VernierControl, newVernierPoint.X - tailleVernier);
+                        Canvas.SetTop(polyline.VernierViewModels[i].VernierVue.VernierControl, newVernierPoint.Y - tailleVernier);
                         polyline.VernierViewModels[i].CoordoneVernier = newVernierPoint;
                         polyline.VernierViewModels[i].P1 = polyline.PolylinePoints[0];
                         polyline.VernierViewModels[i].P2 = polyline.PolylinePoints[1];

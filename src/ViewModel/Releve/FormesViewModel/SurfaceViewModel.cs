@@ -368,7 +368,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             if (FormeVue.Height == 0 || FormeVue.Width == 0 || Double.IsNaN(FormeVue.Height) || Double.IsNaN(FormeVue.Width))
             {
                 FormeVue.Width = ((e.GetPosition(ImageIR.FormeCanvasViewModel.FormeCanvas).X + 40) < ImageIR.TemperaturesActuelles.GetLength(1)) ? 40 : (ImageIR.TemperaturesActuelles.GetLength(1) - e.GetPosition(ImageIR.FormeCanvasViewModel.FormeCanvas).X);
-                FormeVue.Height = ((e.GetPosition(ImageIR.FormeCanvasViewModel.FormeCanvas).Y + 40) < ImageIR.TemperaturesActuelles.GetLength(0)) ? 40 : (ImageIR.TemperaturesActuelles.GetLength(0) - e.GetPosition(ImageIR.FormeCanvasViewModel.FormeCanvas).Y); ;
+                FormeVue.Height = ((e.GetPosition(ImageIR.FormeCanvasViewModel.FormeCanvas).Y + 40) < ImageIR.TemperaturesActuelles.GetLength(0)) ? 40 : (ImageIR.TemperaturesActuelles.GetLength(0) - e.GetPosition(ImageIR.FormeCanvasViewModel.FormeCanvas).Y);
                 Canvas.SetLeft(FormeVue, e.GetPosition(ImageIR.FormeCanvasViewModel.FormeCanvas).X);
                 Canvas.SetTop(FormeVue, e.GetPosition(ImageIR.FormeCanvasViewModel.FormeCanvas).Y);
             }
@@ -386,7 +386,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             // The finished creation is recorded as an insert so it can be undone.
             ChangeRepresentationRectangleEllipse historique = new ChangeRepresentationRectangleEllipse();
             historique.Action = HistoriqueActions.ActionType.Insert;
-            historique.Forme = (SurfaceViewModel)this;
+            historique.Forme = this;
             ImageIR.Historique.InsertObjectforUndoRedo(historique);
 
             // The top-left point is stored again after any resizing above, so the model matches
