@@ -253,10 +253,10 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
         {
 
             // Throws if the parameter is not a boxed boolean.
-            bool choSave = (bool)param;
+            bool influence = (bool)param;
             // Already influencing (re-applied by RefreshTabBluetooth): the original value is already saved.
             bool usedBefore = (MeasureUse == e_BtMeasureUse.BT_MEAS_INFLUENCE);
-            if (choSave)
+            if (influence)
             {
                 // Only one measure of a given type may influence at a time, so any other
                 // influencing measure of the same type, or of any humidity type for a humidity,

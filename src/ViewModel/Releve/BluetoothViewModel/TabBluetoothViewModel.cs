@@ -62,7 +62,7 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
         {
             this.ListBluetoothMeasure = new List<BtDeviceViewMeausure>();
             imageIRViewModel = image;
-            ImageIR imeRModel = (image).ImageIR;
+            ImageIR imageIR = image.ImageIR;
             // Snapshot of the image's current physical parameters, taken before any stored
             // influence is applied below.
             SaveGrandeursPhysique = new GrandeursPhysiques(image.GrandeursPhysiquesActuelles.GrandeursPhysiquesModel);
@@ -70,14 +70,14 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
             // Starts as an empty string so the first measure always counts as a new device, unless
             // its address is also empty.
             String addressold = "";
-            if (imeRModel.ChunkData.BtActivated == 1)
+            if (imageIR.ChunkData.BtActivated == 1)
             {
-                if (imeRModel.ListMeasure.Count != 0)
+                if (imageIR.ListMeasure.Count != 0)
                 {
                     // The tab is visible only when Bluetooth was active for the image and at least
                     // one measure was recorded.
                     Visibility = true;
-                    foreach (WeldaTix.Model.Images.Bluetooth.BtDeviceMeausure deviceBluetoothMeasure in imeRModel.ListMeasure)
+                    foreach (WeldaTix.Model.Images.Bluetooth.BtDeviceMeausure deviceBluetoothMeasure in imageIR.ListMeasure)
                     {
                         BtDeviceViewMeausure device = new BtDeviceViewMeausure(deviceBluetoothMeasure, this);
                         ListBluetoothMeasure.Add(device);

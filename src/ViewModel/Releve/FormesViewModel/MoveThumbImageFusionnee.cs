@@ -31,15 +31,15 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 // The infrared image's left edge is held between minus half the photo width and
                 // 1.5 times the photo width minus the infrared width. For example, with a
                 // 1000-pixel photo and a 300-pixel infrared image, X stays within -500 to 1200.
-                Double newPositionVerticaleAbscisse = Math.Min(Math.Max(positionHorizAbscisse + e.HorizontalChange, -imageFusionneeViewModel.ImageNumVM.ApercuImage.PixelWidth * 0.5), imageFusionneeViewModel.ImageNumVM.ApercuImage.PixelWidth * 1.5- imageFusionneeViewModel.LargeurImageIR);
-                Double newPositionHorizontaleOrdonnee;
+                Double newAbscisse = Math.Min(Math.Max(positionHorizAbscisse + e.HorizontalChange, -imageFusionneeViewModel.ImageNumVM.ApercuImage.PixelWidth * 0.5), imageFusionneeViewModel.ImageNumVM.ApercuImage.PixelWidth * 1.5- imageFusionneeViewModel.LargeurImageIR);
+                Double newOrdonnee;
                 Point newPosition;
 
                 // The same clamp applies vertically, using the photo height and the infrared image
                 // height.
-                newPositionHorizontaleOrdonnee = Math.Min(Math.Max(imageFusionneeViewModel.PositionImgIRTopLeft.Y + e.VerticalChange, -imageFusionneeViewModel.ImageNumVM.ApercuImage.PixelHeight * 0.5), imageFusionneeViewModel.ImageNumVM.ApercuImage.PixelHeight * 1.5 - imageFusionneeViewModel.HauteurImageIR);
+                newOrdonnee = Math.Min(Math.Max(imageFusionneeViewModel.PositionImgIRTopLeft.Y + e.VerticalChange, -imageFusionneeViewModel.ImageNumVM.ApercuImage.PixelHeight * 0.5), imageFusionneeViewModel.ImageNumVM.ApercuImage.PixelHeight * 1.5 - imageFusionneeViewModel.HauteurImageIR);
                 this.Cursor = Cursors.SizeAll;
-                newPosition = new Point(newPositionVerticaleAbscisse, newPositionHorizontaleOrdonnee);
+                newPosition = new Point(newAbscisse, newOrdonnee);
                 imageFusionneeViewModel.PositionImgIRTopLeft = newPosition;
             } 
         }

@@ -708,10 +708,10 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
         {
             try
             {
-                FenetreReleveView o = this.MdiChild.Content as FenetreReleveView;
-                if (o != null)
+                FenetreReleveView fenetreReleve = this.MdiChild.Content as FenetreReleveView;
+                if (fenetreReleve != null)
                 {
-                    return o.ZonePalette.ActualWidth;
+                    return fenetreReleve.ZonePalette.ActualWidth;
                 }
                 return 0;     
                            
@@ -901,26 +901,26 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
             // Total number of counted pixels, used to turn each bin count into a percentage. It
             // equals the pixel count of the image, so an empty image would make the division below
             // produce NaN.
-            int a = 0;
+            int nbPixels = 0;
             foreach (var item in listColumnItem)
             {
-                a = a + (int)item.Value;
+                nbPixels = nbPixels + (int)item.Value;
 
             }
-            int o = 0;
+            int numeroBarre = 0;
             float temps;
             foreach (ColumnItem colonne in listColumnItem)
             {
                 // Each bar is coloured with the palette colour of the temperature at its centre,
-                // so bar o covers TempMin + o*width up to TempMin + (o+1)*width and is sampled at
-                // o + 0.5. With a 1 degree width and TempMin 20, bar 3 takes the colour of 23.5.
-                temps = ((TempMax - TempMin) / nbBars) * (o + 0.5f) + TempMin;
+                // so bar n covers TempMin + n*width up to TempMin + (n+1)*width and is sampled at
+                // n + 0.5. With a 1 degree width and TempMin 20, bar 3 takes the colour of 23.5.
+                temps = ((TempMax - TempMin) / nbBars) * (numeroBarre + 0.5f) + TempMin;
                 colonne.Color = Palette.ConvertCouleurToOxyColor(Palettes.CouleurTemperaturePalette(TempMin, TempMax, BorneInfPalette, BorneSupPalette, temps, NumeroPalette, IsothermeMin, IsothermeMax, IsothermeOpacity, IsothermeColor));
                 // Converts the count into a share of all pixels, so the bars add up to 100 on the
                 // vertical axis.
-                colonne.Value = (colonne.Value / a) * 100;
+                colonne.Value = (colonne.Value / nbPixels) * 100;
                 distributionSeries.Items.Add(colonne);
-                o++;
+                numeroBarre++;
             }
             PlotDistributionTemperature.Series.Add(distributionSeries);
         }
@@ -1189,8 +1189,7 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
                 {
                     if (playerIsPlaying == false)
                     {
-                        Uri oldLink = new Uri(WavPath);
-                        player.Open(oldLink);
+                        player.Open(new Uri(WavPath));
                         player.Play();
                         playerIsPlaying = true;
                         OnPropertyChanged("IconePlayer");
