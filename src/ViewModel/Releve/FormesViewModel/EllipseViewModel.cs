@@ -122,8 +122,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             ImageIR.FormeCanvasViewModel.FormeCanvas.Children.Add(FormeVue);
 
             //On récupère les coordonnées et dimensions et de la forme
-                double EllipseHeight = ((EllipseModel)FormeModel).EllipseHeight;
-                double EllipseWidth = ((EllipseModel)FormeModel).EllipseWidth;
+                double hauteur = ((EllipseModel)FormeModel).EllipseHeight;
+                double largeur = ((EllipseModel)FormeModel).EllipseWidth;
                 Canvas.SetLeft(FormeVue, ((EllipseModel)FormeModel).EllipsePointTopLeft.X);
                 Canvas.SetTop(FormeVue, ((EllipseModel)FormeModel).EllipsePointTopLeft.Y);
                 Canvas.SetZIndex(FormeVue, ImageIR.FormeCanvasViewModel.Zindexmax);
@@ -132,8 +132,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 CreerBindingEtStyleEllipse();
 
                 // Size comes from values read before the bindings were created.
-                FormeVue.Height = EllipseHeight;
-                FormeVue.Width = EllipseWidth;
+                FormeVue.Height = hauteur;
+                FormeVue.Width = largeur;
 
             // Reopens the histogram that was open when the ellipse was saved.
             if (formeModel.GrapheAssocieOuvert)

@@ -467,9 +467,9 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                                     // Each line has the form "X-Y;temperature;". For example, the
                                     // point (12, 5) gives "12-5;23.4;". The semicolon separator is
                                     // used for both the TXT and the CSV export.
-                                    var temp = point.X + "-" + point.Y + ";";
-                                    temp += this.TemperaturesActuelles[point.Y, point.X] + ";";
-                                    writer.WriteLine(temp);
+                                    var ligne = point.X + "-" + point.Y + ";";
+                                    ligne += this.TemperaturesActuelles[point.Y, point.X] + ";";
+                                    writer.WriteLine(ligne);
                                 }
                             }
                         }
@@ -535,14 +535,14 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             if (annimation)
             {
                 // On change la couleur pour marquer la sélection
-                ColorAnimation a = new ColorAnimation();
-                a.To = (Color)(ColorConverter.ConvertFromString("#f8fafc"));
-                a.From = (Color)(ColorConverter.ConvertFromString("#ffdfb1"));
-                a.Duration = new Duration(TimeSpan.FromSeconds(2));
+                ColorAnimation animation = new ColorAnimation();
+                animation.To = (Color)(ColorConverter.ConvertFromString("#f8fafc"));
+                animation.From = (Color)(ColorConverter.ConvertFromString("#ffdfb1"));
+                animation.Duration = new Duration(TimeSpan.FromSeconds(2));
 
                 // The group box background fades over two seconds from the highlight colour back
                 // to the default colour, to show that the selection has changed.
-                this.ImageIR.MainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.GroupBox.Background.BeginAnimation(SolidColorBrush.ColorProperty, a);
+                this.ImageIR.MainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.GroupBox.Background.BeginAnimation(SolidColorBrush.ColorProperty, animation);
             }
         }
 

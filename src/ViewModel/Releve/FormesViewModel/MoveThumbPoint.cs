@@ -37,21 +37,21 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                         // started, but they are added to the point that was updated on the
                         // previous event.
                         double tmpY = pointVM.Point.Y + e.VerticalChange;
-                        Point TmpLocation = pointVM.Point;
+                        Point position = pointVM.Point;
 
                         // Keeps the point inside the canvas. Subtracting 0.001 keeps it strictly
                         // below the width and height, so it never falls on the edge itself.
                         tmpX = Math.Min(Math.Max(tmpX, 0), formeCanvas.FormeCanvas.ActualWidth - 0.001);
                         tmpY = Math.Min(Math.Max(tmpY, 0), formeCanvas.FormeCanvas.ActualHeight - 0.001);
 
-                        TmpLocation.X = tmpX;
-                        TmpLocation.Y = tmpY;
+                        position.X = tmpX;
+                        position.Y = tmpY;
 
                         // Places the handle so that its centre lies on the point.
                         Canvas.SetLeft(this, tmpX - perimetreVisee);
                         Canvas.SetTop(this, tmpY - perimetreVisee);
 
-                        pointVM.Point = TmpLocation;
+                        pointVM.Point = position;
                     }
                 }
             }

@@ -127,18 +127,18 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         private Border AjoutDesignNomForme()
         {
             // On recupère le style de la forme
-            Border b = new Border();
+            Border decorateur = new Border();
 
             // "as Style" yields null if the resource key is missing, and the border then keeps its
             // default look.
-            b.Style = Application.Current.Resources["ContourNomFormeStyle"] as Style;
+            decorateur.Style = Application.Current.Resources["ContourNomFormeStyle"] as Style;
             ((PointContentControlView)FormeVue).NomForme.Style = Application.Current.Resources["TextBlockNomFormeStyle"] as Style;
-            b.Child = ((PointContentControlView)FormeVue).NomForme;
+            decorateur.Child = ((PointContentControlView)FormeVue).NomForme;
 
             // On affiche l'entrée le textblock
-            ((PointContentControlView)FormeVue).CanvasForme.Children.Add(b);
+            ((PointContentControlView)FormeVue).CanvasForme.Children.Add(decorateur);
 
-            return b;
+            return decorateur;
         }
 
         //Méthodes de création des formes sur le canvas (Point)
@@ -177,17 +177,17 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         //Méthodes de création des formes sur le canvas
         public override void CreerVisuel()
         {
-            Border b = AjoutDesignNomForme();
+            Border decorateur = AjoutDesignNomForme();
             Binding binding;
 
             // Binding vers le nom du Point et la position de la forme
             binding = new Binding("Point.X");
             binding.Source = this;
-            b.SetBinding(Canvas.LeftProperty, binding);
+            decorateur.SetBinding(Canvas.LeftProperty, binding);
 
             binding = new Binding("Point.Y");
             binding.Source = this;
-            b.SetBinding(Canvas.TopProperty, binding);
+            decorateur.SetBinding(Canvas.TopProperty, binding);
 
             binding = new Binding("Nom");
             binding.Source = this;
@@ -203,10 +203,10 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             ((PointContentControlView)FormeVue).PointContentControl.DataContext = this;
 
             // On recupère le style de la forme
-            Style s = Application.Current.TryFindResource(typeof(MoveThumbPoint)) as Style;
-            if (s != null)
+            Style style = Application.Current.TryFindResource(typeof(MoveThumbPoint)) as Style;
+            if (style != null)
             {
-                ((PointContentControlView)FormeVue).PointContentControl.Style = s;
+                ((PointContentControlView)FormeVue).PointContentControl.Style = style;
                 ((PointContentControlView)FormeVue).PointContentControl.Cursor = Cursors.Hand;
 
                 // Marche grâce au update layout dans CanvasForme_MouseDoubleClick de ImageIrView

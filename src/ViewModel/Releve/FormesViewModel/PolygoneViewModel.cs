@@ -185,7 +185,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         private void AjoutResizeMoveThumb(Boolean construction, System.Windows.Media.PointCollection liste)
         {
             int i;
-            ResizeThumbPolygone tb;
+            ResizeThumbPolygone resizeControl;
             ((PolygoneContentControlView)FormeVue).MoveControl = new MoveThumbPolygone();
             ((PolygoneContentControlView)FormeVue).MoveControl.DataContext = this;
             Style controlStyle = Application.Current.TryFindResource(typeof(MoveThumbPolygone)) as Style;
@@ -198,8 +198,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
            
             // Parcours de tous les endroits où il faut mettre un ResizeThumb pour la forme
             i = 0;
-            Style controlStyle3 = Application.Current.TryFindResource(typeof(ResizeThumbPolygone)) as Style;
-            if (controlStyle3 != null)
+            Style resizeStyle = Application.Current.TryFindResource(typeof(ResizeThumbPolygone)) as Style;
+            if (resizeStyle != null)
             {
                 ObservableCollection<Point> pointcollectiontmp = this.PolygonePoints;
                 foreach (Point p in liste)
@@ -211,15 +211,15 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                     // Thumb size follows the smaller preview dimension; it is the resource value
                     // times min(width, height) over 200, and the margin centres the thumb on its
                     // vertex.
-                    double tx = (double)Application.Current.Resources["HauteurLargeurThumbResize"] * Math.Min(ImageIR.ApercuImage.Width, ImageIR.ApercuImage.Height) / 200;
-                    tb = new ResizeThumbPolygone();
+                    double tailleThumb = (double)Application.Current.Resources["HauteurLargeurThumbResize"] * Math.Min(ImageIR.ApercuImage.Width, ImageIR.ApercuImage.Height) / 200;
+                    resizeControl = new ResizeThumbPolygone();
                     // The Tag holds the point's position in the list, so each thumb knows which
                     // vertex it moves.
-                    tb.Tag = i;
-                    tb.Margin = new Thickness(p.X - tx, p.Y - tx, 0, 0);
-                    tb.Style = controlStyle3;
-                    ((PolygoneContentControlView)FormeVue).ListePointControl.Add(tb);
-                    ((PolygoneContentControlView)FormeVue).CanvasForme.Children.Add(tb);
+                    resizeControl.Tag = i;
+                    resizeControl.Margin = new Thickness(p.X - tailleThumb, p.Y - tailleThumb, 0, 0);
+                    resizeControl.Style = resizeStyle;
+                    ((PolygoneContentControlView)FormeVue).ListePointControl.Add(resizeControl);
+                    ((PolygoneContentControlView)FormeVue).CanvasForme.Children.Add(resizeControl);
                     i++;
                 }
             }

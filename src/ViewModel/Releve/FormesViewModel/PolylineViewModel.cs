@@ -254,7 +254,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         /// </summary>
         private void GenererPlotDistributionTemperature_Axes()
         {
-            LinearAxis ax = new LinearAxis()
+            LinearAxis axeTemperatures = new LinearAxis()
             {
                 Title = ImageIR.MainViewModel.RmReleve.GetString("Températures"),
                 AbsoluteMinimum = 0,
@@ -265,9 +265,9 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 MinorGridlineStyle = LineStyle.Dot,
                 IsZoomEnabled = false,
             };
-            this.ModelGraphiqueForme.Axes.Add(ax);
+            this.ModelGraphiqueForme.Axes.Add(axeTemperatures);
             
-            LinearAxis ax2 = new LinearAxis()
+            LinearAxis axePosition = new LinearAxis()
             {
                 Title = ImageIR.MainViewModel.RmReleve.GetString("Position"),
                 AbsoluteMinimum = 0,
@@ -278,7 +278,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 MinorGridlineStyle = LineStyle.Dot,
                 IsZoomEnabled = false,
             };
-            this.ModelGraphiqueForme.Axes.Add(ax2);
+            this.ModelGraphiqueForme.Axes.Add(axePosition);
         }
 
         /// <summary>
@@ -538,18 +538,18 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         /// </summary>
         private void GestionNomForme()
         {
-            Border tx = AjoutDesignNomForme();
+            Border contour = AjoutDesignNomForme();
 
             // The name label follows the first point through the binding.
             Binding bindLeft = new Binding("PolylinePoints[0].X");
             bindLeft.Source = this;
 
-            tx.SetBinding(Canvas.LeftProperty, bindLeft);
+            contour.SetBinding(Canvas.LeftProperty, bindLeft);
 
             Binding bindTop = new Binding("PolylinePoints[0].Y");
             bindTop.Source = this;
 
-            tx.SetBinding(Canvas.TopProperty, bindTop);
+            contour.SetBinding(Canvas.TopProperty, bindTop);
 
             Binding bindNom = new Binding("Nom");
             bindNom.Source = this;

@@ -122,8 +122,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             ImageIR.FormeCanvasViewModel.FormeCanvas.Children.Add(FormeVue);
 
             //On récupère les coordonnées et dimensions et de la forme
-            double RectangleHeight = ((RectangleModel)FormeModel).RectangleHeight;
-            double RectangleWidth = ((RectangleModel)FormeModel).RectangleWidth;
+            double hauteur = ((RectangleModel)FormeModel).RectangleHeight;
+            double largeur = ((RectangleModel)FormeModel).RectangleWidth;
             Canvas.SetLeft(FormeVue, ((RectangleModel)FormeModel).RectanglePointTopLeft.X);
             Canvas.SetTop(FormeVue, ((RectangleModel)FormeModel).RectanglePointTopLeft.Y);
             Canvas.SetZIndex(FormeVue, ImageIR.FormeCanvasViewModel.Zindexmax);
@@ -133,8 +133,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
 
             // Size is applied from locals read before the bindings were created, so the view takes
             // the model's stored size.
-            FormeVue.Height = RectangleHeight;
-            FormeVue.Width = RectangleWidth;
+            FormeVue.Height = hauteur;
+            FormeVue.Width = largeur;
 
             // Reopens the histogram that was open when the rectangle was saved.
             if (formeModel.GrapheAssocieOuvert)

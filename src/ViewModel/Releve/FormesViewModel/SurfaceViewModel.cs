@@ -268,8 +268,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         {
             if (ModelGraphiqueForme.Series.Count > 0)
             {
-                ColumnSeries res = ModelGraphiqueForme.Series[0] as ColumnSeries;
-                List<ColumnItem> listeBarres = new List<ColumnItem>(res.Items);
+                ColumnSeries ancienneCourbe = ModelGraphiqueForme.Series[0] as ColumnSeries;
+                List<ColumnItem> listeBarres = new List<ColumnItem>(ancienneCourbe.Items);
                 // The series is removed and a new one added with the same items, so OxyPlot takes
                 // up the new colours on refresh.
                 ModelGraphiqueForme.Series.RemoveAt(0);
