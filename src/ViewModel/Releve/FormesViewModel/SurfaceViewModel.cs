@@ -21,7 +21,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
     {
         Point dragStartPoint;
 
-        #region Palette variables
+        #region Barres de l'histogramme
 
         /// <summary>
         /// Nombre de spectres de compte que possède la courbe d'histogramme.
