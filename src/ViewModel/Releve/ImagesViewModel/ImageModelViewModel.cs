@@ -244,10 +244,10 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
 
             for(int i = 0; i < nbListElements; i++) 
             {
-                int k = (int)(imageModelVM.ZoomCoefMin + i * pas);
+                int pourcentage = (int)(imageModelVM.ZoomCoefMin + i * pas);
                 ZoomString zoomString = new ZoomString
                 {
-                    zoomString = k.ToString() + "%"
+                    zoomString = pourcentage.ToString() + "%"
                 };
                 imageModelVM.ListZoom.Add(zoomString);
             }
