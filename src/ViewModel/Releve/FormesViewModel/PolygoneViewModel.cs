@@ -201,12 +201,12 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             Style resizeStyle = Application.Current.TryFindResource(typeof(ResizeThumbPolygone)) as Style;
             if (resizeStyle != null)
             {
-                ObservableCollection<Point> pointcollectiontmp = this.PolygonePoints;
+                ObservableCollection<Point> pointsPolygone = this.PolygonePoints;
                 foreach (Point p in liste)
                 {
                     if (construction)
                     {
-                        pointcollectiontmp.Add(p);
+                        pointsPolygone.Add(p);
                     }
                     // Thumb size follows the smaller preview dimension; it is the resource value
                     // times min(width, height) over 200, and the margin centres the thumb on its
