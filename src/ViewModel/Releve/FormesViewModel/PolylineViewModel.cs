@@ -254,7 +254,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         /// </summary>
         private void GenererPlotDistributionTemperature_Axes()
         {
-            LinearAxis ax = new LinearAxis()
+            LinearAxis axeTemperatures = new LinearAxis()
             {
                 Title = ImageIR.MainViewModel.RmReleve.GetString("Températures"),
                 AbsoluteMinimum = 0,
@@ -265,9 +265,9 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 MinorGridlineStyle = LineStyle.Dot,
                 IsZoomEnabled = false,
             };
-            this.ModelGraphiqueForme.Axes.Add(ax);
+            this.ModelGraphiqueForme.Axes.Add(axeTemperatures);
             
-            LinearAxis ax2 = new LinearAxis()
+            LinearAxis axePosition = new LinearAxis()
             {
                 Title = ImageIR.MainViewModel.RmReleve.GetString("Position"),
                 AbsoluteMinimum = 0,
@@ -278,7 +278,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 MinorGridlineStyle = LineStyle.Dot,
                 IsZoomEnabled = false,
             };
-            this.ModelGraphiqueForme.Axes.Add(ax2);
+            this.ModelGraphiqueForme.Axes.Add(axePosition);
         }
 
         /// <summary>
@@ -308,7 +308,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                     if (ListePoint[i].X >= 0 && ListePoint[i].Y >= 0 && ListePoint[i].X < this.TemperaturesActuelles.GetLength(1) && ListePoint[i].Y < this.TemperaturesActuelles.GetLength(0))
                     {
                         // The array is indexed [row, column], so Y comes first.
-                        converterTemp = new Temperature((decimal)TemperaturesActuelles[(int)ListePoint[i].Y, (int)ListePoint[i].X]);
+                        converterTemp = new Temperature((decimal)TemperaturesActuelles[ListePoint[i].Y, ListePoint[i].X]);
 
                         // Exactly one series value is added per point, in the unit chosen by the
                         // application; an unmatched unit adds nothing.
@@ -538,18 +538,18 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         /// </summary>
         private void GestionNomForme()
         {
-            Border tx = AjoutDesignNomForme();
+            Border contour = AjoutDesignNomForme();
 
             // The name label follows the first point through the binding.
             Binding bindLeft = new Binding("PolylinePoints[0].X");
             bindLeft.Source = this;
 
-            tx.SetBinding(Canvas.LeftProperty, bindLeft);
+            contour.SetBinding(Canvas.LeftProperty, bindLeft);
 
             Binding bindTop = new Binding("PolylinePoints[0].Y");
             bindTop.Source = this;
 
-            tx.SetBinding(Canvas.TopProperty, bindTop);
+            contour.SetBinding(Canvas.TopProperty, bindTop);
 
             Binding bindNom = new Binding("Nom");
             bindNom.Source = this;
