@@ -7,7 +7,7 @@ using Xunit;
 namespace WeldaTix.Tests
 {
     /// <summary>
-    /// J1 et J14 : lecture des chunks d'un fichier IR, comme ImageIR.ParserFichierBMP les appelle.
+    /// Lecture des chunks d'un fichier IR, comme ImageIR.ParserFichierBMP les appelle.
     /// </summary>
     public class ChunksTests
     {

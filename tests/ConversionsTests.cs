@@ -7,7 +7,7 @@ using Xunit;
 namespace WeldaTix.Tests
 {
     /// <summary>
-    /// J35 : conversions d'unités de température ; J34 : règles de la liste de l'historique.
+    /// Conversions d'unités de température ; règles de la liste de l'historique.
     /// </summary>
     public class ConversionsTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace WeldaTix.Tests
 {
     /// <summary>
-    /// J12 : les températures recalculées quand les grandeurs physiques changent, à travers la
+    /// Les températures recalculées quand les grandeurs physiques changent, à travers la
     /// transmittance de l'atmosphère.
     /// </summary>
     public class GrandeursPhysiquesTests

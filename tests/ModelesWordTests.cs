@@ -10,7 +10,7 @@ using Xunit;
 namespace WeldaTix.Tests
 {
     /// <summary>
-    /// J28 et J30 : chaque modèle Word livré, dans chaque langue, porte les balises que le
+    /// Chaque modèle Word livré, dans chaque langue, porte les balises que le
     /// remplissage de sa page (PageDeGardeThread, PageInspectionThread) cherche.
     /// </summary>
     public class ModelesWordTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace WeldaTix.Tests
 {
     /// <summary>
-    /// J36 et J38 : chaque clé que le code lit dans RmReleve ou RmRapport, descriptions de Priorite
+    /// Chaque clé que le code lit dans RmReleve ou RmRapport, descriptions de Priorite
     /// comprises, existe en français et en anglais (sinon le message affiché est vide), sous un seul nom
     /// à la casse près.
     /// </summary>
