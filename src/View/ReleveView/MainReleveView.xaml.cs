@@ -14,7 +14,7 @@ namespace WeldaTix.View.ReleveView
         #region Constructors
         /// <summary>
         /// InitializeComponent builds the layout from the XAML. The named elements (Container,
-        /// ExporerReleveView, TabBluetooth and the rest) stay null until it has run.
+        /// ExplorerReleveView, TabBluetooth and the rest) stay null until it has run.
         /// </summary>
         public MainReleveView()
         {

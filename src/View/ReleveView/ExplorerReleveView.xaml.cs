@@ -3,9 +3,9 @@ using System.Windows.Controls;
 
 namespace WeldaTix.View.ReleveView
 {
-    public partial class ExporerReleveView : UserControl
+    public partial class ExplorerReleveView : UserControl
     {
-        public ExporerReleveView()
+        public ExplorerReleveView()
         {
             InitializeComponent();
         }
