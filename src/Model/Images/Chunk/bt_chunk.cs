@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 
 namespace WeldaTix.Model.Images.Chunk
 {
-    #region Mesures Bluetooth
+    #region normevex
     /// <summary>
     /// NB_BT_DEV_VALUES is a count, not a device state; keep it last when adding states.
     /// </summary>
@@ -83,7 +83,7 @@ namespace WeldaTix.Model.Images.Chunk
 
     }
     #endregion
-    #region Identification des appareils Bluetooth
+    #region wizard
     /// <summary>
     /// readPeriod is the requested period; minReadPeriod is the lowest the device supports.
     /// </summary>
