@@ -33,9 +33,9 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 OnPropertyChanged("CalculPoints");
 
                 /// #Ini_Temp ///
-                OnPropertyChanged(("TempMin"));
-                OnPropertyChanged(("TempMax"));
-                OnPropertyChanged(("TempMoy"));
+                OnPropertyChanged("TempMin");
+                OnPropertyChanged("TempMax");
+                OnPropertyChanged("TempMoy");
                 // Stérile pour le point mais pas pour l'ellipse et le rectangle
                 // Associé au Point pour rafraichir la pastille de distance palette si besoin
                 ImageIR.ScreenshotImageFormesRefresh = true;
@@ -56,9 +56,9 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 OnPropertyChanged("CalculPoints");
 
                 /// #Ini_Temp ///
-                OnPropertyChanged(("TempMin"));
-                OnPropertyChanged(("TempMax"));
-                OnPropertyChanged(("TempMoy"));
+                OnPropertyChanged("TempMin");
+                OnPropertyChanged("TempMax");
+                OnPropertyChanged("TempMoy");
                 // Stérile pour le point mais pas pour l'ellipse et le rectangle
                 // Associé au Point pour rafraichir la pastille de distance palette si besoin
                 ImageIR.ScreenshotImageFormesRefresh = true;
@@ -79,9 +79,9 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 OnPropertyChanged("CalculPoints");
 
                 /// #Ini_Temp ///
-                OnPropertyChanged(("TempMin"));
-                OnPropertyChanged(("TempMax"));
-                OnPropertyChanged(("TempMoy"));
+                OnPropertyChanged("TempMin");
+                OnPropertyChanged("TempMax");
+                OnPropertyChanged("TempMoy");
                 // Stérile pour le point mais pas pour l'ellipse et le rectangle
                 // Associé au Point pour rafraichir la pastille de distance palette si besoin
                 ImageIR.ScreenshotImageFormesRefresh = true;

@@ -37,9 +37,9 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 OnPropertyChanged("CalculPoints");
 
                 /// #Ini_Temp ///
-                OnPropertyChanged(("TempMin"));
-                OnPropertyChanged(("TempMax"));
-                OnPropertyChanged(("TempMoy"));
+                OnPropertyChanged("TempMin");
+                OnPropertyChanged("TempMax");
+                OnPropertyChanged("TempMoy");
                 // Stérile pour le point mais pas pour l'ellipse et le rectangle
                 // Associé au Point pour rafraichir la pastille de distance palette si besoin
                 ImageIR.ScreenshotImageFormesRefresh = true;
