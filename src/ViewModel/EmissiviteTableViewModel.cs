@@ -431,7 +431,6 @@ namespace WeldaTix.ViewModel
 
                 if (dg != null && dg.SelectedItems != null && dg.SelectedItems.Count == 1)
                 {
-
                     string emissivite = ((TableEmissiviteItem)this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item).Valeur;
                     // The first part of "low-high", or the whole single value. The comma becomes a
                     // dot so that invariant-culture parsing works with either separator in the
@@ -518,7 +517,6 @@ namespace WeldaTix.ViewModel
             {
                 if (this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item != null)
                 {
-
                     string emissivite = ((TableEmissiviteItem)this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item).Valeur;
                     float emissiviteValue1 = float.Parse(emissivite.Split('-')[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
                     if (this.mainViewModel.RelViewModel.MdiChildActive as ImageIRViewModel != null)
