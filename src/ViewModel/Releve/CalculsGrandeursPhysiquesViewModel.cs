@@ -73,11 +73,19 @@ namespace WeldaTix.ViewModel.Releve
 
         /// <summary>
         /// The temperature table must be updated before statistics and display are recalculated
-        /// from it.
+        /// from it. La table recalculée ne porte pas la correction de température de l'image :
+        /// celle-ci y est appliquée de nouveau.
         /// </summary>
         public void ChangementGrandeur()
         {
             ReCalculerTableauTemperature();
+            ImageIRViewModel imageVM = materielVM as ImageIRViewModel;
+            if (imageVM != null && imageVM.TempCorrection != 0)
+            {
+                float correction = imageVM.TempCorrection;
+                imageVM.ImageIR.TempCorrection = 0;
+                imageVM.ImageIR.RecalculerTempEtStat(correction);
+            }
             RecalculsEtMAJ();
         }
 

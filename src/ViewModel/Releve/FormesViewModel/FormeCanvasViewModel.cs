@@ -300,12 +300,16 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
 
                 case FormesTypes.PointType://PointView
                     // A point is complete after one press, so it is registered at once and Forme
-                    // goes back to null.
-                    Forme = new PointViewModel(ImageIRViewModel, null);
-                    Forme.CreateFormeDown(e, TypeForme);
+                    // goes back to null. Seul un clic sur le canvas même crée un point, comme le
+                    // teste CreateFormeDown (pas un clic droit sur une forme).
+                    if (e.Source == formeCanvas)
+                    {
+                        Forme = new PointViewModel(ImageIRViewModel, null);
+                        Forme.CreateFormeDown(e, TypeForme);
 
-                    imageIRViewModel.AjouterForme(Forme);
-                    Forme = null;
+                        imageIRViewModel.AjouterForme(Forme);
+                        Forme = null;
+                    }
 
                     break;
 

@@ -453,10 +453,12 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
                 return imageIR.TempCorrection;
             }
             // The value is handed to the model, which recomputes temperatures and statistics;
-            // TempCorrection is then read back from the model.
+            // TempCorrection is then read back from the model. Les températures affichées et
+            // l'image sont ensuite recalculées, avant que l'histogramme ne suive TempMin et TempMax.
             set
             {
                 imageIR.RecalculerTempEtStat(value);
+                MAJTemperaturesActuelles();
                 OnPropertyChanged("TemperaturesActuelles");
                 UniteTemperatureMiseAJours();
             }
@@ -640,7 +642,10 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
             // image parameters do not change the cache key.
             GrandeursPhysiques gpActuelles = new GrandeursPhysiques(imageIR.GrandeursPhysiquesActuelles);
 
-            CacheGrandeursPhysiques.Add(gpActuelles, temperatures);
+            // Le cache ne garde que des tables sans correction de température (image d'un rapport
+            // enregistré avec une correction : pas d'entrée de départ).
+            if (imageIR.TempCorrection == 0)
+                CacheGrandeursPhysiques.Add(gpActuelles, temperatures);
            
             // Registered before the rest is built, so property notifications raised during
             // construction already reach propertyChangedFunction.
