@@ -466,6 +466,9 @@ namespace WeldaTix.ViewModel
                 {
                     for (int i = 0; i < insp.Graphes.Count; i++)
                     {
+                        // La fenêtre du graphique fermée a rendu son modèle : il est refait.
+                        if (insp.Graphes[i].ModelGraphiqueForme == null)
+                            insp.Graphes[i].GenerateGrapheModel();
                         BitmapSource screenshot = OxyPlot.Wpf.PngExporter.ExportToBitmap(insp.Graphes[i].ModelGraphiqueForme, 400, 300, OxyColor.FromArgb(0, 255, 255, 255), 96);
                         screenshot.Freeze();
                         bitmapSourceGraphList.Add(screenshot);

@@ -403,9 +403,10 @@ namespace WeldaTix.ViewModel
 
         private void DoEnregistrerRapport(bool enregistrersous)
         {
-            // A plain save writes over the last file opened or saved; when there is none, or that
-            // file no longer exists, the save dialog is shown.
-            if (!enregistrersous && ancienRAPFileName != null && File.Exists(ancienRAPFileName))
+            // A plain save writes over the last file opened or saved; when there is none, that
+            // file no longer exists, or it is the autosave (reserved for the timer), the save
+            // dialog is shown.
+            if (!enregistrersous && ancienRAPFileName != null && File.Exists(ancienRAPFileName) && ancienRAPFileName != autoSave)
             {
                 try
                 {
@@ -475,11 +476,11 @@ namespace WeldaTix.ViewModel
             {
                 if ((vm is ImageIRViewModel) && ((ImageIRViewModel)vm).CanDoLecteurAudio())
                 {
-                    // The .wav is expected next to the image's source file, with the same base
-                    // name.
+                    // The copy takes the image's base name. Its source is the .wav the player
+                    // reads: next to the image's source file, or extracted from the opened report.
                     Uri wavUri = new Uri(fileDirUri, ((ImageIRViewModel)vm).Uri.LocalPath.Substring(0, ((ImageIRViewModel)vm).Uri.LocalPath.Length -
                         Path.GetExtension(((ImageIRViewModel)vm).Uri.LocalPath).Length) + ".wav");
-                    string wavScrPath = wavUri.LocalPath;
+                    string wavScrPath = ((ImageIRViewModel)vm).WavPath;
                     string wavDstPath = new Uri(fileDirUri, Path.GetFileName(wavUri.LocalPath)).LocalPath;
                     // Overwrite is allowed because the staging folder may still hold a copy from
                     // an earlier save.

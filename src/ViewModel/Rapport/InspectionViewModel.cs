@@ -224,8 +224,13 @@ namespace WeldaTix.ViewModel.Rapport
             // reassigned explicitly.
             inspectionModel = inspection;
             ImageNumeriqueViewModel = imageMVM;
+            // Les graphiques des fenêtres rouvertes et l'image fusionnée ne restent que si le
+            // modèle enregistré les porte (un retrait avant l'enregistrement tient).
+            foreach (FormeViewModel forme in new List<FormeViewModel>(Graphes))
+                if (!inspection.Graphes.Contains(forme.FormeModel))
+                    Graphes.Remove(forme);
 
-            ImageFusionneeViewModel = imageIRVM.ImageFusionneeViewModel;
+            ImageFusionneeViewModel = inspection.ImageFusionne != null ? imageIRVM.ImageFusionneeViewModel : null;
 
             // Passing an empty property name notifies every binding, since all model-backed
             // properties may have changed.
