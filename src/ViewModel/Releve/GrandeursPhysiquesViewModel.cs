@@ -25,9 +25,9 @@ namespace WeldaTix.ViewModel.Releve
 
         /// <summary>
         /// Every property reads through materielModel; it must be set before binding or the getters
-        /// throw. Une valeur inchangée (mesure Bluetooth appliquée de nouveau, champ quitté sans
-        /// modification) n'est pas annoncée : elle ne relance ni les calculs ni la remise à zéro
-        /// des isothermes.
+        /// throw. Une valeur inchangée (mesure Bluetooth appliquée de nouveau quand l'image
+        /// redevient active, même valeur saisie) n'est pas annoncée : elle ne relance ni les calculs
+        /// ni la remise à zéro des isothermes.
         /// </summary>
         public float Emissivite
         {

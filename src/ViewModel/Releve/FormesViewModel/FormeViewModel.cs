@@ -284,13 +284,15 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         /// <summary>
         /// This builds a new PlotModel on every get, with copies of the axes, series and
         /// annotations of ModelGraphiqueForme (OxyPlot 2 lets an element belong to one model
-        /// only). Only the background, margins and font size differ. ModelGraphiqueForme must be
-        /// non-null when this getter is read.
+        /// only). Only the background, margins and font size differ. ModelGraphiqueForme, rendu
+        /// par la fermeture de la fenêtre du graphique, est alors refait.
         /// </summary>
         public PlotModel ModelGraphiqueForme2
         {
             get
             {
+                if (ModelGraphiqueForme == null)
+                    GenerateGrapheModel();
                 PlotModel tempModel = new PlotModel
                 {
                     Background = OxyColor.FromArgb(0, 0, 0, 0),
