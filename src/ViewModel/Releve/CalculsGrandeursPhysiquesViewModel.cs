@@ -82,9 +82,9 @@ namespace WeldaTix.ViewModel.Releve
             ImageIRViewModel imageVM = materielVM as ImageIRViewModel;
             if (imageVM != null && imageVM.TempCorrection != 0)
             {
-                float correction = imageVM.TempCorrection;
-                imageVM.ImageIR.TempCorrection = 0;
-                imageVM.ImageIR.RecalculerTempEtStat(correction);
+                for (int i = 0; i < imageVM.TemperaturesActuelles.GetLength(0); i++)
+                    for (int j = 0; j < imageVM.TemperaturesActuelles.GetLength(1); j++)
+                        imageVM.TemperaturesActuelles[i, j] += imageVM.TempCorrection;
             }
             RecalculsEtMAJ();
         }

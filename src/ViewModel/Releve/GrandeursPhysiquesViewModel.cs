@@ -25,16 +25,13 @@ namespace WeldaTix.ViewModel.Releve
 
         /// <summary>
         /// Every property reads through materielModel; it must be set before binding or the getters
-        /// throw. Une valeur inchangée (mesure Bluetooth appliquée de nouveau quand l'image
-        /// redevient active, même valeur saisie) n'est pas annoncée : elle ne relance ni les calculs
-        /// ni la remise à zéro des isothermes.
+        /// throw.
         /// </summary>
         public float Emissivite
         {
             get { return materielModel.GrandeursPhysiquesActuelles.Emissivite; }
             set 
             { 
-                if (materielModel.GrandeursPhysiquesActuelles.Emissivite == value) return;
                 materielModel.GrandeursPhysiquesActuelles.Emissivite = value;
                 OnPropertyChanged("Emissivite");
             }
@@ -45,7 +42,6 @@ namespace WeldaTix.ViewModel.Releve
             get { return materielModel.GrandeursPhysiquesActuelles.Humidite; }
             set
             {
-                if (materielModel.GrandeursPhysiquesActuelles.Humidite == value) return;
                 materielModel.GrandeursPhysiquesActuelles.Humidite = value;
                 OnPropertyChanged("Humidite");
             }
@@ -56,7 +52,6 @@ namespace WeldaTix.ViewModel.Releve
             get { return materielModel.GrandeursPhysiquesActuelles.TempAmbiante; }
             set
             {
-                if (materielModel.GrandeursPhysiquesActuelles.TempAmbiante == value) return;
                 materielModel.GrandeursPhysiquesActuelles.TempAmbiante = value;
                 OnPropertyChanged("TempAmbiante");
             }
@@ -67,7 +62,6 @@ namespace WeldaTix.ViewModel.Releve
             get { return materielModel.GrandeursPhysiquesActuelles.DistanceEffective; }
             set
             {
-                if (materielModel.GrandeursPhysiquesActuelles.DistanceEffective == value) return;
                 materielModel.GrandeursPhysiquesActuelles.DistanceEffective = value;
                 OnPropertyChanged("DistanceEffective");
             }

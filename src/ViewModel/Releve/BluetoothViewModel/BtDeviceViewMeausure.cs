@@ -274,6 +274,9 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
                 }
                 MeasureUse = e_BtMeasureUse.BT_MEAS_INFLUENCE;
 
+                // Une valeur déjà en place (mesure appliquée de nouveau quand l'image redevient
+                // active) n'est pas écrite : l'écrire relancerait les calculs et remettrait les
+                // isothermes à zéro.
                 switch (Measure.ident)
                 {
                     case e_MeasureType.MEASURE_CODE_DISTANCE:
@@ -285,7 +288,8 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
                             {
                                 tabBlueDevice.SaveGrandeursPhysique.DistanceEffective = tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.DistanceEffective;
                             }
-                            tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.DistanceEffective = Measure.value;
+                            if (tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.DistanceEffective != Measure.value)
+                                tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.DistanceEffective = Measure.value;
                             tabBlueDevice.ImageIRViewModel.MainViewModel.RelViewModel.BluetoothDist(true);
                             break;
                         }
@@ -297,7 +301,8 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
                             {
                                 tabBlueDevice.SaveGrandeursPhysique.Humidite = tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.Humidite;
                             }
-                            tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.Humidite = Measure.value;
+                            if (tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.Humidite != Measure.value)
+                                tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.Humidite = Measure.value;
                             tabBlueDevice.ImageIRViewModel.MainViewModel.RelViewModel.BluetoothHumidity(true);
                             break;
                         }
@@ -307,7 +312,8 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
                             {
                                 tabBlueDevice.SaveGrandeursPhysique.Humidite = tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.Humidite;
                             }
-                            tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.Humidite = Measure.value;
+                            if (tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.Humidite != Measure.value)
+                                tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.Humidite = Measure.value;
                             tabBlueDevice.ImageIRViewModel.MainViewModel.RelViewModel.BluetoothHumidity(true);
                             break;
                         }
@@ -317,7 +323,8 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
                             {
                                 tabBlueDevice.SaveGrandeursPhysique.Humidite = tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.Humidite;
                             }
-                            tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.Humidite = Measure.value;
+                            if (tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.Humidite != Measure.value)
+                                tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.Humidite = Measure.value;
                             tabBlueDevice.ImageIRViewModel.MainViewModel.RelViewModel.BluetoothHumidity(true);
                             break;
                         }
@@ -327,7 +334,8 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
                             {
                                 tabBlueDevice.SaveGrandeursPhysique.TempAmbiante = tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.TempAmbiante;
                             }
-                            tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.TempAmbiante = Measure.value;
+                            if (tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.TempAmbiante != Measure.value)
+                                tabBlueDevice.ImageIRViewModel.GrandeursPhysiquesActuelles.TempAmbiante = Measure.value;
                             tabBlueDevice.ImageIRViewModel.MainViewModel.RelViewModel.BluetoothTempAmb(true);
                             break;
                         }

@@ -665,7 +665,7 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
 
             // An empty name tells WPF bindings that every property may have changed.
             OnPropertyChanged(string.Empty);
-            // Built last because it needs the cache filled above and the camera temperature range.
+            // Built last because it needs the cache made above and the camera temperature range.
             this.calculsGrandeursPhysiquesViewModel = new CalculsGrandeursPhysiquesViewModel(this, CacheGrandeursPhysiques, GrandeursPhysiquesInitiales, imageIR.ChunkImgc.Donnees, imageIR.TempMinCamera, imageIR.TempMaxCamera);
             tabBluetooth = new TabBluetoothViewModel(this);
         }
