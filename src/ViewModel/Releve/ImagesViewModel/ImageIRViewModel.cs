@@ -454,13 +454,15 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
             }
             // The value is handed to the model, which recomputes temperatures and statistics;
             // TempCorrection is then read back from the model. Les températures affichées et
-            // l'image sont ensuite recalculées, avant que l'histogramme ne suive TempMin et TempMax.
+            // l'image sont ensuite recalculées, avant que l'histogramme ne suive TempMin et TempMax,
+            // et la capture de l'image pour le rapport sera refaite.
             set
             {
                 imageIR.RecalculerTempEtStat(value);
                 MAJTemperaturesActuelles();
                 OnPropertyChanged("TemperaturesActuelles");
                 UniteTemperatureMiseAJours();
+                ScreenshotImageFormesRefresh = true;
             }
         }
         public ObservableCollection<FormeViewModel> ListeFormeViewModel
