@@ -424,8 +424,9 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         private void PropertyChangedFunction(object sender, PropertyChangedEventArgs e)
         {
             // Only TemperaturesActuelles matters here. The covered points are recomputed first,
-            // and the image then recomputes its own temperatures using those points.
-            if (e.PropertyName.Equals("TemperaturesActuelles"))
+            // and the image then recomputes its own temperatures using those points. Une forme
+            // retirée de l'image (supprimée, ou polygone annulé faute de points) n'est plus suivie.
+            if (e.PropertyName.Equals("TemperaturesActuelles") && this.ImageIR.ListeFormeViewModel.Contains(this))
             {
                 this.CalculPointsRecouvert();
                 this.ImageIR.MAJTemperaturesActuelles();
