@@ -293,7 +293,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             {
                 if (ModelGraphiqueForme == null)
                     GenerateGrapheModel();
-                PlotModel tempModel = new PlotModel
+                PlotModel copieModele = new PlotModel
                 {
                     Background = OxyColor.FromArgb(0, 0, 0, 0),
                     Title = ModelGraphiqueForme.Title,
@@ -305,11 +305,11 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                     LegendMargin = 0,
                     PlotMargins = new OxyThickness(0, 0, 0, 0)
                 };
-                foreach (Axis axe in ModelGraphiqueForme.Axes) tempModel.Axes.Add(CopierElement(axe));
-                foreach (OxyPlot.Annotations.Annotation annotation in ModelGraphiqueForme.Annotations) tempModel.Annotations.Add(CopierElement(annotation));
-                foreach (Series serie in ModelGraphiqueForme.Series) tempModel.Series.Add(CopierElement(serie));
+                foreach (Axis axe in ModelGraphiqueForme.Axes) copieModele.Axes.Add(CopierElement(axe));
+                foreach (OxyPlot.Annotations.Annotation annotation in ModelGraphiqueForme.Annotations) copieModele.Annotations.Add(CopierElement(annotation));
+                foreach (Series serie in ModelGraphiqueForme.Series) copieModele.Series.Add(CopierElement(serie));
 
-                return tempModel;
+                return copieModele;
             }
         }
 
@@ -582,17 +582,17 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         {
             // Only surfaces (histogram) and polylines (distribution) produce a graph. Any other
             // kind of shape leaves the model unchanged.
-            SurfaceViewModel s = this as SurfaceViewModel;
-            if (s != null)
+            SurfaceViewModel surface = this as SurfaceViewModel;
+            if (surface != null)
             {
-                s.GenererPlotHistogrammeTemperature();
+                surface.GenererPlotHistogrammeTemperature();
             }
             else
             {
-                PolylineViewModel p = this as PolylineViewModel;
-                if (p != null)
+                PolylineViewModel polyline = this as PolylineViewModel;
+                if (polyline != null)
                 {
-                    p.GenererPlotDistributionTemperature();
+                    polyline.GenererPlotDistributionTemperature();
                 }
             }
         }

@@ -32,24 +32,24 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                     if (formeCanvas != null)
                     {
                         //Deplacement du thumb
-                        double tmpX = pointVM.Point.X + e.HorizontalChange;
+                        double newAbscisse = pointVM.Point.X + e.HorizontalChange;
                         // e.HorizontalChange and e.VerticalChange are totals since the drag
                         // started, but they are added to the point that was updated on the
                         // previous event.
-                        double tmpY = pointVM.Point.Y + e.VerticalChange;
+                        double newOrdonnee = pointVM.Point.Y + e.VerticalChange;
                         Point position = pointVM.Point;
 
                         // Keeps the point inside the canvas. Subtracting 0.001 keeps it strictly
                         // below the width and height, so it never falls on the edge itself.
-                        tmpX = Math.Min(Math.Max(tmpX, 0), formeCanvas.FormeCanvas.ActualWidth - 0.001);
-                        tmpY = Math.Min(Math.Max(tmpY, 0), formeCanvas.FormeCanvas.ActualHeight - 0.001);
+                        newAbscisse = Math.Min(Math.Max(newAbscisse, 0), formeCanvas.FormeCanvas.ActualWidth - 0.001);
+                        newOrdonnee = Math.Min(Math.Max(newOrdonnee, 0), formeCanvas.FormeCanvas.ActualHeight - 0.001);
 
-                        position.X = tmpX;
-                        position.Y = tmpY;
+                        position.X = newAbscisse;
+                        position.Y = newOrdonnee;
 
                         // Places the handle so that its centre lies on the point.
-                        Canvas.SetLeft(this, tmpX - perimetreVisee);
-                        Canvas.SetTop(this, tmpY - perimetreVisee);
+                        Canvas.SetLeft(this, newAbscisse - perimetreVisee);
+                        Canvas.SetTop(this, newOrdonnee - perimetreVisee);
 
                         pointVM.Point = position;
                     }

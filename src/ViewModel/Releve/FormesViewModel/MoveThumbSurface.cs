@@ -30,11 +30,11 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                         int margeRC = 0;
 
                         //Deplacement du thumb
-                        double tmpX = Math.Min(Math.Max(Canvas.GetLeft(formeVM.FormeVue) + e.HorizontalChange, -margeRC), formeCanvas.FormeCanvas.ActualWidth - margeRC - this.ActualWidth);
-                        double tmpY = Math.Min(Math.Max(Canvas.GetTop(formeVM.FormeVue) + e.VerticalChange, -margeRC), formeCanvas.FormeCanvas.ActualHeight - margeRC - this.ActualHeight);
+                        double newAbscisse = Math.Min(Math.Max(Canvas.GetLeft(formeVM.FormeVue) + e.HorizontalChange, -margeRC), formeCanvas.FormeCanvas.ActualWidth - margeRC - this.ActualWidth);
+                        double newOrdonnee = Math.Min(Math.Max(Canvas.GetTop(formeVM.FormeVue) + e.VerticalChange, -margeRC), formeCanvas.FormeCanvas.ActualHeight - margeRC - this.ActualHeight);
 
-                        Canvas.SetLeft(formeVM.FormeVue, tmpX);
-                        Canvas.SetTop(formeVM.FormeVue, tmpY);
+                        Canvas.SetLeft(formeVM.FormeVue, newAbscisse);
+                        Canvas.SetTop(formeVM.FormeVue, newOrdonnee);
                         SurfaceViewModel surfaceVM = formeVM as SurfaceViewModel;
                         if (surfaceVM != null)
                         {
@@ -44,11 +44,11 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                             {
                                 // Ellipses and rectangles are checked separately because each
                                 // keeps its own top-left property.
-                                ellipseVM.EllipsePointTopLeft = new Point(tmpX, tmpY);
+                                ellipseVM.EllipsePointTopLeft = new Point(newAbscisse, newOrdonnee);
                             }
                             else if (rectVM != null)
                             {
-                                rectVM.RectanglePointTopLeft = new Point(tmpX, tmpY);
+                                rectVM.RectanglePointTopLeft = new Point(newAbscisse, newOrdonnee);
                             }
 
                         }

@@ -293,7 +293,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             // empty after being cleared.
             if (ListePoint.Count > 0 && !Single.IsNaN(formeModel.TempMin) && !Single.IsNaN(formeModel.TempMax))
             {
-                LineSeries ls = new LineSeries()
+                LineSeries courbe = new LineSeries()
                 {
                 };
 
@@ -314,19 +314,19 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                         // application; an unmatched unit adds nothing.
                         if ((((App)Application.Current).TemperatureUnit == TemperatureUnitEnum.C))
                         {
-                            ls.Points.Add(new DataPoint(i, (double)converterTemp.Celsius));
+                            courbe.Points.Add(new DataPoint(i, (double)converterTemp.Celsius));
                         }
                         if ((((App)Application.Current).TemperatureUnit == TemperatureUnitEnum.K))
                         {
-                            ls.Points.Add(new DataPoint(i, (double)converterTemp.Kelvin));
+                            courbe.Points.Add(new DataPoint(i, (double)converterTemp.Kelvin));
                         }
                         if ((((App)Application.Current).TemperatureUnit == TemperatureUnitEnum.F))
                         {
-                            ls.Points.Add(new DataPoint(i, (double)converterTemp.Fahrenheit));
+                            courbe.Points.Add(new DataPoint(i, (double)converterTemp.Fahrenheit));
                         }
                     }
                 }
-                this.ModelGraphiqueForme.Series.Add(ls);
+                this.ModelGraphiqueForme.Series.Add(courbe);
             }
         }
 
@@ -481,16 +481,15 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 // index 1 is the point that CreateFormeMove drags until the next click.
                 if (numeroPoint == 0)
                 {
-                    Point p = mousePos;
                     ((PolylineContentControl)FormeVue).PolyligneCreation = new Polyline();
                     PolylinePoints.Add(mousePos);
-                    PolylinePoints.Add(p);
+                    PolylinePoints.Add(mousePos);
 
                     ((PolylineContentControl)FormeVue).PolyligneCreation.Style = Application.Current.Resources["FormeCreationStyle"] as Style;
-                    Binding b = new Binding("PolylinePoints");
-                    b.Source = this;
-                    b.Converter = new ObCollectionToPtCollectionConverter();
-                    ((PolylineContentControl)FormeVue).PolyligneCreation.SetBinding(Polyline.PointsProperty, b);
+                    Binding bindingPoints = new Binding("PolylinePoints");
+                    bindingPoints.Source = this;
+                    bindingPoints.Converter = new ObCollectionToPtCollectionConverter();
+                    ((PolylineContentControl)FormeVue).PolyligneCreation.SetBinding(Polyline.PointsProperty, bindingPoints);
 
                     ((PolylineContentControl)FormeVue).CanvasForme.Children.Add(((PolylineContentControl)FormeVue).PolyligneCreation);
 
@@ -682,13 +681,13 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 {
                     // Handle size scales with the smaller side of the preview image, divided by
                     // 200.
-                    double hauteur = (double)Application.Current.Resources["HauteurLargeurThumbResize"] * Math.Min(ImageIR.ApercuImage.Width, ImageIR.ApercuImage.Height) / 200.0;
+                    double tailleThumb = (double)Application.Current.Resources["HauteurLargeurThumbResize"] * Math.Min(ImageIR.ApercuImage.Width, ImageIR.ApercuImage.Height) / 200.0;
 
                     ResizeThumbPolyline resizeControl = new ResizeThumbPolyline();
                     // The Tag holds the index of the point this handle moves.
                     resizeControl.Tag = i;
                     // The margin offsets the handle by its size so it sits around the point.
-                    resizeControl.Margin = new Thickness(p.X - hauteur, p.Y - hauteur, 0, 0);
+                    resizeControl.Margin = new Thickness(p.X - tailleThumb, p.Y - tailleThumb, 0, 0);
                     resizeControl.Style = resize;
 
                     ((PolylineContentControl)FormeVue).ListePointControl.Add(resizeControl);

@@ -324,7 +324,7 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
         /// </summary>
         public void PositionnerImageFusionneeOuvertureMdiChild()
         {
-            FrameworkElement fenetre = this.MdiChild as FrameworkElement;
+            FrameworkElement fenetre = this.MdiChild;
 
             // The contour bitmap and the initial position are set only once the window has loaded.
             fenetre.Loaded += (s, e) =>

@@ -915,14 +915,14 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
 
             }
             int numeroBarre = 0;
-            float temps;
+            float temperature;
             foreach (ColumnItem colonne in listColumnItem)
             {
                 // Each bar is coloured with the palette colour of the temperature at its centre,
                 // so bar n covers TempMin + n*width up to TempMin + (n+1)*width and is sampled at
                 // n + 0.5. With a 1 degree width and TempMin 20, bar 3 takes the colour of 23.5.
-                temps = ((TempMax - TempMin) / nbBars) * (numeroBarre + 0.5f) + TempMin;
-                colonne.Color = Palette.ConvertCouleurToOxyColor(Palettes.CouleurTemperaturePalette(TempMin, TempMax, BorneInfPalette, BorneSupPalette, temps, NumeroPalette, IsothermeMin, IsothermeMax, IsothermeOpacity, IsothermeColor));
+                temperature = ((TempMax - TempMin) / nbBars) * (numeroBarre + 0.5f) + TempMin;
+                colonne.Color = Palette.ConvertCouleurToOxyColor(Palettes.CouleurTemperaturePalette(TempMin, TempMax, BorneInfPalette, BorneSupPalette, temperature, NumeroPalette, IsothermeMin, IsothermeMax, IsothermeOpacity, IsothermeColor));
                 // Converts the count into a share of all pixels, so the bars add up to 100 on the
                 // vertical axis.
                 colonne.Value = (colonne.Value / nbPixels) * 100;
@@ -1060,12 +1060,12 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
 
             ColumnSeries newColumnSeries = new ColumnSeries();
             int i = 0;
-            float temps;
+            float temperature;
             foreach (ColumnItem column in listColumnItem)
             {
                 
-                temps = ((TempMax - TempMin) / nbBars) * (i + 0.5f) + TempMin;
-                column.Color = Palette.ConvertCouleurToOxyColor(Palettes.CouleurTemperaturePalette(TempMin, TempMax, BorneInfPalette, BorneSupPalette, temps, NumeroPalette, IsothermeMin, IsothermeMax, IsothermeOpacity, IsothermeColor));
+                temperature = ((TempMax - TempMin) / nbBars) * (i + 0.5f) + TempMin;
+                column.Color = Palette.ConvertCouleurToOxyColor(Palettes.CouleurTemperaturePalette(TempMin, TempMax, BorneInfPalette, BorneSupPalette, temperature, NumeroPalette, IsothermeMin, IsothermeMax, IsothermeOpacity, IsothermeColor));
                 newColumnSeries.Items.Add(column);
                 i++;
             }
