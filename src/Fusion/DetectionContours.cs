@@ -53,7 +53,7 @@ namespace WeldaTix.Fusion
         /// </summary>
         public static byte[,] DetectionContoursBytesArray(ref byte[] bits, int stride, int bytesPerPixel, double coefficientIntensiteContours = 1)
         {
-            int x, y ;
+            int gx, gy ;
             int height = ImageProcessing.GetHeight(bits,stride);
             int width = ImageProcessing.GetWidth(stride,bytesPerPixel);
             byte[,] resultat = new byte[width, height];
@@ -61,16 +61,16 @@ namespace WeldaTix.Fusion
             {
                 for (int j = 1; j < width - 1; j++)
                 {
-                    x = xGradient(ref bits,j, i, stride,bytesPerPixel);
+                    gx = xGradient(ref bits,j, i, stride,bytesPerPixel);
                     // The coefficient scales each gradient before the magnitude is taken, and
                     // truncation toward zero happens here.
-                    x = (int)(coefficientIntensiteContours * x);
-                    y = yGradient(ref bits, j, i,stride,bytesPerPixel);
-                    y = (int) (coefficientIntensiteContours * y);
-                    // |x| + |y| approximates the gradient magnitude without a square root and can
+                    gx = (int)(coefficientIntensiteContours * gx);
+                    gy = yGradient(ref bits, j, i,stride,bytesPerPixel);
+                    gy = (int) (coefficientIntensiteContours * gy);
+                    // |gx| + |gy| approximates the gradient magnitude without a square root and can
                     // reach 2040 before clamping, e.g. a full black-to-white step gives 1020 per
                     // axis.
-                    int intensite = Math.Abs(x) + Math.Abs(y);
+                    int intensite = Math.Abs(gx) + Math.Abs(gy);
                     intensite = intensite > 255 ? 255 : intensite;
                     // Never true, since the sum of absolute values is not negative with a
                     // coefficient of 0 or more; only a negative coefficient could bring it in.

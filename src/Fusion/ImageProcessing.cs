@@ -46,14 +46,12 @@ namespace WeldaTix.Fusion
         public static int GetWidth(int stride, int bytesPerPixel)
         {
             // Any row padding counts as width here: a stride of 32 at 3 bytes per pixel gives 10.
-            int width = (int)((float)(stride) / ((float)(bytesPerPixel)));
-            return width;
+            return (int)((float)(stride) / bytesPerPixel);
         }
 
         public static int GetHeight(byte[] bits, int stride)
         {
-            int height = (int)((float)(bits.Length) / ((float)(stride)));
-            return height;
+            return (int)((float)(bits.Length) / stride);
         }
 
         /// <summary>
@@ -88,7 +86,7 @@ namespace WeldaTix.Fusion
                     {
                         // Edge strength becomes opacity, so strong edges are opaque and weak ones
                         // faint over the image underneath.
-                        couleur.A = (byte)tableauDesContours[x, y];
+                        couleur.A = tableauDesContours[x, y];
                         couleur.R = couleurContour.R;
                         couleur.G = couleurContour.G;
                         couleur.B = couleurContour.B;

@@ -101,7 +101,7 @@ namespace WeldaTix.Fusion
                     // The percentage assumes the loop ends at deplacementMaxX, which holds only
                     // when both images are the same width; otherwise it can go below 0 or above
                     // 100.
-                    int progression = (int)Math.Truncate((((double)(i + deplacementMaxX) / (double)(deplacementMaxX * 2)) * 100));
+                    int progression = (int)Math.Truncate((((double)(i + deplacementMaxX) / (deplacementMaxX * 2)) * 100));
                     // Si l'application n'a pas été interrompue
                     if (Application.Current != null)
                     { 
@@ -226,7 +226,7 @@ namespace WeldaTix.Fusion
                 // Augmenter la ProgressBar
                 if (progressBar != null)
                 {
-                    int progression = (int)Math.Truncate((((double)(i + deplacementMaxX) / (double)(deplacementMaxX * 2)) * 100));
+                    int progression = (int)Math.Truncate((((double)(i + deplacementMaxX) / (deplacementMaxX * 2)) * 100));
                     // Si l'application n'a pas été interrompue
                     if (Application.Current != null)
                     { 

@@ -80,7 +80,7 @@ namespace WeldaTix.Model.Formes
             tempMax = float.MinValue;
             tempMoy = 0.0f;
 
-            // algo origine du centrage : http://math.univ-lyon1.fr/irem/IMG/pdf/Correction_4015.pdfpour
+            // algo origine du centrage : http://math.univ-lyon1.fr/irem/IMG/pdf/Correction_4015.pdf
             for (int x = xMini; x < xMini + width; x++)
             {
                 for (int y = yMini; y < yMini + height; y++)

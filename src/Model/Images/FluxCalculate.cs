@@ -65,14 +65,12 @@ namespace WeldaTix.Model.Images
             double c = 2.99792458e8; // vitesse de la lumiere
             double h = 6.62606957e-34; // cste de Planck
             double TKscene = Temperature + 273.15; // cste  TKscene =  T°C + 273.15
-            double Flux;
             // Planck's spectral radiance times pi, which gives the exitance per metre of
             // wavelength from a black body.
             Func<double, double> Planck = Lambda => Math.PI * h * Math.Pow(c, 2) / Math.Pow(Lambda, 5) * (1 / (Math.Exp((h * c) / (Lambda * Kb * TKscene)) - 1)); // Calcul selon la loi de Planck
             // Integrating between 8 and 12.25 micrometres gives the flux in that band only, not
             // the total flux.
-            Flux = MathNet.Numerics.Integration.DoubleExponentialTransformation.Integrate(Planck, LambdaMin, LambdaMax, 1e-4 ); // Calcul du flux avec une méthode d'intégration
-            return Flux;
+            return MathNet.Numerics.Integration.DoubleExponentialTransformation.Integrate(Planck, LambdaMin, LambdaMax, 1e-4 ); // Calcul du flux avec une méthode d'intégration
         }
 
         public static double FluxToTemperature(double Flux)

@@ -770,21 +770,21 @@ namespace WeldaTix.Model.Images
             // The extension check is case-insensitive, so ".BMP" matches too.
             if (System.IO.Path.GetExtension(uri.LocalPath).ToLower() == extension)
             {
-                int pos = 0;
+                int tailleFichier = 0;
                 try
                 {
 
 
                     // The returned buffer is sized to the whole file but only the first 6 bytes
-                    // are read. pos receives the full file length, which is compared with the
+                    // are read. tailleFichier receives the full file length, which is compared with the
                     // declared BMP size.
-                    byte[] flux = getByteTabFromUri(uri, numBytesToRead: 6, tailleFlux: ref pos);
+                    byte[] flux = getByteTabFromUri(uri, numBytesToRead: 6, tailleFlux: ref tailleFichier);
                     // scrute Endian BMP 
                     Int64 longFichier = (Int64)ValeurChamp(flux, offset: 2, taille: 4, encodage: true);
                     // The file counts as thermal only when it is longer than its declared BMP
                     // size, that is, when chunks follow. Any read failure, including a file under
                     // 6 bytes, returns false.
-                    if (pos > longFichier)
+                    if (tailleFichier > longFichier)
                         return true;
                     else
                         return false;

@@ -84,12 +84,12 @@ namespace WeldaTix.Model.Images
         }
         public static string extensionConcatenation()
         {
-            string ret = "";
+            string filtre = "";
             foreach (string extension in extensions)
             {
-                ret += "*" + extension + ";";
+                filtre += "*" + extension + ";";
             }
-            return ret;
+            return filtre;
         }
         #region Serialisation
         [OnSerializing]
