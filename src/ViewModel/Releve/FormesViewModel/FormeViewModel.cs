@@ -287,7 +287,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         /// only). Only the background, margins and font size differ. ModelGraphiqueForme, rendu
         /// par la fermeture de la fenêtre du graphique, est alors refait.
         /// </summary>
-        public PlotModel ModelGraphiqueForme2
+        public PlotModel ModelGraphiqueFormeAnalyse
         {
             get
             {

@@ -246,7 +246,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             // Annotations
             MAJGraphiqueTemperature_Annotations();
             // maj graphique visu
-            OnPropertyChanged("ModelGraphiqueForme2");
+            OnPropertyChanged("ModelGraphiqueFormeAnalyse");
         }
 
         /// <summary>
@@ -345,7 +345,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             ModelGraphiqueForme.InvalidatePlot(true);
 
             // maj vue 
-            OnPropertyChanged("ModelGraphiqueForme2");
+            OnPropertyChanged("ModelGraphiqueFormeAnalyse");
         }
 
         /// <summary>
@@ -387,7 +387,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             ModelGraphiqueForme.InvalidatePlot(true);
 
             // maj vue 
-            OnPropertyChanged("ModelGraphiqueForme2");
+            OnPropertyChanged("ModelGraphiqueFormeAnalyse");
         }
         #endregion
 

@@ -169,7 +169,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             ModelGraphiqueForme = new PlotModel();
             GenererPlotHistogrammeTemperature_Axes();
             GenererPlotHistogrammeTemperature_Donnees();
-            OnPropertyChanged("ModelGraphiqueForme2");
+            OnPropertyChanged("ModelGraphiqueFormeAnalyse");
         }
 
 
@@ -258,7 +258,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             GenererPlotHistogrammeTemperature_Donnees();
             MAJExtremumPlotDistributionTemperature();
             ModelGraphiqueForme.InvalidatePlot(true);
-            OnPropertyChanged("ModelGraphiqueForme2");
+            OnPropertyChanged("ModelGraphiqueFormeAnalyse");
         }
 
         /// <summary>
@@ -287,7 +287,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
                 }
                 ModelGraphiqueForme.Series.Add(courbe);
                 ModelGraphiqueForme.InvalidatePlot(true);
-                OnPropertyChanged("ModelGraphiqueForme2");
+                OnPropertyChanged("ModelGraphiqueFormeAnalyse");
             }
         }
 
@@ -304,7 +304,7 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
             // Index nbBars-1 matches the label count only while nbBars is unchanged since the axes
             // were built; the NbBars setter rebuilds them.
             x.Labels[nbBars-1] = conversionUnit.Convert(formeModel.TempMax, null, 2, CultureInfo.InvariantCulture).ToString();
-            OnPropertyChanged("ModelGraphiqueForme2");
+            OnPropertyChanged("ModelGraphiqueFormeAnalyse");
         }
 
         public override void CreateFormeDown(MouseButtonEventArgs e, FormesTypes typeForme)
