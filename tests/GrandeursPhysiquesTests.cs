@@ -42,10 +42,10 @@ namespace WeldaTix.Tests
         public void AvantTouteBorneRegleeLeFluxSeRelitEnSaTemperature()
         {
             // Un contexte neuf : les bornes statiques de FluxCalculate n'y ont jamais été réglées.
-            Type flux = new AssemblyLoadContext("neuf", true).LoadFromAssemblyPath(typeof(FluxCalculate).Assembly.Location)
+            Type fluxCalculate = new AssemblyLoadContext("neuf", true).LoadFromAssemblyPath(typeof(FluxCalculate).Assembly.Location)
                 .GetType(typeof(FluxCalculate).FullName);
-            object f = flux.GetMethod("TemperatureToFlux").Invoke(null, new object[] { 100.0 });
-            Assert.Equal(100.0, (double)flux.GetMethod("FluxToTemperature").Invoke(null, new[] { f }), 3);
+            object flux = fluxCalculate.GetMethod("TemperatureToFlux").Invoke(null, new object[] { 100.0 });
+            Assert.Equal(100.0, (double)fluxCalculate.GetMethod("FluxToTemperature").Invoke(null, new[] { flux }), 3);
         }
 
         [Fact]
