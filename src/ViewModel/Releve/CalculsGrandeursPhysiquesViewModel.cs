@@ -73,8 +73,8 @@ namespace WeldaTix.ViewModel.Releve
 
         /// <summary>
         /// The temperature table must be updated before statistics and display are recalculated
-        /// from it. La table recalculée ne porte pas la correction de température de l'image :
-        /// celle-ci y est appliquée de nouveau.
+        /// from it. The recomputed table does not hold the image's temperature correction, so
+        /// the correction is applied to it again.
         /// </summary>
         public void ChangementGrandeur()
         {

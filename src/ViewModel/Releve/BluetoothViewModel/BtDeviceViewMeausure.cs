@@ -274,9 +274,9 @@ namespace WeldaTix.ViewModel.Releve.BluetoothViewModel
                 }
                 MeasureUse = e_BtMeasureUse.BT_MEAS_INFLUENCE;
 
-                // Une valeur déjà en place (mesure appliquée de nouveau quand l'image redevient
-                // active) n'est pas écrite : l'écrire relancerait les calculs et remettrait les
-                // isothermes à zéro.
+                // A value already in place (a measure applied again when the image becomes active
+                // again) is not written: writing it would rerun the calculations and reset the
+                // isotherms.
                 switch (Measure.ident)
                 {
                     case e_MeasureType.MEASURE_CODE_DISTANCE:

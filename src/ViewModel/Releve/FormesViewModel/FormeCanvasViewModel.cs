@@ -300,8 +300,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
 
                 case FormesTypes.PointType://PointView
                     // A point is complete after one press, so it is registered at once and Forme
-                    // goes back to null. Seul un clic sur le canvas même crée un point, comme le
-                    // teste CreateFormeDown (pas un clic droit sur une forme).
+                    // goes back to null. Only a press on the canvas itself creates a point, as
+                    // CreateFormeDown also tests (not a right-click on a shape).
                     if (e.Source == formeCanvas)
                     {
                         Forme = new PointViewModel(ImageIRViewModel, null);

@@ -284,8 +284,8 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         /// <summary>
         /// This builds a new PlotModel on every get, with copies of the axes, series and
         /// annotations of ModelGraphiqueForme (OxyPlot 2 lets an element belong to one model
-        /// only). Only the background, margins and font size differ. ModelGraphiqueForme, rendu
-        /// par la fermeture de la fenêtre du graphique, est alors refait.
+        /// only). Only the background, margins and font size differ. A ModelGraphiqueForme
+        /// released by closing the graph window is built again first.
         /// </summary>
         public PlotModel ModelGraphiqueFormeAnalyse
         {
@@ -424,8 +424,9 @@ namespace WeldaTix.ViewModel.Releve.FormesViewModel
         private void PropertyChangedFunction(object sender, PropertyChangedEventArgs e)
         {
             // Only TemperaturesActuelles matters here. The covered points are recomputed first,
-            // and the image then recomputes its own temperatures using those points. Une forme
-            // retirée de l'image (supprimée, ou polygone annulé faute de points) n'est plus suivie.
+            // and the image then recomputes its own temperatures using those points. A shape
+            // removed from the image (deleted, or a polygon cancelled for lack of points) no
+            // longer follows it.
             if (e.PropertyName.Equals("TemperaturesActuelles") && this.ImageIR.ListeFormeViewModel.Contains(this))
             {
                 this.CalculPointsRecouvert();

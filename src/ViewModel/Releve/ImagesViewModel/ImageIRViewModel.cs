@@ -453,9 +453,9 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
                 return imageIR.TempCorrection;
             }
             // The value is handed to the model, which recomputes temperatures and statistics;
-            // TempCorrection is then read back from the model. Les températures affichées et
-            // l'image sont ensuite recalculées, avant que l'histogramme ne suive TempMin et TempMax,
-            // et la capture de l'image pour le rapport sera refaite.
+            // TempCorrection is then read back from the model. The displayed temperatures and the
+            // image are then recomputed, before the histogram follows TempMin and TempMax, and the
+            // report's capture of the image is taken again.
             set
             {
                 imageIR.RecalculerTempEtStat(value);
@@ -644,8 +644,8 @@ namespace WeldaTix.ViewModel.Releve.ImagesViewModel
             // image parameters do not change the cache key.
             GrandeursPhysiques gpActuelles = new GrandeursPhysiques(imageIR.GrandeursPhysiquesActuelles);
 
-            // Le cache ne garde que des tables sans correction de température (image d'un rapport
-            // enregistré avec une correction : pas d'entrée de départ).
+            // The cache holds only tables without a temperature correction, so an image from a
+            // report saved with a correction gets no first entry.
             if (imageIR.TempCorrection == 0)
                 CacheGrandeursPhysiques.Add(gpActuelles, temperatures);
            
