@@ -50,7 +50,7 @@ namespace WeldaTix.ViewModel.Converter
                 String[] param = value.ToString().ToUpper().Split(new char[] { 'M', 'F', ' ' });
 
 
-                var valueM = Double.Parse(param[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                var valueM = Double.Parse(param[0].Replace(',', '.'), CultureInfo.InvariantCulture);
                 if (unite == "F")
                 {                   
                     // "16.40 ft" reads back as 4.99872 m.

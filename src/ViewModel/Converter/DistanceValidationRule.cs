@@ -20,7 +20,7 @@ namespace WeldaTix.ViewModel.Converter
                 // and "5ft" fails to parse.
                 String[] param = value.ToString().Split(new char[] { 'm', ' ' });
 
-                var valeur = Double.Parse(param[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                var valeur = Double.Parse(param[0].Replace(',', '.'), CultureInfo.InvariantCulture);
                 // Feet (an F typed, or the app's unit when no letter is typed) are checked once
                 // converted to metres, as DistanceConverter reads them.
                 string texte = value.ToString().ToUpper();

@@ -23,7 +23,7 @@ namespace WeldaTix.ViewModel.Converter
                 {
                     return new ValidationResult(false, erreur);
                 }
-                if (valeur > 1)
+                if (valeur > EmissiviteConverter.EmissiviteMax)
                 {
                     return new ValidationResult(false, erreur);
                 }

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 
-namespace WeldaTix.ViewModel.Converter //∗ Pourcentage
+namespace WeldaTix.ViewModel.Converter
 {
 
     /// <summary>

@@ -18,7 +18,7 @@ namespace WeldaTix.ViewModel.Converter
                 // "45,5" gives 45.5.
                 String[] param = value.ToString().Split(new char[] { '%', ' ' });
 
-                var valeur = Double.Parse(param[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                var valeur = Double.Parse(param[0].Replace(',', '.'), CultureInfo.InvariantCulture);
                 // Accepted range is 1 to 100 inclusive; 0 is rejected.
                 if (valeur < HumiditeConverter.HumiditeMin)
                 {

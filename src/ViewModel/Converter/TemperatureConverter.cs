@@ -75,7 +75,7 @@ namespace WeldaTix.ViewModel.Converter
                 // The number is the text before the first unit letter, degree sign or space, so
                 // "68,0 °F" gives "68,0".
                 string[] chiffres = value.ToString().ToUpper().Split('C', 'G', 'K', 'F', '°', ' ');
-                decimal temperature = decimal.Parse(chiffres[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture); //Temperature dans l'unité choisi par l'utilisateur
+                decimal temperature = decimal.Parse(chiffres[0].Replace(',', '.'), CultureInfo.InvariantCulture); //Temperature dans l'unité choisi par l'utilisateur
 
                 Temperature tempCelsius;
                 try
