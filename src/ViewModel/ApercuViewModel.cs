@@ -589,8 +589,6 @@ namespace WeldaTix.ViewModel
             object filename = cheminRapport;
             Word.Document doc = null;
 
-            string ofile = destination;
-
             try
             {
                 // Opened inside the try, so Word is quit in finally even when the report file
@@ -602,7 +600,7 @@ namespace WeldaTix.ViewModel
                     case ".pdf":
                         // An export error is traced and passed on, so the caller shows its error
                         // message and Process.Start does not run.
-                        doc.ExportAsFixedFormat(ofile, WdExportFormat.wdExportFormatPDF);
+                        doc.ExportAsFixedFormat(destination, WdExportFormat.wdExportFormatPDF);
                         break;
                 }
             }
@@ -631,7 +629,7 @@ namespace WeldaTix.ViewModel
             }
 
             // Opens the PDF with the default viewer associated with the file type.
-            Process.Start(ofile);
+            Process.Start(destination);
         }
 #endregion
 

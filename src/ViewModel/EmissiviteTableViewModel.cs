@@ -435,14 +435,14 @@ namespace WeldaTix.ViewModel
                     // The first part of "low-high", or the whole single value. The comma becomes a
                     // dot so that invariant-culture parsing works with either separator in the
                     // stored text.
-                    float emissiviteValue1 = float.Parse(emissivite.Split('-')[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                    float emissiviteValue1 = float.Parse(emissivite.Split('-')[0].Replace(',', '.'), CultureInfo.InvariantCulture);
                     // The value is written only when the active child is an infrared image. The
                     // highlight animation below runs in either case.
                     if (this.mainViewModel.RelViewModel.MdiChildActive as ImageIRViewModel != null)
                     {
                         if (emissivite.Split('-').Length > 1)
                         {
-                            float emissiviteValue2 = float.Parse(emissivite.Split('-')[1].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                            float emissiviteValue2 = float.Parse(emissivite.Split('-')[1].Replace(',', '.'), CultureInfo.InvariantCulture);
                             // A range is applied as its midpoint, for example "0,65-0,79" gives
                             // (0.65 + 0.79) / 2 = 0.72. The text is built with the current
                             // culture, so the separator may be a comma.
@@ -518,12 +518,12 @@ namespace WeldaTix.ViewModel
                 if (this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item != null)
                 {
                     string emissivite = ((TableEmissiviteItem)this.tableEmissiviteView.DataGridTableEmissivite.SelectedCells[0].Item).Valeur;
-                    float emissiviteValue1 = float.Parse(emissivite.Split('-')[0].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                    float emissiviteValue1 = float.Parse(emissivite.Split('-')[0].Replace(',', '.'), CultureInfo.InvariantCulture);
                     if (this.mainViewModel.RelViewModel.MdiChildActive as ImageIRViewModel != null)
                     {
                         if (emissivite.Split('-').Length > 1)
                         {
-                            float emissiviteValue2 = float.Parse(emissivite.Split('-')[1].ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                            float emissiviteValue2 = float.Parse(emissivite.Split('-')[1].Replace(',', '.'), CultureInfo.InvariantCulture);
                             this.MainViewModel.MainWindow.Releve.GrandeurPhysiqueReleveView.ChampEmissivite.Text = "" + (emissiviteValue1 + emissiviteValue2) / 2;
                         }
                         else

@@ -229,7 +229,7 @@ namespace WeldaTix.ViewModel
         /// </summary>
         private bool CanDoHistogramme()
         {
-            bool res = false;
+            bool surfaceVisible = false;
 
             ImageIRViewModel imageIR;
 
@@ -247,13 +247,13 @@ namespace WeldaTix.ViewModel
                             SurfaceViewModel surfaceViewModel = formeViewModel as SurfaceViewModel;
                             if (surfaceViewModel != null)
                             {
-                                res = true;
+                                surfaceVisible = true;
                             }
                         }
                     }
                 }
             }
-            return res;
+            return surfaceVisible;
 
 
         }
@@ -287,7 +287,7 @@ namespace WeldaTix.ViewModel
         /// </summary>
         private bool CanDoGraphDistribution()
         {
-            bool res = false;
+            bool polylineVisible = false;
 
             ImageIRViewModel imageIR;
 
@@ -305,13 +305,13 @@ namespace WeldaTix.ViewModel
                             PolylineViewModel polylineViewModel = formeViewModel as PolylineViewModel;
                             if (polylineViewModel != null)
                             {
-                                res = true;
+                                polylineVisible = true;
                             }
                         }
                     }
                 }
             }
-            return res;
+            return polylineVisible;
 
 
         }        

@@ -242,8 +242,6 @@ namespace WeldaTix.ViewModel
                 // Reached only if the IR window was created; a failure above shows a message and
                 // returns.
                 imageIRVM.MdiChild.Position = new Point(0, offsetHauteur);
-                string path = uri.LocalPath;
-                string extensionInscrit = Path.GetExtension(path);//cas de l'image IR en .bmp
                 try
                 {
                     string localPathNum = GetLocalPathImageNum(uri, ImageModel.ExtensionImageNum);
@@ -265,10 +263,6 @@ namespace WeldaTix.ViewModel
             }
             else
             {
-                string path = uri.LocalPath;
-
-                string extensionInscrit = Path.GetExtension(path);//cas de l'image IR en .bmp
-
                 // Auto ouverture de l'img num en lien
                 ImageModelViewModel imageNum;
                 string localPathNum;
@@ -324,8 +318,7 @@ namespace WeldaTix.ViewModel
             // folder. Example: "C:\d\" has length 5, so 20 characters are kept. A file name
             // shorter than 15 characters makes Substring throw ArgumentOutOfRangeException, so
             // callers wrap this in try/catch.
-            string localPath = uri.LocalPath.Substring(0, (new Uri(uri, @".").LocalPath).Length + tailleNomImageNum) + extension;
-            return localPath;
+            return uri.LocalPath.Substring(0, (new Uri(uri, @".").LocalPath).Length + tailleNomImageNum) + extension;
         }
 
         /// <summary>
@@ -661,7 +654,7 @@ namespace WeldaTix.ViewModel
             }
             else if (imageFusionneeVM != null)
             {
-                double ratioAffiche = (double)imageFusionneeVM.ImageIRVM.TemperaturesActuelles.GetLength(0) / (double)imageFusionneeVM.ImageIRVM.TemperaturesActuelles.GetLength(1);
+                double ratioAffiche = (double)imageFusionneeVM.ImageIRVM.TemperaturesActuelles.GetLength(0) / imageFusionneeVM.ImageIRVM.TemperaturesActuelles.GetLength(1);
                 this.MainViewModel.MainWindow.ZoneSnapshot.Height = 400 * ratioAffiche;
                 this.MainViewModel.MainWindow.ZoneSnapshot.Width = 400 + RecupererTaillePalette(imageFusionneeVM.ImageIRVM);
                 this.MainViewModel.MainWindow.ZoneSnapshot.Content = new FenetreImageFusionneeView { DataContext = imageFusionneeVM };
@@ -753,7 +746,7 @@ namespace WeldaTix.ViewModel
                     // Expects text such as "150%"; the number before '%' is parsed with the
                     // current culture. Text without '%' makes IndexOf return -1 and Substring
                     // throw.
-                    double coefZoom = Double.Parse(str.Substring(0, str.ToString().IndexOf('%')));
+                    double coefZoom = Double.Parse(str.Substring(0, str.IndexOf('%')));
                     return imageModel.CanDoZoom(coefZoom);
                 }
                 else
@@ -780,7 +773,7 @@ namespace WeldaTix.ViewModel
                     ImageModelViewModel imageModel = mainViewModel.RelViewModel.MdiChildActive as ImageModelViewModel;
                     if (imageModel != null)
                     {
-                        double coefZoom = Double.Parse(str.Substring(0, str.ToString().IndexOf('%')));
+                        double coefZoom = Double.Parse(str.Substring(0, str.IndexOf('%')));
                         imageModel.ZoomCoef = coefZoom;
                         // Leaves the maximized state so the new zoom size takes effect.
                         imageModel.MdiChild.WindowState = WindowState.Normal;

@@ -532,9 +532,9 @@ namespace WeldaTix.ViewModel
             }
             // This reads from the view: every item in the panel must be an ExplorerImageIR whose
             // DataContext is an ImageIRViewModel, or the cast fails.
-            foreach (object ig in mainViewModel.MainWindow.Rapport.RapportRessources.spImagesOuvertes.Items)
+            foreach (object item in mainViewModel.MainWindow.Rapport.RapportRessources.spImagesOuvertes.Items)
             {
-                ImageIRViewModel vm = ((View.RapportView.ExplorerImageIR)ig).DataContext as ImageIRViewModel;
+                ImageIRViewModel vm = ((View.RapportView.ExplorerImageIR)item).DataContext as ImageIRViewModel;
                 liste.Add(vm.ImageIR);
             }
 

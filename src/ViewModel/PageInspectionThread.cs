@@ -244,18 +244,15 @@ namespace WeldaTix.ViewModel
                     // built later in RemplirImagesTableau reads them.
                     widthPixelImageIrPixmap = taillePixelImages * (int)inspection.ImageIRViewModel.ScreenshotImageFormes.Width / maxWidthHeight;
                     heigthPixelImageIRPixmap = taillePixelImages * (int)inspection.ImageIRViewModel.ScreenshotImageFormes.Height / maxWidthHeight;
-                    Picture pictureIR = imageTempIR.CreatePicture(heigthPixelImageIRPixmap, widthPixelImageIrPixmap);
-                    return pictureIR;
+                    return imageTempIR.CreatePicture(heigthPixelImageIRPixmap, widthPixelImageIrPixmap);
 
                 case TypeImage.ImageNumerique:
                     System.Windows.Media.Imaging.BitmapSource bitmapImageNum = inspection.ImageNumeriqueViewModel.ApercuImage.Clone();
                     Image imageTempImageNum = InspectionTemporaire.AddImage(ApercuViewModel.ObtenirStreamDepuisBitmapSource(bitmapImageNum));
                     int maxWidthHeightImageNum = (int)Math.Max(inspection.ImageNumeriqueViewModel.ApercuImage.Height, inspection.ImageNumeriqueViewModel.ApercuImage.Width);
 
-                    Picture pictureImageNum = imageTempImageNum.CreatePicture(taillePixelImages * (int)inspection.ImageNumeriqueViewModel.ApercuImage.Height / maxWidthHeightImageNum,
-                                                                               taillePixelImages * (int)inspection.ImageNumeriqueViewModel.ApercuImage.Width / maxWidthHeightImageNum);
-
-                    return pictureImageNum;
+                    return imageTempImageNum.CreatePicture(taillePixelImages * (int)inspection.ImageNumeriqueViewModel.ApercuImage.Height / maxWidthHeightImageNum,
+                                                           taillePixelImages * (int)inspection.ImageNumeriqueViewModel.ApercuImage.Width / maxWidthHeightImageNum);
 
                 case TypeImage.ImageFusionnee:
                     System.Windows.Media.Imaging.BitmapSource bitmapFusion = inspection.ImageFusionneeViewModel.ScreenshotImageFusionnee.Clone();
@@ -265,8 +262,7 @@ namespace WeldaTix.ViewModel
 
                     widthPixelImageFusPixmap = taillePixelImages * (int)inspection.ImageFusionneeViewModel.ScreenshotImageFusionnee.Width / maxWidthHeightImageFusion;
                     heigthPixelImageFusPixmap = taillePixelImages * (int)inspection.ImageFusionneeViewModel.ScreenshotImageFusionnee.Height / maxWidthHeightImageFusion;
-                    Picture pictureImageFus = imageTempFusion.CreatePicture(heigthPixelImageFusPixmap, widthPixelImageFusPixmap);
-                    return pictureImageFus;
+                    return imageTempFusion.CreatePicture(heigthPixelImageFusPixmap, widthPixelImageFusPixmap);
 
                 default:
                     return null;

@@ -495,10 +495,9 @@ namespace WeldaTix.ViewModel
                     ImageIRViewModel actif = mainViewModel.RelViewModel.MdiChildActive as ImageIRViewModel;
                     if (actif != null)
                     {
-                        WeldaTix.ViewModel.Releve.BluetoothViewModel.TabBluetoothViewModel tabBluetoothActif = actif.TabBluetooth;
                         // Reapplies the sensor state for the active image, since fields enabled
                         // just above may need to be disabled again if a sensor is connected.
-                        tabBluetoothActif.RefreshTabBluetooth();
+                        actif.TabBluetooth.RefreshTabBluetooth();
                     }
                 }
                 else

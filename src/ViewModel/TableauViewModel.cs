@@ -114,15 +114,15 @@ namespace WeldaTix.ViewModel
         {
             TextBox txtbox = new TextBox();
             txtbox.IsReadOnly = true;
-            Binding b = new Binding(bindingPath);
-            b.Source = source;
+            Binding binding = new Binding(bindingPath);
+            binding.Source = source;
             // OneWay suits the cells, since they are read-only and only display the source value.
-            b.Mode = BindingMode.OneWay;
+            binding.Mode = BindingMode.OneWay;
             if (converter != null)
             {
-                b.Converter = converter;
+                binding.Converter = converter;
             }
-            txtbox.SetBinding(TextBox.TextProperty, b);
+            txtbox.SetBinding(TextBox.TextProperty, binding);
             Border border = new Border()
             {
                 BorderThickness = new Thickness(0.5),
