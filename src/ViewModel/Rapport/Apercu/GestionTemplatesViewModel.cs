@@ -255,8 +255,6 @@ namespace WeldaTix.ViewModel.Rapport.Apercu
         public void RemplirListeTemplatesWord(bool resetTemplatesSiVide = false)
         {
             //Declaration des variable
-            string fichierInspection;
-            string fichierPageDeGarde;
             string nomSansExtensionDocX;
             if (this.MainViewModel.RapViewModel != null)
             {
@@ -274,24 +272,24 @@ namespace WeldaTix.ViewModel.Rapport.Apercu
                 List<FileInfo> inspectionTemplates = ExplorerViewModel.ListerFichiers(cheminTempNoDefault, "*-Inspection.docx");
                 List<FileInfo> gardeTemplates = ExplorerViewModel.ListerFichiers(cheminTempNoDefault, "*-PageDeGarde.docx");
                 
-                foreach (FileInfo d in inspectionTemplates)
+                foreach (FileInfo fichier in inspectionTemplates)
                 {
                     // This strips the last "-" segment. For example, "Standard-Inspection.docx"
                     // gives "Standard" and "Mon-Modele-Inspection.docx" gives "Mon-Modele".
-                    nomSansExtensionDocX = d.Name.Substring(0, d.Name.IndexOf(d.Name.Split(new char[] { '-' })[d.Name.Split(new char[] { '-' }).Length - 1]) - 1);
+                    nomSansExtensionDocX = fichier.Name.Substring(0, fichier.Name.IndexOf(fichier.Name.Split(new char[] { '-' })[fichier.Name.Split(new char[] { '-' }).Length - 1]) - 1);
 
                     // Entries are keyed by model name so the cover-page pass can find its partner.
-                    ModelesInspection.Add(nomSansExtensionDocX, new TripletTemplateWord() { NomModele = nomSansExtensionDocX, Inspection = d.Name });
+                    ModelesInspection.Add(nomSansExtensionDocX, new TripletTemplateWord() { NomModele = nomSansExtensionDocX, Inspection = fichier.Name });
                 }
 
-                foreach (FileInfo d in gardeTemplates)
+                foreach (FileInfo fichier in gardeTemplates)
                 {
-                    nomSansExtensionDocX = d.Name.Substring(0, d.Name.IndexOf(d.Name.Split(new char[] { '-' })[d.Name.Split(new char[] { '-' }).Length - 1]) - 1);
+                    nomSansExtensionDocX = fichier.Name.Substring(0, fichier.Name.IndexOf(fichier.Name.Split(new char[] { '-' })[fichier.Name.Split(new char[] { '-' }).Length - 1]) - 1);
                     // Only this loop adds entries, so a file without its partner never appears.
                     // The list order follows the cover-page file listing.
                     if (ModelesInspection.ContainsKey(nomSansExtensionDocX))
                     {
-                        this.TemplatesWordFile.Add(new TripletTemplateWord() { NomModele = nomSansExtensionDocX, Inspection = ModelesInspection[nomSansExtensionDocX].Inspection, PageDeGarde = d.Name });
+                        this.TemplatesWordFile.Add(new TripletTemplateWord() { NomModele = nomSansExtensionDocX, Inspection = ModelesInspection[nomSansExtensionDocX].Inspection, PageDeGarde = fichier.Name });
                     }
                 }
  
