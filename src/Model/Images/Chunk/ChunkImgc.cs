@@ -45,7 +45,7 @@ namespace WeldaTix.Model.Images.Chunk
             {
                 x = (i / nbOctetsPPx) % (largeur);
                 y = i / (largeur * nbOctetsPPx);
-                donnees[y, x] = (tab[offset + i] + tab[offset + i + 1] * 256 - offsetB) / gainA;
+                donnees[y, x] = (float)(tab[offset + i] + tab[offset + i + 1] * 256 - offsetB) / gainA;
             }
         }
 
